@@ -1,0 +1,52 @@
+using System;
+using System.CodeDom.Compiler;
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using Microsoft.CSharp;
+
+namespace ObleRo.Algorithm
+{
+    public class ExpressCalculator
+    {
+        public static Object Calc(string expression, params double[] args)
+        {
+            Object objObjectO = null;
+            string express = expression.Clone().ToString();
+            for(int i = 0; i < args.Length; i++)
+            {
+                express = express.Replace("$P" + i + ";", args[i].ToString(CultureInfo.InvariantCulture));
+            }
+            CSharpCodeProvider objCodeCompiler = new CSharpCodeProvider();
+            CompilerParameters objCompilerParameters = new CompilerParameters(new string[] {"System.dll"});
+            System.CodeDom.Compiler.CompilerResults compilerResult = null;
+
+            StringBuilder sCode = new StringBuilder(@"
+                    public class ExpressCalculator
+                    {
+                        public static double Calc()
+                        {
+                            return {0};
+                        }
+                    }");
+            sCode.Replace("{0}", express);
+
+            compilerResult = objCodeCompiler.CompileAssemblyFromSource(objCompilerParameters, new string[] { sCode.ToString() });
+
+            if (compilerResult.Errors.HasErrors)
+            {
+                return null;
+            }
+
+            Assembly objAssembly = compilerResult.CompiledAssembly;
+            objObjectO = objAssembly.GetType("ExpressCalculator").InvokeMember("Calc", BindingFlags.Static | BindingFlags.Public | BindingFlags.InvokeMethod, Type.DefaultBinder, null, null);
+
+            return objObjectO;
+        }
+
+        public ExpressCalculator() 
+        { 
+
+        }
+    }
+}

@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Runtime;
+using System.Runtime.CompilerServices;
+
+namespace ObleRo.Algorithm
+{
+    public class Graph
+    {
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        static public bool TopologicalSort(bool[][] adjacentMatrix, out List<int> sortResult)
+        {
+            if (adjacentMatrix == null)
+            {
+                sortResult = null;
+                return true;
+            }
+
+            if (adjacentMatrix.Length == 0)
+            {
+                sortResult = null;
+                return true;
+            }
+            // Only row 0 is checked, and every other row is assumed to have the same length.
+            if (adjacentMatrix[0] == null || adjacentMatrix[0].Length != adjacentMatrix.Length)
+            {
+                sortResult = null;
+                return true;
+            }
+
+            bool bHariArc = false;
+            List<int> result = new List<int>();
+            List<int> noHariArcIndexes = new List<int>();
+            for (int i = 0; i < adjacentMatrix.Length; i++)
+            {
+                bHariArc = false;
+                for (int j = 0; j < adjacentMatrix.Length; j++)
+                {
+                    // Column i is scanned, so an item is a starting point only when nothing points
+                    // into it.
+                    if (adjacentMatrix[j][i])
+                    {
+                        bHariArc = true;
+                        break;
+                    }
+                }
+                if (bHariArc)
+                {
+                    continue;
+                }
+                noHariArcIndexes.Add(i);
+            }
+
+            int targetIndex;
+            List<int> arcIndexes;
+            while (noHariArcIndexes.Count > 0)
+            {
+                // Items are taken first in, first out, so independent items keep ascending index
+                // order.
+                targetIndex = noHariArcIndexes[0];
+                noHariArcIndexes.RemoveAt(0);
+                result.Add(targetIndex);
+
+                arcIndexes = new List<int>();
+                for (int k = 0; k < adjacentMatrix.Length; k++)
+                {
+                    if (!adjacentMatrix[targetIndex][k])
+                    {
+                        continue;
+                    }
+                    arcIndexes.Add(k);
+                    // Edges are cleared in the caller's matrix, so the input is consumed by the
+                    // sort.
+                    adjacentMatrix[targetIndex][k] = false;
+                }
+
+                foreach (int arcIndex in arcIndexes)
+                {
+                    bool bNoPrecedence = true;
+                    for (int j = 0; j < adjacentMatrix.Length; j++)
+                    {
+                        // An item joins the queue only once its last incoming edge has been
+                        // cleared.
+                        if (adjacentMatrix[j][arcIndex])
+                        {
+                            bNoPrecedence = false;
+                            break;
+                        }
+                    }
+                    if (bNoPrecedence)
+                    {
+                        noHariArcIndexes.Add(arcIndex);
+                    }
+                }
+            }
+
+            // Any edge that is left belongs to a cycle, and the result then holds only the partial
+            // order.
+            bool bArcRemains = false;
+            for (int i = 0; i < adjacentMatrix.Length; i++)
+            {
+                for (int j = 0; j < adjacentMatrix.Length; j++)
+                {
+                    if (adjacentMatrix[i][j])
+                    {
+                        bArcRemains = true;
+                        break;
+                    }
+                }
+                if (bArcRemains)
+                {
+                    break;
+                }
+            }
+
+            sortResult = result;
+            return bArcRemains;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace ObleRo.Exceptions
+{
+    /// <summary>
+    /// Raised for invalid matrix data; adds nothing to the base exception.
+    /// </summary>
+    public class InvalidateMatrixDataException : Exception
+    {
+    }
+}

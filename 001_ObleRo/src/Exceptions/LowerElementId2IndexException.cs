@@ -1,0 +1,12 @@
+using System;
+using System.Runtime.CompilerServices;
+
+namespace ObleRo.Exceptions
+{
+    /// <summary>
+    /// This exception has no message of its own and only the default constructor.
+    /// </summary>
+    public class LowerElementId2IndexException : Exception
+    {
+    }
+}

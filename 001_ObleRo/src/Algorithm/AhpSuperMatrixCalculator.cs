@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;
 using ObleRo.DataStructure;
-using ObleRo.JudgementMatrix.PriorityVectorRelated;
 using ObleRo.JudgementMatrix.SuperMatrixRelated;
 
 

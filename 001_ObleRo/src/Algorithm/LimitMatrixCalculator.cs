@@ -135,7 +135,7 @@ namespace ObleRo.Algorithm
                 if (LimitMatrixCalculator.DistanceOfColumns(powers[i], powers[i + 1], LimitMatrixCalculator.ColumnScaleType.Column) < 1e-12)
                 {
                     res = (double[][])MatrixCalculator.Normalize(powers[i + 1]);
-                    res = (double[][])MatrixCalculator.NormalizeAllColumn(powers[i + 1]);
+                    res = (double[][])MatrixCalculator.NormalizeAllColumn(res);
                     cycleTimes = -1;
                     return res;
                 }

@@ -822,7 +822,7 @@ namespace ObleRo.Algorithm
 
                         // Every matrix here uses the Power eigenvector method with tolerance 1e-8
                         // and the caller's precision.
-                        var jm = new JudgementMatrix(null, parentNode.Element.Id, null, eleList, false,
+                        var jm = new JudgementMatrix.JudgementMatrix(null, parentNode.Element.Id, null, eleList, false,
                             MatrixType.Control, EmMethod.Power, 0.00000001, null, precise);
                         jms.ControlMatrices.Add(jm);
                     }
@@ -881,7 +881,7 @@ namespace ObleRo.Algorithm
                                 }
 
                                 // 生成判断矩阵
-                                var jm = new JudgementMatrix(network.CtrlCriterionId, item.Id, null,
+                                var jm = new JudgementMatrix.JudgementMatrix(network.CtrlCriterionId, item.Id, null,
                                     eleList, false, MatrixType.NetworkCluster, EmMethod.Power, 0.00000001, null, precise);
 
                                 matrices.Matrices.Add(jm);
@@ -919,7 +919,7 @@ namespace ObleRo.Algorithm
                                 }
 
                                 // 生成判断矩阵
-                                var jm = new JudgementMatrix(network.CtrlCriterionId, node.Id,
+                                var jm = new JudgementMatrix.JudgementMatrix(network.CtrlCriterionId, node.Id,
                                     absorbedSet.ClusterId, eleList, false, MatrixType.NetworkNode, EmMethod.Power, 0.00000001, null, precise);
 
                                 matrices.Matrices.Add(jm);
@@ -1192,7 +1192,7 @@ namespace ObleRo.Algorithm
             // 如果没有目标
             if (goalCount == 0)
             {
-                if (_modelType == ProjectType.AHP)
+                if (_modelType == ProjectType.Ahp)
                 {
                     CheckErrorOfModel error = new CheckErrorOfModel(null, "", Const.ExactlyOneGoal, ErrorType.Error);
                     retList.Add(error);
@@ -1247,7 +1247,7 @@ namespace ObleRo.Algorithm
                 // 而没有备择或控制准则
                 if (ctrlCount == 0)
                 {
-                    if (_modelType == ProjectType.AHP)
+                    if (_modelType == ProjectType.Ahp)
                     {
                         CheckErrorOfModel error = new CheckErrorOfModel(null, "", Const.ExactlyOneSchema, ErrorType.Error);
                         retList.Add(error);

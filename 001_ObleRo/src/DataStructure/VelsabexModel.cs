@@ -1,5 +1,3 @@
-using Jace;
-using Jace.Execution;
 using System;
 using System.Collections.Generic;
 using ObleRo.Common;

@@ -3,10 +3,14 @@ using System;
 namespace ObleRo.Exceptions
 {
     /// <summary>
-    /// Raised when generating an AHP tree fails; carries no extra data.
+    /// The exception class of the generating of the AHP tree.
     /// </summary>
     public class AhpTreeGenException : Exception
     {
-        
+        /// <summary>
+        /// The constructor of the exception class of the generating of the AHP tree.
+        /// </summary>
+        /// <param name="message">The exception message.</param>
+        public AhpTreeGenException(string message) : base(message) { }
     }
 }

@@ -7,6 +7,6 @@ namespace ObleRo.Exceptions
     /// </summary>
     public class BlockedSuperMatrixException : Exception
     {
-        
+        public BlockedSuperMatrixException(string message) : base(message) { }
     }
 }

@@ -7,6 +7,6 @@ namespace ObleRo.Exceptions
     /// </summary>
     public class DataStructureException : Exception
     {
-        
+        public DataStructureException(string message) : base(message) { }
     }
 }

@@ -13,6 +13,12 @@ namespace ObleRo.Exceptions
         private GalleryTypeWrongType _wrongType;
         private string _galleryDataFileName;
 
+        public GalleryTypeWrongException(GalleryTypeWrongType wrongType, string fileName, string message) : base(message)
+        {
+            _wrongType = wrongType;
+            _galleryDataFileName = fileName;
+        }
+
         public GalleryTypeWrongType WrongType
         {
             get { return _wrongType; }

@@ -7,5 +7,6 @@ namespace ObleRo.Exceptions
     /// </summary>
     public class InvalidateMatrixDataException : Exception
     {
+        public InvalidateMatrixDataException(string message) : base(message) { }
     }
 }

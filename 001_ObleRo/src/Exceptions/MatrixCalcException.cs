@@ -7,6 +7,6 @@ namespace ObleRo.Exceptions
     /// </summary>
     public class MatrixCalcException : Exception
     {
-        
+        public MatrixCalcException(string message) : base(message) { }
     }
 }

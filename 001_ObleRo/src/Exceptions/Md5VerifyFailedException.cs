@@ -7,6 +7,6 @@ namespace ObleRo.Exceptions
     /// </summary>
     public class Md5VerifyFailedException : Exception
     {
-        
+        public Md5VerifyFailedException(string message) : base(message) { }
     }
 }

@@ -8,6 +8,6 @@ namespace ObleRo.Exceptions
     /// </summary>
     public class NumberConvertException : Exception
     {
-        
+        public NumberConvertException(string message) : base(message) { }
     }
 }

@@ -11,6 +11,11 @@ namespace ObleRo.Exceptions
     {
         private List<CheckErrorOfModel> _errors;
 
+        public VelsabexModelParseException(List<CheckErrorOfModel> errors)
+        {
+            _errors = errors;
+        }
+
         /// <summary>
         /// Returns the stored list itself, so callers share and can modify it.
         /// </summary>

@@ -7,5 +7,6 @@ namespace ObleRo.Exceptions
     /// </summary>
     public class WeigthsIntegrateException : Exception
     {
+        public WeigthsIntegrateException(string message) : base(message) { }
     }
 }

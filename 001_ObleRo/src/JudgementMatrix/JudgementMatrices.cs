@@ -4,7 +4,7 @@ using System.Text;
 
 using ObleRo.Exceptions;
 using ObleRo.DataStructure;
-using ObleRo.Utils;
+using ObleRo.Utilities;
 using ObleRo.JudgementMatrix.SuperMatrixRelated;
 
 using System.Xml;
@@ -1154,7 +1154,7 @@ namespace ObleRo.JudgementMatrix
             switch (matrix.Status)
             {
                 //完全一致性输入（没有一致性不通过的数据）或者部分输入且认可（输入部分符合一致性条件），没有错误
-                case MatrixStatus.FullFilledConsistent:
+                case MatrixStatus.FullFilledAndConsistent:
                 case MatrixStatus.PartFilledAcceptedConsistent:
                     break;
                 //存在不通过一致性矩阵

@@ -1568,5 +1568,13 @@ namespace ObleRo.JudgementMatrix
             }
             return ret;
         }
+
+        /// <summary>
+        /// n阶矩阵的RI，取自本矩阵的RI表
+        /// </summary>
+        private double GetRiByN(int n)
+        {
+            return _riList.GetRiByNFromMem(n);
+        }
     }
 }

@@ -71,7 +71,7 @@ namespace ObleRo.Pso
                         if (matrix_in[x][y] > 1.0)
                             iPosCur++;
             }
-            else if (scale_type == PsoScaleType.Default || scale_type == PsoScaleType.EqualsNotOne)
+            else if (scale_type == PsoScaleType.Complementation || scale_type == PsoScaleType.EqualsNotOne)
                 iPosCur = dimense * (dimense - 1) / 2;
 
             fitnessData.Position = new PositionOfMatrix[iPosCur];
@@ -114,7 +114,7 @@ namespace ObleRo.Pso
                         }
                     }
             }
-            else if (scale_type == PsoScaleType.Default || scale_type == PsoScaleType.EqualsNotOne)
+            else if (scale_type == PsoScaleType.Complementation || scale_type == PsoScaleType.EqualsNotOne)
             {
                 for (x = 0; x < dimense; x++)
                    for (y = x + 1; y < dimense; y++)

@@ -4,7 +4,6 @@ using ObleRo.DataStructure;
 using ObleRo.DataStructures;
 using ObleRo.Exceptions;
 using ObleRo.FormulaRelated;
-using Jace;
 using System.Runtime.CompilerServices;
 
 namespace ObleRo.Algorithm

@@ -190,8 +190,9 @@ namespace ObleRo.DataStructure
         public Expert Clone()
         {
             // Passing Weight here is overwritten below by WeightNotNormalized; the copy's Weight
-            // keeps the normalised value.
+            // keeps the normalised value, copied on its own.
             Expert expert = new Expert(this.Name, this.Enabled, this.Weight);
+            expert.Weight = this.Weight;
             expert.Id = this.Id;
             expert.Matrices = this.Matrices?.Clone();
             expert.LastModifyDatetime = this.LastModifyDatetime;

@@ -488,8 +488,8 @@ namespace ObleRo.GroupDecision
                             if (j < k){
                                 double sumJk = 0;
                                 // Index n walks all experts, while weights were built only from
-                                // experts that hold this matrix; the two line up only when every
-                                // expert has it.
+                                // experts that hold this matrix, so m counts those experts.
+                                int m = 0;
                                 for (int n = 0; n < aggregateData.Count; n++){
                                     JudgementMatrix4Calc other = GetMatrixFromExperts(aggregateData,
                                         aggregateData[n].Id, upperElementId, ownerClusterId);
@@ -497,10 +497,11 @@ namespace ObleRo.GroupDecision
                                     // not redistributed among the others.
                                     if (other != null) {
                                         if (isLevelMean){
-                                            sumJk += EvenAnd129Converter.GetEvenFrom129(other.InnerMatrix[j][k]) * weights[n];
+                                            sumJk += EvenAnd129Converter.GetEvenFrom129(other.InnerMatrix[j][k]) * weights[m];
                                         } else {
-                                            sumJk += other.InnerMatrix[j][k] * weights[n];
+                                            sumJk += other.InnerMatrix[j][k] * weights[m];
                                         }
+                                        m++;
                                     }
                                 }
                                 if (isLevelMean){

@@ -107,6 +107,7 @@ namespace ObleRo.Algorithm
                         errorList.Add(item);
                     }
                 }
+                SetCtrlSettingData();
                 #endregion 解析模型数据
             }
 

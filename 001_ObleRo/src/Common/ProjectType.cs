@@ -21,5 +21,21 @@ namespace ObleRo.Common
         /// 完整功能ANP项目
         /// </summary>
         VelsabexFull=3,
+        /// <summary>
+        /// 无模型类型的项目文件
+        /// </summary>
+        NO_TYPE=4,
+        /// <summary>
+        /// 只有网络模型的项目文件
+        /// </summary>
+        VELSABEX_ONLY=5,
+        /// <summary>
+        /// 网络模型和KPI混合的项目文件
+        /// </summary>
+        VELSABEX_KPI=6,
+        /// <summary>
+        /// 只有KPI的项目文件
+        /// </summary>
+        KPI_ONLY=7,
     }
 }

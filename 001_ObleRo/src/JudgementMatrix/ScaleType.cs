@@ -24,6 +24,22 @@ namespace ObleRo.JudgementMatrix
         /// <summary>
         /// 互补互反标度
         /// </summary>
-        Complemental = 4
+        Complemental = 4,
+        /// <summary>
+        /// 项目文件中的标度类型：相等
+        /// </summary>
+        EQUAL = 5,
+        /// <summary>
+        /// 项目文件中的标度类型：一般
+        /// </summary>
+        GENERAL = 6,
+        /// <summary>
+        /// 项目文件中的标度类型：一般(负向)
+        /// </summary>
+        GENERAL_NEGATIVE = 7,
+        /// <summary>
+        /// 项目文件中的标度类型：8级网络标度
+        /// </summary>
+        BRITEREL_NET_8 = 8
     }
 }

@@ -365,10 +365,6 @@ levelNumberOfMatrixType, object aboutString, object compareString, object andStr
         [MethodImpl(MethodImplOptions.NoInlining)]
         public SurveyTextGenerator()
         {
-            // The instance setup runs before the second call, which receives the constructed
-            // object.
-            InitializeInstance();
-            Sb4lFJTvq8LLVTWZE7G(this);
         }
 
         #region 辅助方法
@@ -376,7 +372,6 @@ levelNumberOfMatrixType, object aboutString, object compareString, object andStr
         [MethodImpl(MethodImplOptions.NoInlining)]
         static SurveyTextGenerator()
         {
-            InitializeType();
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string GetString(int id)
@@ -399,16 +394,6 @@ levelNumberOfMatrixType, object aboutString, object compareString, object andStr
         internal static object GetElement2Name(object o)
         {
             return ((PairwiseInformation)o).Element2Name;
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void InitializeInstance()
-        {
-            cJxwT5Abi5ieaPFhYb.VGBw0HDkD6ecRxNgrT.vfTr6dkz7QwBp();
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static void InitializeType()
-        {
-            UiZbhHFOiKbiAyA353.lp9dednsjcYpSNSMcl.kLjw4iIsCLsZtxc4lksN0j();
         }
         #endregion
 

@@ -17,7 +17,6 @@ public List<QuestionTypeSelectionItem> ItemsOfQuesTypeSelection { get; set; }
 
 public IdTextPairWithQuestionType(string id, string text, string prefix, QuestionType quesType)
 {
-HcSXiPoUb8q4F4hJetD(this);
 Id = id;
 Text = text;
 Prefix = prefix;

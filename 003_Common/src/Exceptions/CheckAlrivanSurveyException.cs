@@ -10,9 +10,8 @@ public List<string> Errors { get; set; }
 /// <summary>
 /// Errors stays null with this constructor; callers reading Errors must check for null.
 /// </summary>
-public CheckAlrivanSurveyException(string message)
+public CheckAlrivanSurveyException(string message) : base(message)
 {
-d97aPuouNsiSpKTokSm(this, message);
 }
 
 /// <summary>

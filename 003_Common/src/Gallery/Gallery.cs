@@ -21,7 +21,6 @@ public bool IsSystemGallery { get; set; }
 
 public Gallery()
 {
-lpc0tdogb2vEa6vbFpA(this);
 // Shapes starts as an empty list, so AddShape and callers can append without a null check.
 Shapes = new List<ShapeInfo>();
 }

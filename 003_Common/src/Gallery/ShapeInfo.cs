@@ -26,7 +26,6 @@ public string ContentBase64 { get; set; }
 
 public ShapeInfo(string nameZh, string nameEn, string tooltip, string geo, bool useGeometry, string contentBase64, ImageSource content)
 {
-ad4jSTowRZictSi3x5p(this);
 NameZh = nameZh;
 NameEn = nameEn;
 Tooltip = tooltip;

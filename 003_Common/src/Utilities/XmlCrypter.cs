@@ -350,12 +350,12 @@ namespace Common.Utilities
                     if (isUserGallery)
                     {
                         if (!s.Equals(PresetFileHeaderString.USER_GALLERY))
-                            throw new GalleryTypeWrongException(GalleryTypeWrongType.NOT_PERSONAL_SCENARIO, filename, "");
+                            throw new GalleryTypeWrongException(GalleryTypeWrongType.User, filename, "");
                     }
                     else
                     {
                         if (!s.Equals(PresetFileHeaderString.GALLERY))
-                            throw new GalleryTypeWrongException(GalleryTypeWrongType.NOT_ENCRT_SCENARIO, filename, "");
+                            throw new GalleryTypeWrongException(GalleryTypeWrongType.System, filename, "");
                     }
 
                     plainString = xmlString.Substring(0, xmlString.Length - 3);

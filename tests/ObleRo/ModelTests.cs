@@ -15,7 +15,7 @@ namespace Tests.ObleRo
 {
     public class ModelTests
     {
-        private static readonly string Models = Path.Combine(Path.GetDirectoryName(typeof(ModelTests).Assembly.Location), "models");
+        private static readonly string Models = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "models");
         private static readonly List<JudgementMatrix4Calc> NoAggregation = new List<JudgementMatrix4Calc>();
 
         private static void Fill(IEnumerable<JudgementMatrix> matrices, Dictionary<string, double> judgements)

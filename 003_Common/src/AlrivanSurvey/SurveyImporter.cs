@@ -330,10 +330,9 @@ namespace Common.AlrivanSurvey
                         }
 
                         // A value of 0 on either side, or the -1 "no answer" marker, cannot give a
-                        // ratio. Any magnitude at or below 1e-06 is treated as missing and stored
-                        // as -1. The -1 marker itself passes the abs test, so it goes to
-                        // Reciprocal as is.
-                        if (Math.Abs(curentV) > 1e-06 && Math.Abs(childV) > 1e-06)
+                        // ratio. Any value at or below 1e-06, the marker included, is treated as
+                        // missing and stored as -1.
+                        if (curentV > 1e-06 && childV > 1e-06)
                         {
                             // The two proportion shares are converted into a scale value bounded
                             // by the scale's level count, unless canLargeThanScaleLimit allows

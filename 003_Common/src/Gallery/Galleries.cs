@@ -1,5 +1,6 @@
 using ObleRo.Extensions;
 using ObleRo.Utilities;
+using Common.Utilities;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,45 @@ namespace Common.Gallery
         private List<string> _userGalleriesFileList;
         private List<Gallery> _sysGalleries;
         private List<Gallery> _userGalleries;
+
+        /// <summary>
+        /// 画廊文件的根元素名和文件头
+        /// </summary>
+        private const string GalleryRootElementName = "GalleryFile";
+        private const string GalleryFileHeader = "Gallery";
+
+        /// <summary>
+        /// 读取系统画廊和用户画廊文件夹中扩展名为extName(含".")的全部画廊文件；无法读取的文件被跳过。
+        /// </summary>
+        public Galleries(string systemGalleriesPath, string userGalleriesPath, string extName, string key, byte[] iv)
+        {
+            _systemGalleriesPath = systemGalleriesPath;
+            _userGalleriesPath = userGalleriesPath;
+            _extName = extName;
+            _systemGalleriesFileList = new List<string>();
+            _userGalleriesFileList = new List<string>();
+            _sysGalleries = new List<Gallery>();
+            _userGalleries = new List<Gallery>();
+
+            GetGalleriesFileList();
+            foreach (var file in _systemGalleriesFileList)
+                LoadGallery(file, key, iv, true, _sysGalleries);
+            foreach (var file in _userGalleriesFileList)
+                LoadGallery(file, key, iv, false, _userGalleries);
+        }
+
+        private void LoadGallery(string filename, string key, byte[] iv, bool isSysGallery, List<Gallery> galleries)
+        {
+            try
+            {
+                var gallery = GetShapeInfoFromXmlString(GetDecryptedStringFromXml(filename, key, iv, true, !isSysGallery), isSysGallery);
+                if (gallery != null)
+                    galleries.Add(gallery);
+            }
+            catch (Exception)
+            {
+            }
+        }
 
         public List<Gallery> SysGalleriesList
         {
@@ -107,6 +147,8 @@ namespace Common.Gallery
             string picBase64 = null,
             bool isGallery = false, bool isUserGallery = false)
         {
+            XmlCrypter.EncryptXmlStringAndSave(xmlString, GalleryFileHeader, GalleryRootElementName, key, iv, saveFilename,
+                picSize, picBase64, isGallery, isUserGallery);
         }
 
         /// <summary>
@@ -120,7 +162,8 @@ namespace Common.Gallery
             string key, byte[] iv,
             bool isGallery = false, bool isUserGallery = false)
         {
-            return "";
+            return XmlCrypter.GetDecryptedStringFromXml(filename, GalleryFileHeader, GalleryRootElementName, key, iv,
+                isGallery, isUserGallery);
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Diagnostics.CodeAnalysis;
 using System.Net;
 using System.Net.Mail;
@@ -8,7 +9,8 @@ namespace Common.Net
 {
     public class Email
     {
-        static readonly string _smtpServer = "smtp.mail.example";
+        // The host can be named by the application's config: <appSettings><add key="SmtpServer" value="…"/>.
+        static readonly string _smtpServer = ConfigurationManager.AppSettings["SmtpServer"] ?? "smtp.mail.example";
         static readonly string _supportMailAddress = "support@mail.example";
 
         static readonly string _supportAgentEmailAddress = "support-agent@mail.example";

@@ -130,7 +130,7 @@ namespace Common.Settings
                 // Carica la lista dall'xml
                 ReadRecentFilesList();
                 // Pulizia
-                xmlDoc["Config"]["List"].InnerText = "";
+                xmlDoc["Config"]["List"].InnerText = "0";
 
                 // The in-memory list keeps its entries; only the XML nodes are emptied.
                 StringBuilder str = new StringBuilder();

@@ -34,7 +34,7 @@ namespace Common.Utilities
 
             // Construct XML file
             string savedXmlString = "<" + rootElementName + ">"
-                + fileHeaderString
+                + "<" + XmlElementText.FILE_HEADER_STRING + ">" + fileHeaderString + "</" + XmlElementText.FILE_HEADER_STRING + ">"
                 + "</" + rootElementName + ">";
 
             var xDoc = new XmlDocument();
@@ -97,7 +97,7 @@ namespace Common.Utilities
 
             // Construct XML file
             string savedXmlString = "<" + rootElementName + ">"
-                + fileHeaderString
+                + "<" + XmlElementText.FILE_HEADER_STRING + ">" + fileHeaderString + "</" + XmlElementText.FILE_HEADER_STRING + ">"
                 + "</" + rootElementName + ">";
 
             var xDoc = new XmlDocument();

@@ -11,6 +11,7 @@ using System.Windows.Markup;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using FensaZa.DataStructure;
+using Common.Utilities;
 using Telerik.Charting;
 using Telerik.Windows.Controls.ChartView;
 using Telerik.Windows.Media.Imaging;
@@ -210,6 +211,7 @@ namespace FensaZa
 			// The track-ball readout shows the name, a full-width colon and the value, all in the
 			// series colour.
 			series.TrackBallInfoTemplate = dt;
+			series.DataBindingComplete += ChartSeries_OnDataBindingComplete;
 			series.ItemsSource = dataSource;
 			return series;
 		}

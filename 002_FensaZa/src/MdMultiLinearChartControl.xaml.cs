@@ -261,7 +261,7 @@ namespace FensaZa
 					            } ;
 					series.LabelDefinitions.Add( label ) ;
 
-					Binding bindCombine = new Binding( "LineCombineMode" ) ;
+					Binding bindCombine = new Binding( "BarCombineMode" ) ;
 					series.SetBinding( CategoricalSeries.CombineModeProperty , bindCombine ) ;
 
 					series.LegendSettings = new SeriesLegendSettings() ;

@@ -15,7 +15,7 @@ using System.CodeDom.Compiler;
 
 namespace FensaZa
 {
-    public partial class MdRangeChartControl : UserControl, System.Windows.Markup.IComponentConnector
+    public partial class MdRangeChartControl : UserControl
     {
         public bool _showLabel;
         private bool _horizonalBar;
@@ -23,12 +23,10 @@ namespace FensaZa
         private double _fontSize;
         private CartesianSeries _barSeries;
         private ChartPalette _palette;
-        private readonly MdSingleBarChartViewModel _viewModel;
+        private readonly MdRangeChartControlViewModel _viewModel;
         private List<RangeData> _data;
         private List<RangeData> _dataCurrent;
         private ChartProp _chartProp;
-        internal Telerik.Windows.Controls.RadCartesianChart ChartMain;
-        private bool _contentLoaded;
 
         public List<RangeData> Data
         {
@@ -41,7 +39,7 @@ namespace FensaZa
 
                 foreach (var d in _data)
                 {
-                    var rangeData = new RangeData(d.Id, d.Name, d.Minmum, d.Maximum, d.Color, false);
+                    var rangeData = new RangeData(d.Id, d.Name, d.Minmum, d.Maximum, d.Color, d.IsDecreasing);
                     _dataCurrent.Add(rangeData);
                 }
                 ChartMain.Series.Clear();
@@ -91,7 +89,7 @@ namespace FensaZa
 
             MemoryStream xaml = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(
     @"<DataTemplate xmlns=""http://schemas.microsoft.com/winfx/2006/xaml/presentation""
-                 xmlns:x=""http://schemas.microsoft.com/winfx/2006/xaml1""
+                 xmlns:x=""http://schemas.microsoft.com/winfx/2006/xaml""
                  xmlns:telerikInternal=""clr-namespace:Telerik.Windows.Controls.Chart;assembly=Telerik.Windows.Controls.Chart"">
                     <Grid Margin=""{Binding Converter={x:Static telerikInternal:StackedSeriesMarginCalculator.Instance}}""
                           ClipToBounds = ""False"">
@@ -240,7 +238,6 @@ namespace FensaZa
             this._showLabel = true;
             this._fontFamily = "Times New Roman";
             this._fontSize = 10.0;
-            Attach(this);
             InitializeComponent();
             this._palette = Telerik.Windows.Controls.ChartView.ChartPalettes.Material;
             this._chartProp = new ChartProp();
@@ -249,7 +246,7 @@ namespace FensaZa
             this._dataCurrent = new List<RangeData>();
             this._barSeries.ShowLabels = true;
             this._barSeries.DataContext = _dataCurrent;
-            this._viewModel = (MdSingleBarChartViewModel)this.DataContext;
+            this._viewModel = (MdRangeChartControlViewModel)this.DataContext;
         }
 
         public void Sort(bool? descend = true)
@@ -260,7 +257,7 @@ namespace FensaZa
 
             foreach (var d in _data)
             {
-                var rangeData = new RangeData(d.Id, d.Name, d.Minmum, d.Maximum, d.Color, false);
+                var rangeData = new RangeData(d.Id, d.Name, d.Minmum, d.Maximum, d.Color, d.IsDecreasing);
                 sorted.Add(rangeData);
             }
 
@@ -310,7 +307,7 @@ namespace FensaZa
                 sorted = new List<RangeData>(_data.Count);
                 foreach (var d in _data)
                 {
-                    var rangeData = new RangeData(d.Id, d.Name, d.Minmum, d.Maximum, d.Color, false);
+                    var rangeData = new RangeData(d.Id, d.Name, d.Minmum, d.Maximum, d.Color, d.IsDecreasing);
                     sorted.Add(rangeData);
                 }
                 _dataCurrent = sorted;
@@ -352,41 +349,6 @@ namespace FensaZa
             using (Stream stream = File.Open(filename, FileMode.Create))
             {
                 this.ChartMain.ExportToImage(stream, new System.Windows.Media.Imaging.PngBitmapEncoder());
-            }
-        }
-
-        /// <summary>
-        /// InitializeComponent
-        /// </summary>
-        [GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        public void InitializeComponent()
-        {
-            if (_contentLoaded)
-            {
-                return;
-            }
-            _contentLoaded = true;
-            System.Uri resourceLocater = new System.Uri("/FensaZa;component/mdsinglebarchartcontrol.xaml", System.UriKind.Relative);
-            System.Windows.Application.LoadComponent(this, resourceLocater);
-
-        }
-
-        /// <summary>
-        /// Connect
-        /// </summary>
-        [GeneratedCodeAttribute("PresentationBuildTasks", "4.0.0.0")]
-        [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Never)]
-        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
-        {
-            if (connectionId == 1)
-            {
-                this.ChartMain = ((Telerik.Windows.Controls.RadCartesianChart)(target));
-            }
-            else
-            {
-                this._contentLoaded = true;
             }
         }
     }

@@ -12,7 +12,6 @@ using System.Windows.Media;
 using System.Windows.Media.Imaging;
 using Telerik.Charting;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.Animation;
 using Telerik.Windows.Controls.ChartView;
 using Telerik.Windows.Media.Imaging;
 using ChartPalette = Telerik.Windows.Controls.ChartView.ChartPalette;

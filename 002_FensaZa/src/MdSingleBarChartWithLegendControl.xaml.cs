@@ -38,6 +38,11 @@ namespace FensaZa
 
         private readonly MdSingleBarChartWithLegendViewModel _viewModel;
 
+        /// <summary>
+        /// 数据点的模板
+        /// </summary>
+        private const string DataTemplateStringChart = XAMLCollection.LABEL_MAIN;
+
         #endregion
 
 

@@ -1,9 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Media;
-using FensaZa.Annotations;
+using Common.Annotations;
 
 namespace FensaZa.DataStructure {
     /// <summary>
@@ -77,7 +78,47 @@ namespace FensaZa.DataStructure {
             Id = id;
             Name = name;
             Minmum = min;
-            Maximum max_placeholder_removed;
+            Maximum = max;
+            _color = color;
+            IsDecreasing = isDecreasing;
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
+        }
+
+        /// <summary>
+        /// 按偏差(最大值与最小值之差)比较
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            var other = (RangeData)obj;
+            return (Maximum - Minmum).CompareTo(other.Maximum - other.Minmum);
+        }
+    }
+
+    /// <summary>
+    /// 按偏差从大到小排序
+    /// </summary>
+    public class RangeDescentComparer : IComparer<RangeData>
+    {
+        public int Compare(RangeData x, RangeData y)
+        {
+            return y.CompareTo(x);
+        }
+    }
+
+    /// <summary>
+    /// 按偏差从小到大排序
+    /// </summary>
+    public class RangeAscentComparer : IComparer<RangeData>
+    {
+        public int Compare(RangeData x, RangeData y)
+        {
+            return x.CompareTo(y);
         }
     }
 }

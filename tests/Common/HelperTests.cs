@@ -11,6 +11,9 @@ using Common.Utilities;
 using ObleRo.Common;
 using Xunit;
 
+// Some tests change process-wide state (HOME, the working folder), so no two tests run at once.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests.Common
 {
     public class HelperTests

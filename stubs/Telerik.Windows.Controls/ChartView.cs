@@ -127,8 +127,6 @@ namespace Telerik.Windows.Controls
 
     public class LegendItem
     {
-        public string Title { get; set; }
-        public Brush MarkerFill { get; set; }
     }
 
     public class LegendItemCollection : ObservableCollection<LegendItem>
@@ -147,11 +145,9 @@ namespace Telerik.Windows.Controls.ChartView
         public PaletteEntry(Brush fill)
         {
             Fill = fill;
-            Stroke = fill;
         }
 
         public Brush Fill { get; set; }
-        public Brush Stroke { get; set; }
     }
 
     public class ChartPalette
@@ -206,12 +202,11 @@ namespace Telerik.Windows.Controls.ChartView
     }
 
     /// <summary>
-    /// Reads a value of a data item; in XAML a plain property name.
+    /// Names the data item property a series reads; in XAML a plain property name.
     /// </summary>
     [TypeConverter(typeof(DataPointBindingConverter))]
     public abstract class DataPointBinding
     {
-        public abstract object GetValue(object instance);
     }
 
     public class PropertyNameDataPointBinding : DataPointBinding
@@ -222,11 +217,6 @@ namespace Telerik.Windows.Controls.ChartView
         }
 
         public string PropertyName { get; set; }
-
-        public override object GetValue(object instance)
-        {
-            return instance?.GetType().GetProperty(PropertyName)?.GetValue(instance);
-        }
     }
 
     public class DataPointBindingConverter : TypeConverter
@@ -443,7 +433,6 @@ namespace Telerik.Windows.Controls.ChartView
     public class DataPointInfo
     {
         public DataPoint DataPoint { get; set; }
-        public ChartSeries Series { get; set; }
     }
 
     public class ChartDataContext

@@ -59,7 +59,9 @@ namespace Tests.ObleRo
 
             var mc = jm.AdjustMatrix(method);
 
-            Assert.True(mc.CalWeightiness() < 0.1);
+            // the results handed back describe the adjusted matrix
+            Assert.True(mc.CR < 0.1);
+            Assert.Equal(mc.CR, mc.CalWeightiness(), 9);
             Assert.Equal(1.0, mc.InnerMatrix[0][1] * mc.InnerMatrix[1][0], 6);
         }
 

@@ -79,11 +79,14 @@ namespace Tests.ObleRo
         {
             var parser = new ModelParser(ProjectType.VelsabexFull, Path.Combine(Models, "network.xml"), true, 18, 18, 18, 2);
             Assert.Empty(parser.CheckAll(true));
+            // a second check gives the same matrices as the first
+            Assert.Empty(parser.CheckAll(true));
             var model = parser.VelsabexModelData;
             var network = model.Networks.Single();
             Assert.Equal(NetworkType.InnerDependenceCyclic, network.StructureType);
 
             JudgementMatrices matrices = parser.GenMatrices(MinimumChangePrecise.Low);
+            Assert.Equal(6, matrices.NetworkNodeMatrices.Sum(n => n.Matrices.Count));
             var judgements = new Dictionary<string, double>
             {
                 { "K1|K1|K2", 1 },
@@ -167,6 +170,55 @@ namespace Tests.ObleRo
             Assert.Equal(new[] { 0.3, 0.3, 0.4 }, sinks.Select(row => Math.Round(row[0], 9)));
             Assert.Equal(newHierarchy[0][0], newHierarchy[1][0], 9);
             Assert.Throws<InvalidateMatrixDataException>(() => LimitMatrixCalculator.CalcLimitMatrixSinks(NetworkType.Unknown, new double[0][]));
+        }
+
+        [Fact]
+        public void CyclicLimitsAverageOnePeriod()
+        {
+            // two clusters that only depend on each other: the powers alternate with period 2
+            double[][] m =
+            {
+                new[] { 0, 0, 0.75, 0.333333333333, 0.5 },
+                new[] { 0, 0, 0.25, 0.666666666667, 0.5 },
+                new[] { 0.296961331212, 0.209843523101, 0, 0, 0 },
+                new[] { 0.163424118566, 0.549945607298, 0, 0, 0 },
+                new[] { 0.539614550221, 0.240210869601, 0, 0, 0 },
+            };
+
+            var limit = LimitMatrixCalculator.CalcLimitMatrixStandard(m, true, out bool isHierarchy, out int cycles);
+            var weights = LimitMatrixCalculator.CalcWeightsFromLimitMatrix(limit, isHierarchy, new List<int> { 0, 1, 2, 3, 4 });
+
+            Assert.Equal(2, cycles);
+            Assert.Equal(new[] { 0.252136, 0.247864, 0.126887, 0.177517, 0.195596 }, weights.Select(w => Math.Round(w, 6)));
+        }
+
+        [Fact]
+        public void NetworkWeightsTakeTheBottomRowsFirstNonZeroColumn()
+        {
+            double[][] limit = { new[] { 0, 0.3 }, new[] { 1, 0.7 } };
+
+            Assert.Equal(new double[] { 0, 1 }, LimitMatrixCalculator.CalcWeightsFromLimitMatrix(limit, false, null));
+        }
+
+        [Fact]
+        public void RefinedHierarchyKeepsTheCyclicShare()
+        {
+            // nodes 0 and 1 form the cyclic block, 2 to 4 hang below it
+            double[][] m =
+            {
+                new[] { 0.3, 0.6, 0, 0, 0 },
+                new[] { 0.5, 0.4, 0, 0, 0 },
+                new[] { 0.2, 0, 0, 0, 0 },
+                new[] { 0, 0, 0.7, 0, 0 },
+                new[] { 0, 0, 0.3, 0, 0 },
+            };
+
+            foreach (bool refine in new[] { false, true })
+            {
+                var limit = LimitMatrixCalculator.CalcLimitMatrixNewHierarchy(NetworkType.InnerDependenceHierarchical, m, refine);
+                Assert.Equal(0.5, limit[0][0] + limit[1][0], 6);
+                Assert.Equal(1.0, limit.Sum(row => row[0]), 6);
+            }
         }
 
         private const string Head = "<Root><RootProject>Velsabex</RootProject><BottomData><CtrlLayerElements>"

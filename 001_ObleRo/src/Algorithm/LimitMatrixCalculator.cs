@@ -99,8 +99,8 @@ namespace ObleRo.Algorithm
             double[][] res = null;
 
             // For an irreducible matrix the powers settle to one limit, so only up to n-1 further
-            // products are compared. Reaching the end without meeting the tolerance still returns
-            // the last power.
+            // products are compared. Reaching the end without meeting the tolerance means the
+            // powers cycle, so the period search below takes over.
             if (MatrixCalculator.IsMatrixIrreducible(matrix))
             {
                 for (int i = 0; i < n - 1; i++)
@@ -117,11 +117,6 @@ namespace ObleRo.Algorithm
                         return res;
                     }
                 }
-
-                res = (double[][])MatrixCalculator.Normalize(matrixList[matrixList.Count - 1]);
-                res = (double[][])MatrixCalculator.NormalizeAllColumn(res);
-                cycleTimes = -1;
-                return res;
             }
 
             // Reducible matrices may oscillate, so up to 1000 successive powers are kept. Each new
@@ -239,7 +234,7 @@ namespace ObleRo.Algorithm
                             break;
                         }
                     }
-                    if (maxColumn > 0)
+                    if (maxColumn >= 0)
                     {
                         break;
                     }
@@ -591,16 +586,16 @@ namespace ObleRo.Algorithm
                 double difference = 1;
                 double[][] b1Normal = MatrixCalculator.MatrixClone(b1);
                 double[][] z = null;
-                // The loop iterates B = B·limit(C) + limit(S)·B until the column-scaled change
-                // falls to 1e-12, with a cap of 1000 rounds.
+                // The loop iterates B = B·limit(C) + limit(S)·B, normalised each round, until the
+                // column-scaled change falls to 1e-12, with a cap of 1000 rounds.
                 for (int i = 0; difference > 1e-12 && i < 1000; i++)
                 {
                     z = (double[][])MatrixCalculator.Add((double[][])MatrixCalculator.Multi(b1Normal, limitC),
                         (double[][])MatrixCalculator.Multi(limitS3, b1Normal));
                     difference = LimitMatrixCalculator.DistanceOfColumns(b1Normal, z, LimitMatrixCalculator.ColumnScaleType.Column);
-                    b1Normal = MatrixCalculator.MatrixClone(z);
+                    b1Normal = (double[][])MatrixCalculator.Normalize(z);
                 }
-                b1 = z;
+                b1 = b1Normal;
             }
 
             double[][] brock = MatrixCalculator.InitMatrix(n, n, true);

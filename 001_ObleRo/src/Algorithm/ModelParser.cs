@@ -2035,6 +2035,8 @@ namespace ObleRo.Algorithm
             {
                 foreach (var node in theNetwork.Nodes)
                 {
+                    // Each check builds the sets anew, so a second check gives the same matrices.
+                    node.AbsorbedElements.Clear();
                     var connectedIt = new List<ModelElement>();
 
                     // A type 902 connection links its two ends in both directions. A type 901
@@ -2116,6 +2118,7 @@ namespace ObleRo.Algorithm
                 // here as a cluster link.
                 foreach (var nodeCluster in theNetwork.Clusters)
                 {
+                    nodeCluster.AbsorbedElements.Clear();
                     var anySet = new AbsorbedSet(nodeCluster);
                     anySet.ClusterId = "";
                     anySet.SetType = AbsorbedSetType.Cluster;

@@ -493,8 +493,8 @@ namespace ObleRo.GroupDecision
                                 for (int n = 0; n < aggregateData.Count; n++){
                                     JudgementMatrix4Calc other = GetMatrixFromExperts(aggregateData,
                                         aggregateData[n].Id, upperElementId, ownerClusterId);
-                                    // An expert without this matrix is skipped, so its share is
-                                    // not redistributed among the others.
+                                    // An expert without this matrix is skipped; the weights were
+                                    // normalised over the experts that hold it.
                                     if (other != null) {
                                         if (isLevelMean){
                                             sumJk += EvenAnd129Converter.GetEvenFrom129(other.InnerMatrix[j][k]) * weights[m];

@@ -1098,6 +1098,8 @@ namespace ObleRo.JudgementMatrix
                 case AdjustMethod.MinimumChange:
                     _adjustAlgorithm = MatrixAdjustAlgorithm.IntervalNumber;
                     ret = AdjustIntervalNumber(paras);
+                    // The public results are recomputed so they describe the adjusted matrix.
+                    this.CalWeightiness(matrixCalcMethod, emPrecise);
                     break;
                 case AdjustMethod.OptimalDirection:
                     _adjustAlgorithm = MatrixAdjustAlgorithm.OptimalDirection;

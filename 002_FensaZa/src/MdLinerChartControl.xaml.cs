@@ -666,7 +666,7 @@ namespace FensaZa
 					sb.Append(info.NetworkName + "：" + info.ValString);
 				}
 			}
-			
+			e.Header = sb.ToString();
 		}
 	}
 }

@@ -11,7 +11,6 @@ using Telerik.Windows.Controls.ChartView;
 using Telerik.Windows.Media.Imaging;
 using FensaZa.DataStructure;
 using Telerik.Charting;
-using System.CodeDom.Compiler;
 
 namespace FensaZa
 {

@@ -21,13 +21,13 @@ using Telerik.Windows.Controls.ChartView;
 
 namespace Telerik.Charting
 {
-    public enum ChartSeriesCombineMode { None, Cluster, Stack, Stack100 }
+    public enum ChartSeriesCombineMode { Cluster, Stack, Stack100 }
 
-    public enum AxisLabelFitMode { None, MultiLine, Rotate }
+    public enum AxisLabelFitMode { Rotate }
 
-    public enum GridLineVisibility { None, X, Y, XY }
+    public enum GridLineVisibility { X, Y }
 
-    public enum AxisHorizontalLocation { Left, Right }
+    public enum AxisHorizontalLocation { Right }
 }
 
 namespace Telerik.Windows.Controls
@@ -93,9 +93,9 @@ namespace Telerik.Windows.Controls
             set { SetValue(GridProperty, value); }
         }
 
-        public PresenterCollection<CartesianSeries> Series { get; set; }
+        public PresenterCollection<CartesianSeries> Series { get; }
 
-        public ChartBehaviorCollection Behaviors { get; set; }
+        public ChartBehaviorCollection Behaviors { get; }
 
         public LegendItemCollection LegendItems { get; private set; }
     }
@@ -108,7 +108,7 @@ namespace Telerik.Windows.Controls
             Series = new PresenterCollection<PieSeries>();
         }
 
-        public PresenterCollection<PieSeries> Series { get; set; }
+        public PresenterCollection<PieSeries> Series { get; }
 
         public ChartSmartLabelsStrategyBase SmartLabelsStrategy { get; set; }
     }
@@ -157,8 +157,6 @@ namespace Telerik.Windows.Controls.ChartView
             GlobalEntries = new Collection<PaletteEntry>();
         }
 
-        public string Name { get; set; }
-
         public Collection<PaletteEntry> GlobalEntries { get; private set; }
     }
 
@@ -167,9 +165,9 @@ namespace Telerik.Windows.Controls.ChartView
     /// </summary>
     public static class ChartPalettes
     {
-        private static ChartPalette Create(string name, params string[] colors)
+        private static ChartPalette Create(params string[] colors)
         {
-            var palette = new ChartPalette { Name = name };
+            var palette = new ChartPalette();
             foreach (string color in colors)
             {
                 var brush = new SolidColorBrush((Color)ColorConverter.ConvertFromString(color));
@@ -179,26 +177,26 @@ namespace Telerik.Windows.Controls.ChartView
             return palette;
         }
 
-        public static readonly ChartPalette Arctic = Create("Arctic", "#FF4D8DC6", "#FF93C7E9", "#FF2F5D8A", "#FFB8DBEF");
-        public static readonly ChartPalette Autumn = Create("Autumn", "#FFC0504D", "#FFF79646", "#FF9BBB59", "#FF8C6239");
-        public static readonly ChartPalette Cold = Create("Cold", "#FF1F4E79", "#FF2E75B6", "#FF9DC3E6", "#FF5B9BD5");
-        public static readonly ChartPalette Flower = Create("Flower", "#FFE06C9F", "#FFB66DFF", "#FFF4A6C4", "#FF8E44AD");
-        public static readonly ChartPalette Forest = Create("Forest", "#FF2E7D32", "#FF66BB6A", "#FF8D6E63", "#FFA5D6A7");
-        public static readonly ChartPalette Grayscale = Create("Grayscale", "#FF333333", "#FF666666", "#FF999999", "#FFCCCCCC");
-        public static readonly ChartPalette Ground = Create("Ground", "#FF795548", "#FFA1887F", "#FF5D4037", "#FFD7CCC8");
-        public static readonly ChartPalette Green = Create("Green", "#FF1B5E20", "#FF43A047", "#FF81C784", "#FFC8E6C9");
-        public static readonly ChartPalette Lilac = Create("Lilac", "#FF7E57C2", "#FFB39DDB", "#FF5E35B1", "#FFD1C4E9");
-        public static readonly ChartPalette Material = Create("Material", "#FF2196F3", "#FFF44336", "#FF4CAF50", "#FFFFC107", "#FF9C27B0");
-        public static readonly ChartPalette Natural = Create("Natural", "#FF8BC34A", "#FFCDDC39", "#FF795548", "#FFFF9800");
-        public static readonly ChartPalette Office2013 = Create("Office2013", "#FF5B9BD5", "#FFED7D31", "#FFA5A5A5", "#FFFFC000", "#FF4472C4");
-        public static readonly ChartPalette Office2016 = Create("Office2016", "#FF4472C4", "#FFED7D31", "#FFA5A5A5", "#FFFFC000", "#FF5B9BD5");
-        public static readonly ChartPalette Pastel = Create("Pastel", "#FFAEC6CF", "#FFFFB347", "#FFB39EB5", "#FF77DD77");
-        public static readonly ChartPalette Rainbow = Create("Rainbow", "#FFE53935", "#FFFB8C00", "#FFFDD835", "#FF43A047", "#FF1E88E5");
-        public static readonly ChartPalette Spring = Create("Spring", "#FF66BB6A", "#FFFFEE58", "#FFF06292", "#FF4FC3F7");
-        public static readonly ChartPalette Summer = Create("Summer", "#FFFFCA28", "#FFFF7043", "#FF26C6DA", "#FF9CCC65");
-        public static readonly ChartPalette VisualStudio2013 = Create("VisualStudio2013", "#FF68217A", "#FF007ACC", "#FF1E1E1E", "#FFCA5100");
-        public static readonly ChartPalette Warm = Create("Warm", "#FFD84315", "#FFFF8F00", "#FFFFD54F", "#FFBF360C");
-        public static readonly ChartPalette Windows8 = Create("Windows8", "#FF0078D7", "#FF00B294", "#FFE81123", "#FFFFB900");
+        public static readonly ChartPalette Arctic = Create("#FF4D8DC6", "#FF93C7E9", "#FF2F5D8A", "#FFB8DBEF");
+        public static readonly ChartPalette Autumn = Create("#FFC0504D", "#FFF79646", "#FF9BBB59", "#FF8C6239");
+        public static readonly ChartPalette Cold = Create("#FF1F4E79", "#FF2E75B6", "#FF9DC3E6", "#FF5B9BD5");
+        public static readonly ChartPalette Flower = Create("#FFE06C9F", "#FFB66DFF", "#FFF4A6C4", "#FF8E44AD");
+        public static readonly ChartPalette Forest = Create("#FF2E7D32", "#FF66BB6A", "#FF8D6E63", "#FFA5D6A7");
+        public static readonly ChartPalette Grayscale = Create("#FF333333", "#FF666666", "#FF999999", "#FFCCCCCC");
+        public static readonly ChartPalette Ground = Create("#FF795548", "#FFA1887F", "#FF5D4037", "#FFD7CCC8");
+        public static readonly ChartPalette Green = Create("#FF1B5E20", "#FF43A047", "#FF81C784", "#FFC8E6C9");
+        public static readonly ChartPalette Lilac = Create("#FF7E57C2", "#FFB39DDB", "#FF5E35B1", "#FFD1C4E9");
+        public static readonly ChartPalette Material = Create("#FF2196F3", "#FFF44336", "#FF4CAF50", "#FFFFC107", "#FF9C27B0");
+        public static readonly ChartPalette Natural = Create("#FF8BC34A", "#FFCDDC39", "#FF795548", "#FFFF9800");
+        public static readonly ChartPalette Office2013 = Create("#FF5B9BD5", "#FFED7D31", "#FFA5A5A5", "#FFFFC000", "#FF4472C4");
+        public static readonly ChartPalette Office2016 = Create("#FF4472C4", "#FFED7D31", "#FFA5A5A5", "#FFFFC000", "#FF5B9BD5");
+        public static readonly ChartPalette Pastel = Create("#FFAEC6CF", "#FFFFB347", "#FFB39EB5", "#FF77DD77");
+        public static readonly ChartPalette Rainbow = Create("#FFE53935", "#FFFB8C00", "#FFFDD835", "#FF43A047", "#FF1E88E5");
+        public static readonly ChartPalette Spring = Create("#FF66BB6A", "#FFFFEE58", "#FFF06292", "#FF4FC3F7");
+        public static readonly ChartPalette Summer = Create("#FFFFCA28", "#FFFF7043", "#FF26C6DA", "#FF9CCC65");
+        public static readonly ChartPalette VisualStudio2013 = Create("#FF68217A", "#FF007ACC", "#FF1E1E1E", "#FFCA5100");
+        public static readonly ChartPalette Warm = Create("#FFD84315", "#FFFF8F00", "#FFFFD54F", "#FFBF360C");
+        public static readonly ChartPalette Windows8 = Create("#FF0078D7", "#FF00B294", "#FFE81123", "#FFFFB900");
     }
 
     /// <summary>
@@ -213,10 +211,7 @@ namespace Telerik.Windows.Controls.ChartView
     {
         public PropertyNameDataPointBinding(string propertyName)
         {
-            PropertyName = propertyName;
         }
-
-        public string PropertyName { get; set; }
     }
 
     public class DataPointBindingConverter : TypeConverter
@@ -244,12 +239,6 @@ namespace Telerik.Windows.Controls.ChartView
     {
         public static readonly DependencyProperty TitleProperty =
             DependencyProperty.Register("Title", typeof(object), typeof(SeriesLegendSettings));
-
-        public object Title
-        {
-            get { return GetValue(TitleProperty); }
-            set { SetValue(TitleProperty, value); }
-        }
     }
 
     public abstract class ChartSeries : Control
@@ -298,7 +287,6 @@ namespace Telerik.Windows.Controls.ChartView
 
     public abstract class CartesianSeries : ChartSeries
     {
-        public CartesianAxis HorizontalAxis { get; set; }
         public CartesianAxis VerticalAxis { get; set; }
         public DataTemplate PointTemplate { get; set; }
     }
@@ -310,12 +298,6 @@ namespace Telerik.Windows.Controls.ChartView
 
         public DataPointBinding CategoryBinding { get; set; }
         public DataPointBinding ValueBinding { get; set; }
-
-        public ChartSeriesCombineMode CombineMode
-        {
-            get { return (ChartSeriesCombineMode)GetValue(CombineModeProperty); }
-            set { SetValue(CombineModeProperty, value); }
-        }
     }
 
     public class BarSeries : CategoricalSeries
@@ -427,45 +409,35 @@ namespace Telerik.Windows.Controls.ChartView
 
     public class DataPoint
     {
-        public object DataItem { get; set; }
+        public object DataItem { get; }
     }
 
     public class DataPointInfo
     {
-        public DataPoint DataPoint { get; set; }
+        public DataPoint DataPoint { get; }
     }
 
     public class ChartDataContext
     {
-        public ChartDataContext(Collection<DataPointInfo> dataPointInfos)
-        {
-            DataPointInfos = dataPointInfos;
-        }
-
-        public Collection<DataPointInfo> DataPointInfos { get; private set; }
+        public Collection<DataPointInfo> DataPointInfos { get; }
     }
 
     public class TrackBallInfoEventArgs : EventArgs
     {
-        public TrackBallInfoEventArgs(ChartDataContext context)
-        {
-            Context = context;
-        }
+        public ChartDataContext Context { get; }
 
-        public ChartDataContext Context { get; private set; }
+        /// <summary>
+        /// The text the track ball shows.
+        /// </summary>
+        public object Header { get; set; }
     }
 
+    /// <summary>
+    /// The renderer raises TrackInfoUpdated with the points under the track ball; the stand-in never does.
+    /// </summary>
     public class ChartTrackBallBehavior : ChartBehavior
     {
         public event EventHandler<TrackBallInfoEventArgs> TrackInfoUpdated;
-
-        /// <summary>
-        /// The renderer's hook: reports the points under the track ball.
-        /// </summary>
-        public void OnTrackInfoUpdated(TrackBallInfoEventArgs e)
-        {
-            TrackInfoUpdated?.Invoke(this, e);
-        }
     }
 
     public enum PieChartLabelsDisplayMode { Basic, Outside, SpiderUnaligned, SpiderAlignedInwards, SpiderAlignedOutwards }

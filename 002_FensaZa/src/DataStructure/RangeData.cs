@@ -85,16 +85,14 @@ namespace FensaZa.DataStructure {
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
+        protected virtual void OnPropertyChanged([CallerMemberName] string propertyName = null) {
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
 
         /// <summary>
         /// 按偏差(最大值与最小值之差)比较
         /// </summary>
-        public int CompareTo(object obj)
-        {
+        public int CompareTo(object obj) {
             var other = (RangeData)obj;
             return (Maximum - Minmum).CompareTo(other.Maximum - other.Minmum);
         }
@@ -103,10 +101,8 @@ namespace FensaZa.DataStructure {
     /// <summary>
     /// 按偏差从大到小排序
     /// </summary>
-    public class RangeDescentComparer : IComparer<RangeData>
-    {
-        public int Compare(RangeData x, RangeData y)
-        {
+    public class RangeDescentComparer : IComparer<RangeData> {
+        public int Compare(RangeData x, RangeData y) {
             return y.CompareTo(x);
         }
     }
@@ -114,10 +110,8 @@ namespace FensaZa.DataStructure {
     /// <summary>
     /// 按偏差从小到大排序
     /// </summary>
-    public class RangeAscentComparer : IComparer<RangeData>
-    {
-        public int Compare(RangeData x, RangeData y)
-        {
+    public class RangeAscentComparer : IComparer<RangeData> {
+        public int Compare(RangeData x, RangeData y) {
             return x.CompareTo(y);
         }
     }

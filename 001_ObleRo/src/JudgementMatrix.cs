@@ -848,8 +848,6 @@ namespace ObleRo. JudgementMatrix
         {
             JudgementMatrix4Calc matrixCalcer = new JudgementMatrix4Calc(this, RiUtil.RiList);
 
-            // The method and precision parameters of this method are not passed on. The matrix's
-            // own _matrixEmMethod and _emPrecise are used instead.
             return matrixCalcer.GetMaxInfluenceItemPostion(
                  out row1,
                  out col1,
@@ -857,8 +855,8 @@ namespace ObleRo. JudgementMatrix
                  out col2,
                  out row3,
                  out col3,
-                 _matrixEmMethod,
-                 _emPrecise);
+                 matrixCalcMethod,
+                 emPrecise);
         }
 
         #region Private methods
@@ -1489,6 +1487,8 @@ namespace ObleRo. JudgementMatrix
             anotherMatrix.IsGlobalFillWhenGroupDecision = IsGlobalFillWhenGroupDecision;
             anotherMatrix.IsAcceptable = IsAcceptable;
             anotherMatrix.IsOneDimense = IsOneDimense;
+            anotherMatrix.IsAdjustMatrix = IsAdjustMatrix;
+            anotherMatrix.IsGenRelativesByAbsolutes = IsGenRelativesByAbsolutes;
             // New RelativeValue and AbsolutValue objects are created, so editing the clone's
             // entries does not affect this matrix.
             anotherMatrix.RelativeValues = new List<RelativeValue>(RelativeValues.Count);

@@ -44,7 +44,7 @@ namespace Tests.ObleRo
 
             Assert.Throws<WeigthsIntegrateException>(() => FormulaHelper.FormulaCalc("w1*v1+w3", ws, vs));
             Assert.Throws<WeigthsIntegrateException>(() => FormulaHelper.FormulaCalc("w1*v1", ws, Pairs()));
-            Assert.Throws<KeyNotFoundException>(() => FormulaHelper.FormulaCalc("w1*x", ws, vs));
+            Assert.Throws<WeigthsIntegrateException>(() => FormulaHelper.FormulaCalc("w1*x", ws, vs));
         }
 
         [Fact]

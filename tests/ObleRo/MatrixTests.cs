@@ -66,6 +66,23 @@ namespace Tests.ObleRo
         }
 
         [Fact]
+        public void FailedStepwiseRepairReportsItAndDescribesTheRestoredMatrix()
+        {
+            // 101 passes leave this 12x12 matrix above 10 percent
+            double[] scale = { 1.0 / 9, 1.0 / 7, 1.0 / 5, 1.0 / 3, 1, 3, 5, 7, 9 };
+            var jm = Matrix(Enumerable.Range(0, 66).Select(k => scale[2 * k * k % 9]).ToArray());
+            double cr = jm.Calculate();
+
+            foreach (var bound in new[] { -1, 0.5 })
+            {
+                var mc = new JudgementMatrix4Calc(jm, RiUtil.RiList);
+                var method = bound > 0 ? AdjustMethod.Auto : AdjustMethod.OptimalDirection;
+                Assert.False(mc.AdjustMatrix(method, bound, jm.PsoArguments, EmMethod.Power, 1e-8));
+                Assert.Equal(cr, mc.CR, 9);
+            }
+        }
+
+        [Fact]
         public void RiTableGivesZeroForSmallOrdersAndMinusOneBeyondTheTable()
         {
             Assert.Equal(0, RiUtil.RiList.GetRiByNFromMem(2));

@@ -120,6 +120,16 @@ namespace Tests.ObleRo
         }
 
         [Fact]
+        public void SuperMatrixFindsARowWhileEarlierRowsHaveNoIds()
+        {
+            var sm = new SuperMatrix(2);
+            sm.SetItemInfo(1, 0, 0.5, "c", "e1", "c", "e0");
+
+            Assert.Equal(1, sm.GetIndexByElementId("e1"));
+            Assert.Equal(-1, sm.GetIndexByElementId("e9"));
+        }
+
+        [Fact]
         public void HierarchicalLimitsSumThePathsFromTheGoal()
         {
             // goal → criteria (0.6, 0.4) → alternatives (0.7, 0.3) and (0.2, 0.8)

@@ -69,6 +69,8 @@ namespace Tests.ObleRo
             Assert.Equal(1.0 / 9, scale.GetScaleLevelValueByIndex(-9), 12);
             Assert.Equal(3, scale.GetSimilarIndexByDoubleValue(2.6));
             Assert.Equal(PairwiseScale.NaValue, scale.GetSimilarIndexByDoubleValue(-1));
+            Assert.Equal(16, scale.GetZeroBasedScaleLevelByIndex(9));
+            Assert.Equal(0, scale.GetZeroBasedScaleLevelByIndex(-9));
             foreach (ScaleType type in new[] { ScaleType.Scale15, ScaleType.Scale13, ScaleType.Scale12 })
                 Assert.True(new PairwiseScale(type).VerifyScaleData());
         }
@@ -78,6 +80,26 @@ namespace Tests.ObleRo
         {
             Assert.Equal(10.0, ExpressCalculator.Calc("$P0;*2+$P1;", 3, 4));
             Assert.Null(ExpressCalculator.Calc("$P0;*", 3));
+            Assert.Equal(0.5, ExpressCalculator.Calc("$P0;/$P1;", 1, 2));
+            Assert.Equal(3.0, ExpressCalculator.Calc("1-$P0;", -2));
+        }
+
+        [Fact]
+        public void InverseOfAMatrixWithASmallDeterminant()
+        {
+            double[][] m = { new[] { 1e-4, 0 }, new[] { 0, 1e-4 } };
+
+            var inverse = MatrixCalculator.InverseMatrix(m);
+
+            Assert.Equal(1e4, inverse[0][0], 6);
+            Assert.Equal(0, inverse[1][0]);
+        }
+
+        [Fact]
+        public void BoxMullerSamplesAreFinite()
+        {
+            for (int i = 0; i < 1000; i++)
+                Assert.False(double.IsInfinity(ZRandom.DoubleRandGauss(0, 1, 2, GaussType.BoxMuller)));
         }
 
         [Fact]

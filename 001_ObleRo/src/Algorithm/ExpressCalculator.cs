@@ -15,7 +15,9 @@ namespace ObleRo.Algorithm
             string express = expression.Clone().ToString();
             for(int i = 0; i < args.Length; i++)
             {
-                express = express.Replace("$P" + i + ";", args[i].ToString(CultureInfo.InvariantCulture));
+                // Each value becomes a bracketed double literal, so 1 / 2 divides as reals and a negative
+                // value can follow a minus sign.
+                express = express.Replace("$P" + i + ";", "(" + args[i].ToString("R", CultureInfo.InvariantCulture) + "d)");
             }
             CSharpCodeProvider objCodeCompiler = new CSharpCodeProvider();
             CompilerParameters objCompilerParameters = new CompilerParameters(new string[] {"System.dll"});
@@ -32,6 +34,7 @@ namespace ObleRo.Algorithm
             sCode.Replace("{0}", express);
 
             compilerResult = objCodeCompiler.CompileAssemblyFromSource(objCompilerParameters, new string[] { sCode.ToString() });
+            objCodeCompiler.Dispose();
 
             if (compilerResult.Errors.HasErrors)
             {

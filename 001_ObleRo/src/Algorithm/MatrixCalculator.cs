@@ -1156,7 +1156,7 @@ namespace ObleRo.Algorithm
 
             //為反矩陣做檢查：如果無互斥向量，那麼其Det(Determination)=0，所以
             //不可被求解
-            if (Math.Abs(adjunct) <= 1E-6)
+            if (Math.Abs(adjunct) < 1E-100)
             {
                 throw new Exceptions.MatrixCalcException(btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(10448));
             }

@@ -11,6 +11,11 @@ namespace ObleRo.Exceptions
     {
         private CheckErrorOfModel _error;
 
+        public VelsabexCheckErrorException(CheckErrorOfModel error)
+        {
+            _error = error;
+        }
+
         public CheckErrorOfModel Error
         {
             get { return _error; }

@@ -75,9 +75,8 @@ namespace ObleRo.FormulaRelated
         [MethodImpl(MethodImplOptions.NoInlining)]
         private static void GetVariables(Object operation, List<Jace.Operations.Variable> variables)
         {
-            // Subtrees that do not depend on variables are skipped. Node types not listed here,
-            // such as unary minus or modulo, are not descended into, so their variables are not
-            // collected.
+            // Subtrees that do not depend on variables are skipped. Node types not listed here are
+            // not descended into, so their variables are not collected.
             if (((Operation)operation).DependsOnVariables)
             {
                 // The check uses the exact type, so subclasses of these operation types are not
@@ -120,6 +119,11 @@ namespace ObleRo.FormulaRelated
                     Jace.Operations.Exponentiation temp = (Jace.Operations.Exponentiation)operation;
                     GetVariables(temp.Base, variables);
                     GetVariables(temp.Exponent, variables);
+                    return;
+                }
+                else if (operation.GetType() == typeof(Jace.Operations.UnaryMinus))
+                {
+                    GetVariables(((Jace.Operations.UnaryMinus)operation).Argument, variables);
                     return;
                 }
                 else if (operation.GetType() == typeof(Jace.Operations.Function))
@@ -183,7 +187,7 @@ namespace ObleRo.FormulaRelated
                         } else {
                             throw new WeigthsIntegrateException("集成权重公式参数错误，缺少" + item.Name + "。");
                         }
-                    } if (item.Name[0] == 'v') {
+                    } else if (item.Name[0] == 'v') {
                         foreach (NameValuePair nvp in vs) {
                             if (nvp.Name.Equals(item.Name)) {
                                 valueItem = nvp.Value;
@@ -196,6 +200,8 @@ namespace ObleRo.FormulaRelated
                         } else {
                             throw new WeigthsIntegrateException("集成权重公式参数错误，缺少" + item.Name + "。");
                         }
+                    } else {
+                        throw new WeigthsIntegrateException("集成权重公式参数错误。");
                     }
                 }
             }

@@ -43,9 +43,8 @@ namespace ObleRo.JudgementMatrix
             data.Attributes.Append(dataAttribute);
 
             dataAttribute = xmlDoc.CreateAttribute("Value");
-            // "F" keeps two decimals under the current culture, so 0.125 is written as "0.13" and
-            // read back as 0.13; precision beyond two places is lost.
-            dataAttribute.Value = this.Value.ToString("F");
+            // "R" keeps every digit under the current culture, so the value reads back unchanged.
+            dataAttribute.Value = this.Value.ToString("R");
             data.Attributes.Append(dataAttribute);
 
             return (data);

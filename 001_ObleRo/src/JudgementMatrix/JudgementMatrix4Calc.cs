@@ -1010,7 +1010,8 @@ namespace ObleRo.JudgementMatrix
         /// the 0.1 threshold. Auto mode with a positive boundValue chooses stepwise repair for
         /// ratios above the bound and the swarm method otherwise. With a bound of zero or less, it
         /// tries the swarm first and falls back to stepwise repair from the original matrix if the
-        /// ratio is still above 0.1. A failed stepwise repair always restores the original matrix.
+        /// ratio is still above 0.1. A failed stepwise repair always restores the original matrix,
+        /// recomputes its results and returns false.
         /// </summary>
         public bool AdjustMatrix(AdjustMethod adjustAlgorithm, double boundValue, PsoArgs paras, EmMethod matrixCalcMethod, double emPrecise)
         {
@@ -1054,6 +1055,8 @@ namespace ObleRo.JudgementMatrix
                                         _matrix4calc[row][col] = _ori_matrix4calc[row][col];
                                     }
                                 }
+                                ret = false;
+                                this.CalWeightiness(matrixCalcMethod, emPrecise);
                             }
                         }
                         else
@@ -1091,6 +1094,8 @@ namespace ObleRo.JudgementMatrix
                                         _matrix4calc[row][col] = _ori_matrix4calc[row][col];
                                     }
                                 }
+                                ret = false;
+                                this.CalWeightiness(matrixCalcMethod, emPrecise);
                             }
                         }
                     }
@@ -1112,6 +1117,8 @@ namespace ObleRo.JudgementMatrix
                                 _matrix4calc[row][col] = _ori_matrix4calc[row][col];
                             }
                         }
+                        ret = false;
+                        this.CalWeightiness(matrixCalcMethod, emPrecise);
                     }
                     break;
             }

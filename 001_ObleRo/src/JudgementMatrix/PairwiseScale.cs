@@ -242,16 +242,16 @@ namespace ObleRo.JudgementMatrix
         /// <returns>序号对应的尺度的的 0 基索引。</returns>
         public int GetZeroBasedScaleLevelByIndex(int index)
         {
-            // Out-of-range indices are clamped to the column bounds before the offset is applied,
-            // so they are never mapped through nCount.
+            // Indices at or beyond the column bounds give the last or first position, so they are
+            // never mapped through nCount.
             if (index >= Const.MaxColumnNumber)
             {
-                return Const.MaxColumnNumber;
+                return ScalesValueString.Split(',').Length - 1;
             }
 
             if (index <= Const.MinColumnNumber)
             {
-                return Const.MinColumnNumber;
+                return 0;
             }
 
             // Uses the same mapping as GetScaleLevelStringByIndex. The two methods must be kept in

@@ -67,16 +67,16 @@ namespace ObleRo.Utilities
                 string hashStr;
                 string item;
 
-                fs = new FileStream(filename, FileMode.Open, FileAccess.Read);
-                // The whole file is read into memory at once, and the later int cast of the length
-                // needs a file under 2 GB.
-                buff = new byte[fs.Length];
-                // A single Read call may return fewer bytes than requested; the returned count is
-                // not checked.
-                new BinaryReader(fs).Read(buff, 0, (int)fs.Length);
-                // The stream is closed only on success; an exception thrown before this line
-                // leaves it open.
-                fs.Close();
+                // The stream is closed when the block is left, also on an exception.
+                using (fs = new FileStream(filename, FileMode.Open, FileAccess.Read))
+                {
+                    // The whole file is read into memory at once, and the later int cast of the
+                    // length needs a file under 2 GB.
+                    buff = new byte[fs.Length];
+                    // A single Read call may return fewer bytes than requested; the returned count
+                    // is not checked.
+                    new BinaryReader(fs).Read(buff, 0, (int)fs.Length);
+                }
 
                 hash = MD5hash(buff);
                 hashStr = "";

@@ -12,7 +12,8 @@ namespace ObleRo.Utilities
         [MethodImpl(MethodImplOptions.NoInlining)]
         static ZRandom()
         {
-            _roCount = 0;
+            // Starts at 1, since the counter multiplies the clock into every seed.
+            _roCount = 1;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -130,7 +131,8 @@ namespace ObleRo.Utilities
             if (gaussType == GaussType.BoxMuller)
             {
                 sum = 0;
-                u = rand.Next(modMin, modMax) / Math.Pow(10, precision);
+                // u is drawn from (0, 1], since the logarithm of 0 is infinite.
+                u = rand.Next(modMin + 1, modMax + 1) / Math.Pow(10, precision);
                 v = rand.Next(modMin, modMax) / Math.Pow(10, precision);
 
                 res = Math.Sqrt((-2) * Math.Log(u)) * Math.Cos(2 * Math.PI * v);

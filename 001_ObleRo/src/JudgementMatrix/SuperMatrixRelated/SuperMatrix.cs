@@ -72,7 +72,7 @@ namespace ObleRo.JudgementMatrix.SuperMatrixRelated
             // Returns the first row whose column-0 cell matches, or -1 when no row matches.
             for (int index = 0; index < _superMatrix.Length; index++)
             {
-                if (_superMatrix[index][0].Element1Id.Equals(elementId))
+                if (string.Equals(_superMatrix[index][0].Element1Id, elementId))
                 {
                     result = index;
                     break;

@@ -80,8 +80,7 @@ namespace Common.Gallery
         private void GetGalleriesFileList()
         {
             // Each folder is scanned on its own, so a null or missing folder only means that list
-            // gets nothing added. An error in the system scan returns before the user folder is
-            // read.
+            // gets nothing added. An error in the system scan still lets the user folder be read.
             if (_systemGalleriesPath != null)
             {
                 try
@@ -108,7 +107,6 @@ namespace Common.Gallery
                 }
                 catch (Exception)
                 {
-                    return;
                 }
             }
 

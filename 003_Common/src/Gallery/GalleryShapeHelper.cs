@@ -230,7 +230,8 @@ namespace Common.Gallery
             string transform;
             try
             {
-                transform = (string)geometryDrawingNode.Attributes["Transform"].InnerText;
+                // The Geometry attribute holds the drawing's path markup.
+                transform = (string)geometryDrawingNode.Attributes["Geometry"].InnerText;
             }
             catch (Exception)
             {
@@ -250,7 +251,7 @@ namespace Common.Gallery
                         if (child is XmlNode)
                         {
                             XmlNode childNode = (XmlNode)child;
-                            if (childNode.Name.ToUpper().Equals("GEOMETRYDRAWING.BRUSH"))
+                            if (childNode.Name.ToUpper().Equals("GEOMETRYDRAWING.GEOMETRY"))
                             {
                                 foreach (object grandChild in childNode.ChildNodes)
                                 {

@@ -97,7 +97,7 @@ namespace Common.Settings
                         arrayFiles.RemoveAt(0);
                 }
                 // The newest file always goes at the end, whether it was moved or new.
-                arrayFiles.Add(pathname);
+                arrayFiles.Add(pathname.Trim());
 
                 // salva la lista di recenti
                 xmlDoc["Config"]["List"].InnerText = arrayFiles.Count.ToString();

@@ -159,6 +159,7 @@ namespace Common.Settings
             }
             catch (Exception)
             {
+                throw new Exception("Error. Could not remove configuration child node by key= " + key);
             }
         }
 
@@ -176,6 +177,7 @@ namespace Common.Settings
             }
             catch (Exception)
             {
+                throw new Exception("Error. Could not remove configuration child nodes by key= " + key);
             }
         }
 
@@ -207,6 +209,7 @@ namespace Common.Settings
             }
             catch (Exception)
             {
+                throw new Exception("Error. Could not insert configuration child node by key= " + key);
             }
         }
     }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Windows;
 using System.Windows.Interop;
@@ -10,6 +11,9 @@ namespace Common.Utilities
 {
     public class ImageHelper
     {
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// Places first at the left and second at its right; the result is as tall as the taller
         /// image, and the unused strip under the shorter one stays transparent. Example: 100x50 and
@@ -71,12 +75,20 @@ namespace Common.Utilities
 
         public static System.Windows.Media.Imaging.BitmapSource ConvertBitmapToBitmapSource(Bitmap bmp)
         {
-            // GetHbitmap creates a GDI bitmap handle that nothing here deletes.
-            BitmapSource bs = Imaging.CreateBitmapSourceFromHBitmap(
-              bmp.GetHbitmap(), IntPtr.Zero,
-              System.Windows.Int32Rect.Empty,
-              System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
-            return bs;
+            // GetHbitmap creates a GDI bitmap handle, which is deleted once the source holds a copy.
+            IntPtr hBitmap = bmp.GetHbitmap();
+            try
+            {
+                BitmapSource bs = Imaging.CreateBitmapSourceFromHBitmap(
+                  hBitmap, IntPtr.Zero,
+                  System.Windows.Int32Rect.Empty,
+                  System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
+                return bs;
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
 
         public static Bitmap GetBitmapFromBitmapSource(BitmapSource bmpSource)
@@ -90,7 +102,12 @@ namespace Common.Utilities
                 // pixel format works.
                 enc.Frames.Add(BitmapFrame.Create(bmpSource));
                 enc.Save(ms);
-                bmp = new Bitmap(ms);
+                // A bitmap read from a stream needs that stream for its lifetime, so a copy that
+                // does not is returned.
+                using (Bitmap streamBmp = new Bitmap(ms))
+                {
+                    bmp = new Bitmap(streamBmp);
+                }
             }
             finally
             {

@@ -10,9 +10,9 @@ namespace Common.Utilities
         /// </summary>
         public static bool IsZhLanguage()
         {
-            // Substring(0,2) throws when the culture name is shorter than two characters, as with
-            // the invariant culture's empty name.
-            if (Thread.CurrentThread.CurrentCulture.Name.Substring(0,2).ToLower().Equals("zh"))
+            // StartsWith also answers for a name shorter than two characters, such as the
+            // invariant culture's empty name.
+            if (Thread.CurrentThread.CurrentCulture.Name.ToLower().StartsWith("zh"))
                 return true;
             return false;
         }

@@ -50,10 +50,8 @@ namespace FensaZa
             }
             set
             {
-                // The setter returns early whenever the current value is null; the constructors
-                // set _chartProp, so after construction this guard only matters if a null was
-                // stored some other way.
-                if (_chartProp == null) return;
+                // A null value is ignored, so the options in use stay set.
+                if (value == null) return;
 
                 _chartProp = value;
 
@@ -187,9 +185,8 @@ namespace FensaZa
 
         public void ExportToPng(string filename)
         {
-            // FileMode.OpenOrCreate does not truncate, so exporting over a longer existing file
-            // leaves its old trailing bytes after the new PNG data.
-            using (Stream stream = File.Open(filename, FileMode.OpenOrCreate))
+            // FileMode.Create overwrites an existing file.
+            using (Stream stream = File.Open(filename, FileMode.Create))
             {
                 ChartMain.ExportToImage(stream, new PngBitmapEncoder());
             }

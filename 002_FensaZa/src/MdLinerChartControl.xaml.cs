@@ -85,8 +85,7 @@ namespace FensaZa
 				}
 
 				// Clearing the series also removes the series declared in XAML. After this loop,
-				// _barSeries refers only to the last series added, and ShowLabel acts on that
-				// series alone.
+				// _barSeries refers only to the last series added.
 				ChartMain.Series.Clear();
 				
 				foreach (var cn in _dataCurrent)
@@ -267,7 +266,9 @@ namespace FensaZa
 			set
 			{
 				_showLabel = value;
-				_barSeries.ShowLabels = _showLabel;
+				// Every line follows the setting, not only the last one added.
+				foreach (var series in ChartMain.Series)
+					series.ShowLabels = _showLabel;
 			}
 		}
 
@@ -382,9 +383,8 @@ namespace FensaZa
 			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
-				// Assignment is ignored while _chartProp is null. The constructor sets it to a
-				// non-null value, so the copy normally goes ahead.
-				if (_chartProp == null)
+				// A null value is ignored, so the options in use stay set.
+				if (value == null)
 					return;
 				_chartProp = value;
 				if (_viewModel == null)
@@ -607,6 +607,8 @@ namespace FensaZa
 			try
 			{
 				imageSrc1 = (BitmapSource)ImageHelper.ConvertBitmapToBitmapSource(bmp);
+				// The source holds its own copy, so the joined bitmap is released.
+				bmp.Dispose();
 			}
 			catch (Exception)
 			{

@@ -143,10 +143,18 @@ namespace FensaZa
             get { return _horizonalBar; }
             set
             {
+                // Only a change swaps the axes, so they always match the orientation.
+                if (_horizonalBar == value) return;
                 _horizonalBar = value;
                 if (!_horizonalBar)
                 {
-                    // Only the orientation is changed here; the axes keep their current slots.
+                    // The axes go back to their slots: categories horizontal, values vertical.
+                    var horizontal = ChartMain.HorizontalAxis as CartesianAxis;
+                    var vertical = ChartMain.VerticalAxis as CartesianAxis;
+                    ChartMain.HorizontalAxis = null;
+                    ChartMain.VerticalAxis = null;
+                    ChartMain.HorizontalAxis = vertical;
+                    ChartMain.VerticalAxis = horizontal;
                     _viewModel.ChartOrientation = Orientation.Vertical;
                 }
                 else
@@ -177,7 +185,7 @@ namespace FensaZa
             get { return _chartProp; }
             set
             {
-                if (_chartProp != null)
+                if (value != null)
                 {
                     _chartProp = value;
                     if (_viewModel != null)
@@ -218,6 +226,8 @@ namespace FensaZa
                     }
                     _dataCurrent.Add(t);
                 }
+                // The series of earlier data are removed, so only the new data is shown.
+                ChartMain.Series.Clear();
                 for (int i = 0; i < _dataCurrent.Count; i++)
                 {
                     var barSerie = new BarSeries
@@ -255,6 +265,9 @@ namespace FensaZa
             // DataContext later would leave _viewModel pointing at an object the bindings no
             // longer use.
             _viewModel = (MdMultiBarChartViewModel)DataContext;
+            // The chart draws with the view model's palette, so it starts with the one Palette
+            // reports.
+            _viewModel.Palette = _palette;
         }
 
         #endregion
@@ -288,9 +301,10 @@ namespace FensaZa
 
         private void UserControl_SizeChanged(object sender, SizeChangedEventArgs e)
         {
-            // The legend's scroll viewer is kept 29 pixels shorter than the grid. Because its
-            // height is fixed, a long legend scrolls instead of stretching the panel.
-            ScrollLegend.Height = GridMain.ActualHeight - 29;
+            // The legend's scroll viewer is kept 29 pixels shorter than the grid, and never below
+            // zero. Because its height is fixed, a long legend scrolls instead of stretching the
+            // panel.
+            ScrollLegend.Height = System.Math.Max(0, GridMain.ActualHeight - 29);
 
 
         }

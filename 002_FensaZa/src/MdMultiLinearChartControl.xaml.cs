@@ -149,10 +149,10 @@ namespace FensaZa
 			get { return _horizonalBar ; }
 			set
 			{
+				// Only a change swaps the axes, so they always match the orientation.
+				if ( _horizonalBar == value ) return ;
 				_horizonalBar = value ;
 
-				// Only the true branch swaps the axes; setting false afterwards changes only the
-				// orientation in the view model.
 				if ( _horizonalBar )
 				{
 					CartesianAxis h = ChartMain.HorizontalAxis as CartesianAxis ;
@@ -169,6 +169,13 @@ namespace FensaZa
 				}
 				else
 				{
+					// The axes go back to their slots: categories horizontal, values vertical.
+					CartesianAxis h = ChartMain.HorizontalAxis as CartesianAxis ;
+					CartesianAxis v = ChartMain.VerticalAxis as CartesianAxis ;
+					ChartMain.HorizontalAxis = null ;
+					ChartMain.VerticalAxis = null ;
+					ChartMain.HorizontalAxis = v ;
+					ChartMain.VerticalAxis = h ;
 					_viewModel.ChartOrientation = System.Windows.Controls.Orientation.Vertical ;
 				}
 			}
@@ -193,7 +200,7 @@ namespace FensaZa
 			get { return _chartProp ; }
 			set
 			{
-				if ( _chartProp == null ) return ;
+				if ( value == null ) return ;
 
 				_chartProp = value ;
 
@@ -243,6 +250,9 @@ namespace FensaZa
 					_dataCurrent.Add( group ) ;
 				}
 
+				// The series of earlier data are removed, so only the new data is shown.
+				ChartMain.Series.Clear() ;
+
 				for ( var indexData = 0 ; indexData < _dataCurrent.Count ; indexData++ )
 				{
 					// add line series
@@ -272,8 +282,6 @@ namespace FensaZa
 					ChartMain.Series.Add( series ) ;
 				}
 
-				// Series are appended to ChartMain.Series here. Setting Data again adds to the
-				// series already on the chart.
 				ChartMain.InvalidateVisual();
 			}
 		}
@@ -295,7 +303,8 @@ namespace FensaZa
 
 			_data = new List<List<BaseMultiData>>() ;
 
-			_palette = Telerik.Windows.Controls.ChartView.ChartPalettes.Material ;
+			// Through the setter, so the view model draws with the palette reported here.
+			Palette = Telerik.Windows.Controls.ChartView.ChartPalettes.Material ;
 			_chartProp = new ChartProp() ;
 
 			// Data and LineCombineMode both read and rebuild from _dataCurrent, so it must be
@@ -328,9 +337,9 @@ namespace FensaZa
 
 		private void UserControl_SizeChanged( object sender , SizeChangedEventArgs e )
 		{
-			// The legend's scroll area follows the grid height, so a long legend scrolls instead
-			// of growing past the control.
-			ScrollLegend.Height = GridMain.ActualHeight - 29 ;
+			// The legend's scroll area follows the grid height, never below zero, so a long legend
+			// scrolls instead of growing past the control.
+			ScrollLegend.Height = System.Math.Max( 0 , GridMain.ActualHeight - 29 ) ;
 		}
 	}
 }

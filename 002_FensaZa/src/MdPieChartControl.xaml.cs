@@ -63,9 +63,8 @@ namespace FensaZa
             get => _chartProp;
             set
             {
-                // While the current options are null, the new value is ignored and nothing is
-                // copied to the view model.
-                if (_chartProp == null)
+                // A null value is ignored and nothing is copied to the view model.
+                if (value == null)
                 {
                     return;
                 }
@@ -315,7 +314,7 @@ namespace FensaZa
                 LabelStrategyTitle.Content = "Intelligente Etikettenstrategie";
                 return;
             }
-            if (str == "VI-EN")
+            if (str == "VI-VN")
             {
                 RadioDisableSmartLabel.Content = "Không có";
                 RadioBasic.Content = "BASIC";

@@ -122,7 +122,7 @@ namespace FensaZa
             var bindingLblFit = new Binding("LabelFitMode");
             bindingLblFit.Source = _viewModel;
             BindingOperations.SetBinding(axis, Axis.LabelFitModeProperty, bindingLblFit);
-            var bindingTitle = new Binding("AxisTitleVerical");
+            var bindingTitle = new Binding(_horizonalBar ? "AxisTitleVerical" : "AxisTitleHorizontal");
             bindingTitle.Source = _viewModel;
             BindingOperations.SetBinding(axis, Axis.TitleProperty, bindingTitle);
             return axis;
@@ -209,7 +209,7 @@ namespace FensaZa
             get { return _chartProp; }
             set
             {
-                if (_chartProp == null)
+                if (value == null)
                     return;
                 this._chartProp = value;
                 if (_viewModel != null)

@@ -417,7 +417,7 @@ namespace FensaZa
                 AxisMaxValue = 1;
                 AxisStep = 0.25;
                 AxisTitleVerical = "Availabilities";
-                AxisLabelFormat = "MM/dd/yyyy";
+                AxisLabelFormat = "P0";
             }
         }
         #endregion

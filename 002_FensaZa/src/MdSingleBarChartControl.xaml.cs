@@ -156,9 +156,8 @@ namespace FensaZa
 
             BindingOperations.SetBinding(axi, CategoricalAxis.LabelFitModeProperty, bindingLabelFitMode);
 
-            // This title is bound to the vertical title value even when the axis is placed on the
-            // horizontal side.
-            var bindingAxisTitle = new Binding("AxisTitleVerical") { Source = _viewModel };
+            // The title follows the side the axis is placed on.
+            var bindingAxisTitle = new Binding(_horizonalBar ? "AxisTitleVerical" : "AxisTitleHorizontal") { Source = _viewModel };
             BindingOperations.SetBinding(axi, CategoricalAxis.TitleProperty, bindingAxisTitle);
 
             return axi;
@@ -283,9 +282,8 @@ namespace FensaZa
             [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
-                // The constructor always creates _chartProp, so after construction this check does
-                // not stop the assignment.
-                if (_chartProp == null) return;
+                // A null value is ignored, so the options in use stay set.
+                if (value == null) return;
                 _chartProp = value;
                 // Every chart setting is pushed to the view model, which is the source the chart's
                 // bindings read from.

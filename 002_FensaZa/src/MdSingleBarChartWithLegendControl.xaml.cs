@@ -149,9 +149,9 @@ namespace FensaZa
             return barSeries;
         }
         /// <summary>
-        /// Both bindings use the view model as their source. Later changes to LabelFitMode or
-        /// AxisTitleVerical reach the axis without it being rebuilt. The title is always bound to
-        /// the vertical title property, whichever side the axis is on.
+        /// Both bindings use the view model as their source. Later changes to LabelFitMode or the
+        /// axis title reach the axis without it being rebuilt. The title follows the side the
+        /// axis is placed on.
         /// </summary>
         CategoricalAxis ResetAxis()
         {
@@ -162,7 +162,7 @@ namespace FensaZa
             bindingLabelFitMode.Source = _viewModel;
             BindingOperations.SetBinding(axis, Axis.LabelFitModeProperty, bindingLabelFitMode);
 
-            var bindingSetTitle = new Binding("AxisTitleVerical");
+            var bindingSetTitle = new Binding(_horizonalBar ? "AxisTitleVerical" : "AxisTitleHorizontal");
             bindingSetTitle.Source = _viewModel;
 
             BindingOperations.SetBinding(axis, Axis.TitleProperty, bindingSetTitle);
@@ -280,9 +280,8 @@ namespace FensaZa
             get { return _chartProp; }
             set
             {
-                // The field is set in the constructor, so after construction an assignment goes
-                // past this check.
-                if (_chartProp == null)
+                // A null value is ignored, so the options in use stay set.
+                if (value == null)
                     return;
 
                 _chartProp = value;

@@ -15,8 +15,8 @@ namespace ObleRo.Algorithm
             string express = expression.Clone().ToString();
             for(int i = 0; i < args.Length; i++)
             {
-                // Each value becomes a bracketed double literal, so 1 / 2 divides as reals and a negative
-                // value can follow a minus sign.
+                // Each value becomes a bracketed double literal, so 1 / 2 divides as reals and a
+                // negative value can follow a minus sign.
                 express = express.Replace("$P" + i + ";", "(" + args[i].ToString("R", CultureInfo.InvariantCulture) + "d)");
             }
             CSharpCodeProvider objCodeCompiler = new CSharpCodeProvider();

@@ -75,7 +75,8 @@ namespace Common.Utilities
 
         public static System.Windows.Media.Imaging.BitmapSource ConvertBitmapToBitmapSource(Bitmap bmp)
         {
-            // GetHbitmap creates a GDI bitmap handle, which is deleted once the source holds a copy.
+            // GetHbitmap creates a GDI bitmap handle, which is deleted once the source holds a
+            // copy.
             IntPtr hBitmap = bmp.GetHbitmap();
             try
             {

@@ -767,7 +767,7 @@ namespace ObleRo. JudgementMatrix
             {
                 // A supplied calculator is cloned, so the caller's instance is not changed.
                 // Adjustment is always skipped for it, even when isAdjust is true.
-                mc = (JudgementMatrix4Calc)matrix4Calc.Clone();
+                mc = matrix4Calc.Clone();
                 needAdjust = false;
             }
 
@@ -908,16 +908,16 @@ namespace ObleRo. JudgementMatrix
             int[][] mi = null;
             int[][] matrixResult;
             int i, j;
-            matrixResult = (int[][])MatrixCalculator.MatrixClone(matrixAdjacency);
+            matrixResult = MatrixCalculator.MatrixClone(matrixAdjacency);
 
             //一次幂矩阵
-            mi = (int[][])MatrixCalculator.MatrixClone(matrixAdjacency);
+            mi = MatrixCalculator.MatrixClone(matrixAdjacency);
             matrixPower.Add(mi);
 
             //存储幂矩阵
             for (i = 2; i <= count; i++)
             {
-                mi = (int[][])MatrixCalculator.Power(matrixAdjacency, i);
+                mi = MatrixCalculator.Power(matrixAdjacency, i);
                 matrixPower.Add(mi);
             }
 
@@ -994,26 +994,26 @@ namespace ObleRo. JudgementMatrix
             const string RELATIVE_VALUE_S = "relativeValues";
 
 
-            var ajmElement = (XmlElement)xmlDoc.CreateElement(MATRIX);
+            var ajmElement = xmlDoc.CreateElement(MATRIX);
 
-            var atUuid = (XmlAttribute)xmlDoc.CreateAttribute(UUID);
+            var atUuid = xmlDoc.CreateAttribute(UUID);
             atUuid.Value = (Uuid == null) ? string.Empty : Uuid;
             ajmElement.Attributes.Append(atUuid);
 
-            var atNetworkId = (XmlAttribute)xmlDoc.CreateAttribute(NETWORK_ID);
+            var atNetworkId = xmlDoc.CreateAttribute(NETWORK_ID);
             atNetworkId.Value = NetworkId == null ? string.Empty : NetworkId;
             ajmElement.Attributes.Append(atNetworkId);
 
-            var atUpperElemId = (XmlAttribute)xmlDoc.CreateAttribute(UPPER_ELEMENT_ID);
+            var atUpperElemId = xmlDoc.CreateAttribute(UPPER_ELEMENT_ID);
             atUpperElemId.Value = UpperElementId;
             ajmElement.Attributes.Append(atUpperElemId);
 
-            var lowrElemDoc = (XmlElement)xmlDoc.CreateElement(LOWER_ELEMENTS_ID);
+            var lowrElemDoc = xmlDoc.CreateElement(LOWER_ELEMENTS_ID);
             if (LowerElementsId != null && LowerElementsId.Count > 0)
             {
                 foreach (var lower in LowerElementsId)
                 {
-                    var lowerElemNode = (XmlElement)xmlDoc.CreateElement(LOWER_ELEMENT_ID);
+                    var lowerElemNode = xmlDoc.CreateElement(LOWER_ELEMENT_ID);
                     lowerElemNode.InnerText = lower;
 
                     lowrElemDoc.AppendChild(lowerElemNode);
@@ -1021,11 +1021,11 @@ namespace ObleRo. JudgementMatrix
             }
             ajmElement.AppendChild(lowrElemDoc);
 
-            var atOwnerClId = (XmlAttribute)xmlDoc.CreateAttribute(OWNER_CLUSTER_ID);
+            var atOwnerClId = xmlDoc.CreateAttribute(OWNER_CLUSTER_ID);
             atOwnerClId.Value = OwnerClusterId == null ? string.Empty : OwnerClusterId;
             ajmElement.Attributes.Append(atOwnerClId);
 
-            var atStatus = (XmlAttribute)xmlDoc.CreateAttribute(STATUS);
+            var atStatus = xmlDoc.CreateAttribute(STATUS);
             switch (Status)
             {
                 case MatrixStatus.Empty:
@@ -1104,7 +1104,7 @@ namespace ObleRo. JudgementMatrix
             ajmElement.Attributes.Append(atStatus);
 
 
-            var atMatrixType = (XmlAttribute)xmlDoc.CreateAttribute(MATRIX_TYPE);
+            var atMatrixType = xmlDoc.CreateAttribute(MATRIX_TYPE);
             switch (MatrixType)
             {
                 case MatrixType.Control:
@@ -1132,31 +1132,31 @@ namespace ObleRo. JudgementMatrix
             }
             ajmElement.Attributes.Append(atMatrixType);
 
-            var atInversely = (XmlAttribute)xmlDoc.CreateAttribute(INVERSELY);
+            var atInversely = xmlDoc.CreateAttribute(INVERSELY);
             // bool.ToString writes "True" or "False", which Convert.ToBoolean in Read parses back.
             atInversely.Value = IsInversely.ToString();
             ajmElement.Attributes.Append(atInversely);
 
 
-            var relativesDoc = (XmlElement)xmlDoc.CreateElement(RELATIVE_VALUE_S);
+            var relativesDoc = xmlDoc.CreateElement(RELATIVE_VALUE_S);
 
             if (RelativeValues != null && RelativeValues.Count > 0)
             {
                 foreach (var v in RelativeValues)
                 {
-                    var r = (XmlElement)v.Write(xmlDoc);
+                    var r = v.Write(xmlDoc);
                     relativesDoc.AppendChild(r);
                 }
             }
             ajmElement.AppendChild(relativesDoc);
 
-            var absolutsDoc = (XmlElement)xmlDoc.CreateElement(ABSOLUT_VALUE_S);
+            var absolutsDoc = xmlDoc.CreateElement(ABSOLUT_VALUE_S);
 
             if (AbsolutValues != null && AbsolutValues.Count > 0)
             {
                 foreach (var v in AbsolutValues)
                 {
-                    var r = (XmlElement)v.Write(xmlDoc);
+                    var r = v.Write(xmlDoc);
                     absolutsDoc.AppendChild(r);
                 }
             }
@@ -1340,10 +1340,10 @@ namespace ObleRo. JudgementMatrix
                     networkId = null;
 
 
-                upperElementId = (string)dataNode.GetAttribute("upperElementId");
+                upperElementId = dataNode.GetAttribute("upperElementId");
 
                 //暂时不考虑多个属性的情况
-                string matrixType = (string)dataNode.GetAttribute("matrixType");
+                string matrixType = dataNode.GetAttribute("matrixType");
                 // Unknown or missing matrix types fall back to NetworkNode, as in Write.
                 mType = MatrixType.NetworkNode;
 
@@ -1356,7 +1356,7 @@ namespace ObleRo. JudgementMatrix
                 if (matrixType.Equals("NetworkNode"))
                     mType = MatrixType.NetworkNode;
 
-                ownerClusterId = (string)dataNode.GetAttribute("ownerClusterId");
+                ownerClusterId = dataNode.GetAttribute("ownerClusterId");
 
                 if (ownerClusterId.Equals(string.Empty))
                     ownerClusterId = null;
@@ -1364,9 +1364,9 @@ namespace ObleRo. JudgementMatrix
                 // Convert.ToBoolean throws FormatException for anything other than "True"/"False"
                 // (case-insensitive). A missing attribute gives an empty string and fails the same
                 // way.
-                isInversely = Convert.ToBoolean((string)dataNode.GetAttribute("inversely"));
+                isInversely = Convert.ToBoolean(dataNode.GetAttribute("inversely"));
 
-                string statusValue = (string)dataNode.GetAttribute("status");
+                string statusValue = dataNode.GetAttribute("status");
 
                 // Unknown status strings leave the status at Empty. The stored status is taken as
                 // it is and not recomputed.
@@ -1495,8 +1495,8 @@ namespace ObleRo. JudgementMatrix
             {
                 foreach (var v in RelativeValues)
                 {
-                    var rv = new RelativeValue((string)v.Element1Id,
-                        (string)v.Element2Id, v.Value);
+                    var rv = new RelativeValue(v.Element1Id,
+                        v.Element2Id, v.Value);
 
                     anotherMatrix.RelativeValues.Add(rv);
                 }
@@ -1510,7 +1510,7 @@ namespace ObleRo. JudgementMatrix
             {
                 foreach (var v in AbsolutValues)
                 {
-                    var av = new AbsolutValue((string)v.ElementId, v.Value);
+                    var av = new AbsolutValue(v.ElementId, v.Value);
                     anotherMatrix.AbsolutValues.Add(av);
                 }
             }

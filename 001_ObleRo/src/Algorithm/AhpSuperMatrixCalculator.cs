@@ -61,31 +61,31 @@ namespace ObleRo.Algorithm
 
         // 这里要考虑Ahp的一个基本要求，一个矩阵被分块之后，每1块必须是方阵
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static double[][] InnerIndependenceHierarchicalLimitMatrixCalc(object bsm, object matrix, List<SubMatrixInfo> subMatrixInfo)
+        private static double[][] InnerIndependenceHierarchicalLimitMatrixCalc(BlockedSuperMatrix bsm, double[][] matrix, List<SubMatrixInfo> subMatrixInfo)
         {
-            if (bsm == null || ((BlockedSuperMatrix)bsm).Dimense == 0 ||
-                    matrix == null || ((double[][])matrix).Length == 0 || ((double[][])matrix)[0] == null || ((double[][])matrix)[0].Length != ((double[][])matrix).Length)
+            if (bsm == null || bsm.Dimense == 0 ||
+                    matrix == null || matrix.Length == 0 || matrix[0] == null || matrix[0].Length != matrix.Length)
             {
                 return null;
             }
 
-            int n = ((BlockedSuperMatrix)bsm).Dimense;
+            int n = bsm.Dimense;
             int N = 0;
             for (int i = 0; i < n; i++)
             {
                 // Total size is the sum of the row heights of the first block column; it must
                 // equal the full matrix size or null is returned.
-                N += ((BlockedSuperMatrix)bsm)[i, 0].Matrix.Length;
+                N += bsm[i, 0].Matrix.Length;
             }
 
-            if (((double[][])matrix).Length != N)
+            if (matrix.Length != N)
             {
                 return null;
             }
 
 
            
-            double[][] limitMatrix = MatrixCalculator.MatrixClone((double[][])matrix); 
+            double[][] limitMatrix = MatrixCalculator.MatrixClone(matrix); 
 
             // 计算极限超矩阵
             for (int i = 2; i < n; i++)
@@ -95,10 +95,10 @@ namespace ObleRo.Algorithm
                     // Example: i=3, j=0 gives mm=2, so r = W(3,2)·W(2,1)·W(1,0), the influence
                     // passing through two intermediate levels.
                     int mm = i - j - 1;
-                    double[][] r = ((BlockedSuperMatrix)bsm)[i, i - 1].Matrix;
+                    double[][] r = bsm[i, i - 1].Matrix;
                     for (int k = 0; k < mm; k++)
                     {
-                        r = MatrixCalculator.Multi(r, ((BlockedSuperMatrix)bsm)[i - k - 1, i - k -2].Matrix);
+                        r = MatrixCalculator.Multi(r, bsm[i - k - 1, i - k -2].Matrix);
                     }
 
                     // An empty or failed product aborts the whole computation with null.
@@ -131,23 +131,23 @@ namespace ObleRo.Algorithm
                 }
             }
             // 处理完之后，需要对每个左列向量进行归一化处理
-            for (int i = 0; i < ((double[][])matrix).Length; i++)
+            for (int i = 0; i < matrix.Length; i++)
             {
                 double sum = 0;
-                for (int j = 0; j < ((double[][])matrix).Length; j++)
+                for (int j = 0; j < matrix.Length; j++)
                 {
                     sum += limitMatrix[j][i];
                 }
                 if (Math.Abs(sum - 0) < 1E-100)
                 {
-                    for (int j = 0; j < ((double[][])matrix).Length; j++)
+                    for (int j = 0; j < matrix.Length; j++)
                     {
                         limitMatrix[j][i] = 0;
                     }
                 }
                 else
                 {
-                    for (int j = 0; j < ((double[][])matrix).Length; j++)
+                    for (int j = 0; j < matrix.Length; j++)
                     {
                         limitMatrix[j][i] = limitMatrix[j][i] / sum;
                     }
@@ -159,19 +159,19 @@ namespace ObleRo.Algorithm
         // 簇独立网络的超矩阵由于簇（分块）之间的关系不是层次结构，因此不能直接应用幂次乘的方式计算
         // 这里计算 (E - W) 的逆矩阵
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static double[][] InnerDependenceHierarchicalRightItemCalc(object matrix)
+        private static double[][] InnerDependenceHierarchicalRightItemCalc(double[][] matrix)
         {
-            if(matrix == null || ((double[][])matrix).Length == 0 || ((double[][])matrix)[0] == null || ((double[][])matrix)[0].Length == 0)
+            if(matrix == null || matrix.Length == 0 || matrix[0] == null || matrix[0].Length == 0)
             {
                 return null;
             }
-            double[][] E = new double[((double[][])matrix).Length][];
-            double[][] EMinusW = new double[((double[][])matrix).Length][];
-            for (int i = 0; i < ((double[][])matrix).Length; i++)
+            double[][] E = new double[matrix.Length][];
+            double[][] EMinusW = new double[matrix.Length][];
+            for (int i = 0; i < matrix.Length; i++)
             {
-                EMinusW[i] = new double[((double[][])matrix).Length];  
-                E[i] = new double[((double[][])matrix).Length];
-                for (int j = 0; j < ((double[][])matrix).Length; j++)
+                EMinusW[i] = new double[matrix.Length];  
+                E[i] = new double[matrix.Length];
+                for (int j = 0; j < matrix.Length; j++)
                 {
                     if (i == j)
                     {
@@ -183,7 +183,7 @@ namespace ObleRo.Algorithm
                     }
                     // Builds E - W with E the identity; the matrix is assumed square since only
                     // the row count is used for both dimensions.
-                    EMinusW[i][j] = E[i][j] - ((double[][])matrix) [i][j];
+                    EMinusW[i][j] = E[i][j] - matrix[i][j];
                 }
             }
             return MatrixCalculator.InverseMatrix(EMinusW);
@@ -196,7 +196,7 @@ namespace ObleRo.Algorithm
 
         // 实现依赖反馈循环网络的超矩阵的极限超矩阵计算
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static double[][] InnerDependenceCyclicLimitMatrixCalc(object matrix)
+        private static double[][] InnerDependenceCyclicLimitMatrixCalc(double[][] matrix)
         {
             // Up to 1000 squarings; the result is null if the first column has not settled by
             // then.
@@ -208,11 +208,11 @@ namespace ObleRo.Algorithm
         // 矩阵不断自乘，直到相邻两次结果的第一列相同，得到极限矩阵
         // 超过multiTimes次仍未收敛则返回null，multiTimes返回实际的迭代次数
         [MethodImpl(MethodImplOptions.NoInlining)]
-        private static double[][] MatrixPowerToLimit(object matrix, ref int multiTimes, bool processDiagonal = false)
+        private static double[][] MatrixPowerToLimit(double[][] matrix, ref int multiTimes, bool processDiagonal = false)
         {
             int times = 0;
             double[][] t = null;
-            double[][] n = MatrixCalculator.MatrixClone((double[][])matrix);
+            double[][] n = MatrixCalculator.MatrixClone(matrix);
             bool allZero = true;
 
             // 如果矩阵元素全部为0，则将对角元素置为1

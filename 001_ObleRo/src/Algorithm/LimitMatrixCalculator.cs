@@ -44,8 +44,8 @@ namespace ObleRo.Algorithm
             // For n of 2 or less the loop does not run and res stays a copy of M.
             for (int i = 0; i < n - 2; i++)
             {
-                next = (double[][])MatrixCalculator.SquareMulti(clone, matrix);
-                res = (double[][])MatrixCalculator.SquareAdd(res, next);
+                next = MatrixCalculator.SquareMulti(clone, matrix);
+                res = MatrixCalculator.SquareAdd(res, next);
 
                 // Swapping the buffers keeps clone holding the latest power for the next product.
                 // The old power is passed to the next step only as the target name, never read
@@ -55,7 +55,7 @@ namespace ObleRo.Algorithm
                 clone = next;
                 next = temp;
             }
-            return normalize ? (double[][])MatrixCalculator.Normalize(res) : res;
+            return normalize ? MatrixCalculator.Normalize(res) : res;
         }
 
         public static double[][] CalcLimitMatrixStandard(double[][] matrix, bool normalize, out bool isHiearhcy, out int cycleTimes)
@@ -105,14 +105,14 @@ namespace ObleRo.Algorithm
             {
                 for (int i = 0; i < n - 1; i++)
                 {
-                    matrixList.Add((double[][])MatrixCalculator.SquareMulti(matrix, matrixList[matrixList.Count - 1]));
+                    matrixList.Add(MatrixCalculator.SquareMulti(matrix, matrixList[matrixList.Count - 1]));
 
                     // The tolerance is on the column-scaled distance, so columns whose shape
                     // matches but whose scale differs count as converged.
                     if (LimitMatrixCalculator.DistanceOfColumns(matrixList[matrixList.Count - 1], matrixList[matrixList.Count - 2], LimitMatrixCalculator.ColumnScaleType.Column) < 1e-12)
                     {
-                        res = (double[][])MatrixCalculator.Normalize(matrixList[matrixList.Count - 1]);
-                        res = (double[][])MatrixCalculator.NormalizeAllColumn(res);
+                        res = MatrixCalculator.Normalize(matrixList[matrixList.Count - 1]);
+                        res = MatrixCalculator.NormalizeAllColumn(res);
                         cycleTimes = -1;
                         return res;
                     }
@@ -125,12 +125,12 @@ namespace ObleRo.Algorithm
             List<double[][]> powers = new List<double[][]>(matrixList);
             for (int i = matrixList.Count - 1; i < 1000; i++)
             {
-                powers.Add((double[][])MatrixCalculator.SquareMulti(matrix, powers[i]));
+                powers.Add(MatrixCalculator.SquareMulti(matrix, powers[i]));
 
                 if (LimitMatrixCalculator.DistanceOfColumns(powers[i], powers[i + 1], LimitMatrixCalculator.ColumnScaleType.Column) < 1e-12)
                 {
-                    res = (double[][])MatrixCalculator.Normalize(powers[i + 1]);
-                    res = (double[][])MatrixCalculator.NormalizeAllColumn(res);
+                    res = MatrixCalculator.Normalize(powers[i + 1]);
+                    res = MatrixCalculator.NormalizeAllColumn(res);
                     cycleTimes = -1;
                     return res;
                 }
@@ -169,7 +169,7 @@ namespace ObleRo.Algorithm
                 // 3 the result is (P_k + P_k+1 + P_k+2) / 3.
                 for (int j = min; j <= max; j++)
                 {
-                    itermatrix = (double[][])MatrixCalculator.SquareAdd(itermatrix, powers[j]);
+                    itermatrix = MatrixCalculator.SquareAdd(itermatrix, powers[j]);
                 }
 
                 int length = max - min + 1;
@@ -183,8 +183,8 @@ namespace ObleRo.Algorithm
 
                 if (normalize)
                 {
-                    itermatrix = (double[][])MatrixCalculator.Normalize(itermatrix);
-                    itermatrix = (double[][])MatrixCalculator.NormalizeAllColumn(itermatrix);
+                    itermatrix = MatrixCalculator.Normalize(itermatrix);
+                    itermatrix = MatrixCalculator.NormalizeAllColumn(itermatrix);
                 }
 
                 // cycleTimes reports the period length. It is -1 when the powers converged and
@@ -195,8 +195,8 @@ namespace ObleRo.Algorithm
 
             // Falling through 1000 powers without convergence or a repeat returns the first large
             // power, normalized.
-            res = (double[][])MatrixCalculator.Normalize(matrixList[matrixList.Count - 1]);
-            res = (double[][])MatrixCalculator.NormalizeAllColumn(res);
+            res = MatrixCalculator.Normalize(matrixList[matrixList.Count - 1]);
+            res = MatrixCalculator.NormalizeAllColumn(res);
             cycleTimes = -1000;
             return res;
         }
@@ -310,8 +310,8 @@ namespace ObleRo.Algorithm
 
             double[][] z1 = MatrixCalculator.MatrixClone(matrix1);
             double[][] z2 = MatrixCalculator.MatrixClone(matrix1);
-            double[][] normal1 = (double[][])MatrixCalculator.Normalize(matrix1);
-            double[][] normal2 = (double[][])MatrixCalculator.Normalize(matrix2);
+            double[][] normal1 = MatrixCalculator.Normalize(matrix1);
+            double[][] normal2 = MatrixCalculator.Normalize(matrix2);
 
             if (scaleType == ColumnScaleType.All)
             {
@@ -348,8 +348,8 @@ namespace ObleRo.Algorithm
             {
                 // Column mode scales each column by its own maximum, so a column is judged only by
                 // its shape. This keeps small columns from being hidden by large ones.
-                double[] x = (double[])MatrixCalculator.MaxmumOfEachColumn(normal1);
-                double[] y = (double[])MatrixCalculator.MaxmumOfEachColumn(normal2);
+                double[] x = MatrixCalculator.MaxmumOfEachColumn(normal1);
+                double[] y = MatrixCalculator.MaxmumOfEachColumn(normal2);
                 for (int i = 0; i < x.Length; i++)
                 {
                     if (Math.Abs(x[i]) < 1e-100)
@@ -382,7 +382,7 @@ namespace ObleRo.Algorithm
                 }
             }
 
-            double[][] z3 = (double[][])MatrixCalculator.MatrixSubtract(z1, z2);
+            double[][] z3 = MatrixCalculator.MatrixSubtract(z1, z2);
             for (int i = 0; i < z3.Length; i++)
             {
                 for (int j = 0; j < z3[0].Length; j++)
@@ -398,13 +398,13 @@ namespace ObleRo.Algorithm
         /// Columns that are still zero in the n-th power are returned. Callers treat these as nodes
         /// lying in the hierarchical part of the network.
         /// </summary>
-        private static List<int> GetHierarchyNodeColumns(object matrix)
+        private static List<int> GetHierarchyNodeColumns(double[][] matrix)
         {
-            if (matrix == null || ((System.Array)matrix).Length == 0 || ((System.Array)matrix).GetValue(0) == null)
+            if (matrix == null || matrix.Length == 0 || matrix[0] == null)
             {
                 throw new ObleRo.Exceptions.MatrixCalcException("");
             }
-            var tempLimit = MatrixCalculator.Power4Limit((double[][])matrix, ((System.Array)matrix).Length);
+            var tempLimit = MatrixCalculator.Power4Limit(matrix, matrix.Length);
 
             return MatrixCalculator.GetZeroColumns(tempLimit, false);
         }
@@ -446,12 +446,12 @@ namespace ObleRo.Algorithm
             double[][] xxx = LimitMatrixCalculator.CalcLimitMatrixStandard(a1, false, out bool isHierarchy, out int cycleTimes);
             if (normalizeLimitB)
             {
-                xxx = (double[][])MatrixCalculator.Normalize(xxx);
+                xxx = MatrixCalculator.Normalize(xxx);
             }
 
             // A sink's limit row is R times the limit of C, which spreads the limiting weight of
             // the non-sink nodes onto the sinks.
-            double[][] bBlock = (double[][])MatrixCalculator.Multi(a2, xxx);
+            double[][] bBlock = MatrixCalculator.Multi(a2, xxx);
 
             double[][] b = MatrixCalculator.InitMatrix(n, n, true);
             for (int i = 0; i < newIndexs.Count; i++)
@@ -474,7 +474,7 @@ namespace ObleRo.Algorithm
 
             if (!normalizeLimitB)
             {
-                return (double[][])MatrixCalculator.Normalize(b);
+                return MatrixCalculator.Normalize(b);
             }
 
             // Each column is rescaled so the non-sink entries share 1 minus the sink mass, which
@@ -576,10 +576,10 @@ namespace ObleRo.Algorithm
             var limitS3 = LimitMatrixCalculator.CalcLimitMatrixStandard(s, true, out bool isHierarchy3, out int times3);
             // The lower-left block is built from R·limit(C) + S·R and then normalized. The
             // optional loop below refines it towards a fixed point.
-            var rAndLimitC = (double[][])MatrixCalculator.Multi(r, limitC);
-            var SRMulti = (double[][])MatrixCalculator.Multi(s, r);
-            var b1 = (double[][])MatrixCalculator.Add(rAndLimitC, SRMulti);
-            b1 = (double[][])MatrixCalculator.Normalize(b1);
+            var rAndLimitC = MatrixCalculator.Multi(r, limitC);
+            var SRMulti = MatrixCalculator.Multi(s, r);
+            var b1 = MatrixCalculator.Add(rAndLimitC, SRMulti);
+            b1 = MatrixCalculator.Normalize(b1);
 
             if (doLimitBeforeReform)
             {
@@ -590,10 +590,10 @@ namespace ObleRo.Algorithm
                 // column-scaled change falls to 1e-12, with a cap of 1000 rounds.
                 for (int i = 0; difference > 1e-12 && i < 1000; i++)
                 {
-                    z = (double[][])MatrixCalculator.Add((double[][])MatrixCalculator.Multi(b1Normal, limitC),
-                        (double[][])MatrixCalculator.Multi(limitS3, b1Normal));
+                    z = MatrixCalculator.Add(MatrixCalculator.Multi(b1Normal, limitC),
+                        MatrixCalculator.Multi(limitS3, b1Normal));
                     difference = LimitMatrixCalculator.DistanceOfColumns(b1Normal, z, LimitMatrixCalculator.ColumnScaleType.Column);
-                    b1Normal = (double[][])MatrixCalculator.Normalize(z);
+                    b1Normal = MatrixCalculator.Normalize(z);
                 }
                 b1 = b1Normal;
             }
@@ -623,7 +623,7 @@ namespace ObleRo.Algorithm
                 }
             }
 
-            b1 = (double[][])MatrixCalculator.Normalize(brock);
+            b1 = MatrixCalculator.Normalize(brock);
             return b1;
         }
     }

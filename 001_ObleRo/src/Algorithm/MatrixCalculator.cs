@@ -192,18 +192,16 @@ namespace ObleRo.Algorithm
         /// <param name="row">欲計算值的列座標</param>
         /// <param name="col">欲計算值的行座標</param>
         /// <returns>回傳整數型態的位置值</returns>
-        private static int AValueOfMatrixMulti(object matrix1, object matrix2, int row, int col)
+        private static int AValueOfMatrixMulti(int[][] matrix1, int[][] matrix2, int row, int col)
         {
-            var m1 = (int[][])matrix1;
-            var m2 = (int[][])matrix2;
-            // The inner length is the row count of m1, which matches its column count only for a
-            // square matrix.
-            var limit = m1.Length;
+            // The inner length is the row count of matrix1, which matches its column count only
+            // for a square matrix.
+            var limit = matrix1.Length;
             var value = 0;
 
             for (var i = 0; i < limit; i++)
             {
-                value += m1[row][i] * m2[i][col];
+                value += matrix1[row][i] * matrix2[i][col];
             }
             return value;
         }
@@ -215,18 +213,16 @@ namespace ObleRo.Algorithm
         /// <param name="row">欲計算值的列座標</param>
         /// <param name="col">欲計算值的行座標</param>
         /// <returns>回傳雙精度型態的位置值</returns>
-        private static double AValueOfMatrixMultiSquare(object matrix1, object matrix2, int row, int col)
+        private static double AValueOfMatrixMultiSquare(double[][] matrix1, double[][] matrix2, int row, int col)
         {
-            var m1 = (double[][])matrix1;
-            var m2 = (double[][])matrix2;
-            // This relies on m1 being square. The sum runs over m1.Length terms, not
-            // m1[row].Length.
-            var limit = m1.Length;
+            // This relies on matrix1 being square. The sum runs over matrix1.Length terms, not
+            // matrix1[row].Length.
+            var limit = matrix1.Length;
             var value = 0.0;
 
             for (var i = 0; i < limit; i++)
             {
-                value += m1[row][i] * m2[i][col];
+                value += matrix1[row][i] * matrix2[i][col];
             }
             return value;
         }
@@ -238,17 +234,15 @@ namespace ObleRo.Algorithm
         /// <param name="row">欲計算值的列座標</param>
         /// <param name="col">欲計算值的行座標</param>
         /// <returns>回傳雙精度型態的位置值</returns>
-        private static double AValueOfMatrixMultiDouble(object matrix1, object matrix2, int row, int col)
+        private static double AValueOfMatrixMultiDouble(double[][] matrix1, double[][] matrix2, int row, int col)
         {
-            var m1 = (double[][])matrix1;
-            var m2 = (double[][])matrix2;
             // The inner length is the column count of the first row, so rectangular products (r×k
             // times k×c) work here.
-            var limit = m1[0].Length;
+            var limit = matrix1[0].Length;
             var multiplyResult = 0.0;
             for (var i = 0; i < limit; i++)
             {
-                multiplyResult += m1[row][i] * m2[i][col];
+                multiplyResult += matrix1[row][i] * matrix2[i][col];
             }
             return multiplyResult;
         }
@@ -1282,10 +1276,9 @@ namespace ObleRo.Algorithm
         /// </summary>
         /// <param name="m4Check">合并的矩阵</param>
         /// <returns>返回元素相互影响程度的0-1矩阵</returns>
-        private static int[][] GenAdjacencyMatrix(object m4Check)
+        private static int[][] GenAdjacencyMatrix(double[][] m4Check)
         {
-            var checkMatrix = (double[][])m4Check;
-            var matSize = checkMatrix.Length;
+            var matSize = m4Check.Length;
             int[][] tarMatrix = null;
 
 
@@ -1302,7 +1295,7 @@ namespace ObleRo.Algorithm
                 {
                     // Only strictly positive entries count as an edge. Zero and negative
                     // influences both give 0.
-                    if (checkMatrix[i][j] > 0)
+                    if (m4Check[i][j] > 0)
                     {
                         tarMatrix[i][j] = 1;
                     }
@@ -1321,10 +1314,9 @@ namespace ObleRo.Algorithm
         /// </summary>
         /// <param name="matrixAdjacency">鄰接關係矩陣</param>
         /// <returns>回傳可達矩陣</returns>
-        private static int[][] GenReachabilityMatrix(object matrixAdjacency)
+        private static int[][] GenReachabilityMatrix(int[][] matrixAdjacency)
         {
-            var adjacency = (int[][])matrixAdjacency;
-            var matSize = adjacency.Length;
+            var matSize = matrixAdjacency.Length;
 
 
             int[][] matM = null;
@@ -1339,10 +1331,10 @@ namespace ObleRo.Algorithm
 
             // matM starts as a copy, so the OR-ing in MatrixRelationSum, which writes in place,
             // never changes the adjacency matrix.
-            matM = MatrixClone(adjacency);
+            matM = MatrixClone(matrixAdjacency);
 
             //第1次方即為鄰接矩陣本身
-            matrixSquareResult = MatrixClone(adjacency);
+            matrixSquareResult = MatrixClone(matrixAdjacency);
             matblock.Add(matrixSquareResult);
 
             //計算第2次方到第matSize次方的矩陣
@@ -1350,7 +1342,7 @@ namespace ObleRo.Algorithm
             {
                 // Each power is recomputed from scratch, so building the list costs about n⁴
                 // multiplications. Entries count walks and can grow large for dense graphs.
-                matrixSquareResult = Power(adjacency, k);
+                matrixSquareResult = Power(matrixAdjacency, k);
 
                 matblock.Add(matrixSquareResult);
             }
@@ -1373,33 +1365,31 @@ namespace ObleRo.Algorithm
         /// <param name="matrixResult">相加初始矩陣</param>
         /// <param name="mi">相加矩陣</param>
         /// <returns>回傳矩陣相加結果</returns>
-        private static int[][] MatrixRelationSum(object matrixResult, object mi)
+        private static int[][] MatrixRelationSum(int[][] matrixResult, int[][] mi)
         {
-            var result = (int[][])matrixResult;
-            var addMatrix = (int[][])mi;
-            // Both matrices are taken as square and of equal size. `result` is overwritten and
-            // also returned.
-            var limit = result.Length;
+            // Both matrices are taken as square and of equal size. `matrixResult` is overwritten
+            // and also returned.
+            var limit = matrixResult.Length;
             //進行相加
             for (var count = 0; count < limit; count++)
             {
                 for (var count2 = 0; count2 < limit; count2++)
                 {
-                    if (result[count][count2] != 0)
+                    if (matrixResult[count][count2] != 0)
                     {
-                        result[count][count2] = 1;
+                        matrixResult[count][count2] = 1;
                     }
-                    else if (addMatrix[count][count2] != 0)
+                    else if (mi[count][count2] != 0)
                     {
-                        result[count][count2] = 1;
+                        matrixResult[count][count2] = 1;
                     }
                     else
                     {
-                        result[count][count2] = 0;
+                        matrixResult[count][count2] = 0;
                     }
                 }
             }
-            return result;
+            return matrixResult;
         }
 
         #endregion

@@ -43,25 +43,25 @@ namespace ObleRo.DataStructure
             XmlElement expertNode = xmlDoc.CreateElement("expert");
             XmlAttribute attribute;
             //Id
-            attribute = (XmlAttribute)xmlDoc.CreateAttribute("id");
+            attribute = xmlDoc.CreateAttribute("id");
             attribute.Value = Id;
             expertNode.Attributes.Append(attribute);
             //name
-            attribute = (XmlAttribute)xmlDoc.CreateAttribute("name");
+            attribute = xmlDoc.CreateAttribute("name");
             attribute.Value = Name;
             expertNode.Attributes.Append(attribute);
             //Enabled
-            attribute = (XmlAttribute)xmlDoc.CreateAttribute("enabled");
+            attribute = xmlDoc.CreateAttribute("enabled");
             attribute.Value = Enabled.ToString();
             expertNode.Attributes.Append(attribute);
             //weight
-            attribute = (XmlAttribute)xmlDoc.CreateAttribute("weight");
+            attribute = xmlDoc.CreateAttribute("weight");
             // "F4" keeps four decimals, so 0.123456 is saved as "0.1235" and a reload does not
             // give back the exact value.
             attribute.Value = WeightNotNormalized.ToString("F4");
             expertNode.Attributes.Append(attribute);
             //LastModifyDatetime
-            attribute = (XmlAttribute)xmlDoc.CreateAttribute("lastModifyDatetime");
+            attribute = xmlDoc.CreateAttribute("lastModifyDatetime");
             // Both this and the ToString used when reading follow the current culture, so a file
             // written under one culture may fail to parse under another and fall back to the
             // current time.
@@ -136,13 +136,13 @@ namespace ObleRo.DataStructure
             XmlElement ndMatrices;
             JudgementMatrix.JudgementMatrices matrices;
 
-            strId = (string)dataNode.GetAttribute("id");
+            strId = dataNode.GetAttribute("id");
             Id = strId;
 
-            strName = (string)dataNode.GetAttribute("name");
+            strName = dataNode.GetAttribute("name");
             Name = strName;
 
-            strEnabled = (string)dataNode.GetAttribute("enabled");
+            strEnabled = dataNode.GetAttribute("enabled");
             try
             {
                 Enabled = Convert.ToBoolean(strEnabled);
@@ -152,7 +152,7 @@ namespace ObleRo.DataStructure
                 Enabled = true;
             }
 
-            strWeight = (string)dataNode.GetAttribute("weight");
+            strWeight = dataNode.GetAttribute("weight");
             try
             {
                 WeightNotNormalized = Convert.ToDouble(strWeight);
@@ -162,7 +162,7 @@ namespace ObleRo.DataStructure
                 WeightNotNormalized = 0;
             }
 
-            strLastModifyDatetime = (string)dataNode.GetAttribute("lastModifyDatetime");
+            strLastModifyDatetime = dataNode.GetAttribute("lastModifyDatetime");
             try
             {
                 LastModifyDatetime = Convert.ToDateTime(strLastModifyDatetime);

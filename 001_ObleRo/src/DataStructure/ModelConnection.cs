@@ -23,19 +23,19 @@ namespace ObleRo.DataStructure
             // All five properties become attributes of one element with no child nodes, and
             // TypeNumber is stored as its decimal string.
             var xmlnode = xmlDoc.CreateElement("ModelConnection");
-            var attribute = (XmlAttribute) xmlDoc.CreateAttribute("Id");
+            var attribute = xmlDoc.CreateAttribute("Id");
             attribute.Value = Id;
             xmlnode.Attributes.Append(attribute);
-            attribute = (XmlAttribute)xmlDoc.CreateAttribute("TypeNumber");
+            attribute = xmlDoc.CreateAttribute("TypeNumber");
             attribute.Value = TypeNumber.ToString();
             xmlnode.Attributes.Append(attribute);
-            attribute = (XmlAttribute)xmlDoc.CreateAttribute("Text");
+            attribute = xmlDoc.CreateAttribute("Text");
             attribute.Value = Text;
             xmlnode.Attributes.Append(attribute);
-            attribute = (XmlAttribute)xmlDoc.CreateAttribute("SourceElementId");
+            attribute = xmlDoc.CreateAttribute("SourceElementId");
             attribute.Value = SourceElementId;
             xmlnode.Attributes.Append(attribute);
-            attribute = (XmlAttribute)xmlDoc.CreateAttribute("TargetElementId");
+            attribute = xmlDoc.CreateAttribute("TargetElementId");
             attribute.Value = TargetElementId;
             xmlnode.Attributes.Append(attribute);
             return xmlnode;

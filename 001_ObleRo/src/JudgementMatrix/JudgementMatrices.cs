@@ -1201,14 +1201,14 @@ namespace ObleRo.JudgementMatrix
             _Uuid.Value = Uuid;
 
             //保存控制层的判断矩阵
-            controlMatricesRst = (XmlElement)xmlDoc.CreateElement("ControlMatrices");
+            controlMatricesRst = xmlDoc.CreateElement("ControlMatrices");
             if (ControlMatrices != null)
             {
                 if (ControlMatrices.Count > 0)
                 {
                     foreach (JudgementMatrix item1 in ControlMatrices)
                     {
-                        XmlElement matrix = (XmlElement)item1.Write(xmlDoc);
+                        XmlElement matrix = item1.Write(xmlDoc);
                         controlMatricesRst.AppendChild(matrix);
                     }
                 }
@@ -1222,7 +1222,7 @@ namespace ObleRo.JudgementMatrix
                 {
                     foreach (JudgementMatricesOfANetwork item1 in NetworkClusterMatrices)
                     {
-                        XmlElement oneNetwork = (XmlElement)item1.Write(xmlDoc);
+                        XmlElement oneNetwork = item1.Write(xmlDoc);
                         networkClusterMatricesRst.AppendChild(oneNetwork);
                     }
                 }
@@ -1236,7 +1236,7 @@ namespace ObleRo.JudgementMatrix
                 {
                     foreach (JudgementMatricesOfANetwork item1 in NetworkNodeMatrices)
                     {
-                        XmlElement oneNetwork = (XmlElement)item1.Write(xmlDoc);
+                        XmlElement oneNetwork = item1.Write(xmlDoc);
                         networkNodeMatricesRst.AppendChild(oneNetwork);
                     }
                 }
@@ -1260,7 +1260,7 @@ namespace ObleRo.JudgementMatrix
             List<JudgementMatrix> controlMatrices;
             List<JudgementMatricesOfANetwork> networkClusterMatrices, networkNodeMatrices;
 
-            _Uuid = (string)dataNode.GetAttribute("Uuid");
+            _Uuid = dataNode.GetAttribute("Uuid");
             Uuid = _Uuid;
 
             controlMatrices = new List<JudgementMatrix>();
@@ -1268,8 +1268,8 @@ namespace ObleRo.JudgementMatrix
             networkNodeMatrices = new List<JudgementMatricesOfANetwork>();
 
             object controlMatrixNode = dataNode["ControlMatrices"];
-            System.Xml.XmlElement networkClusterMatrixNode = (System.Xml.XmlElement)dataNode["NetworkClusterMatrices"];
-            System.Xml.XmlElement networkNodeMatricesNode = (System.Xml.XmlElement)dataNode["NetworkNodeMatrices"];
+            System.Xml.XmlElement networkClusterMatrixNode = dataNode["NetworkClusterMatrices"];
+            System.Xml.XmlElement networkNodeMatricesNode = dataNode["NetworkNodeMatrices"];
             
             foreach (XmlElement item1 in ((System.Xml.XmlNode)controlMatrixNode).ChildNodes)
             {

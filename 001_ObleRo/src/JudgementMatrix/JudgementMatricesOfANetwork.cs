@@ -104,25 +104,25 @@ namespace ObleRo.JudgementMatrix
         /// <returns>指向一个子节点的指针。</returns>
         public XmlElement Write(XmlDocument xmlDoc)
         {
-            XmlElement dataNode=(XmlElement)xmlDoc.CreateElement("network");
+            XmlElement dataNode= xmlDoc.CreateElement("network");
             XmlAttribute attribute;
             
-            attribute = (XmlAttribute)(xmlDoc.CreateAttribute("id"));
+            attribute = xmlDoc.CreateAttribute("id");
             attribute.Value=this.NetworkId;
             dataNode.Attributes.Append(attribute);
 
-            attribute = (XmlAttribute)(xmlDoc.CreateAttribute("sortIndex"));
+            attribute = xmlDoc.CreateAttribute("sortIndex");
             attribute.Value =this.SortIndex.ToString();
             dataNode.Attributes.Append(attribute);
 
-            XmlElement node= (XmlElement)xmlDoc.CreateElement("matrices");
+            XmlElement node= xmlDoc.CreateElement("matrices");
             // An empty or null matrix list still writes an empty "matrices" element, which Read
             // needs to find.
             if (this.Matrices != null && this.Matrices.Count > 0)
             {
                 for (int i = 0; i < this.Matrices.Count; i++)
                 {
-                    XmlElement item = (XmlElement)this.Matrices[i].Write(xmlDoc);
+                    XmlElement item = this.Matrices[i].Write(xmlDoc);
                     node.AppendChild(item);
                 }
             }
@@ -138,7 +138,7 @@ namespace ObleRo.JudgementMatrix
         /// <param name="dataNode">XML格式的子节点指针。</param>
         public void Read(XmlElement dataNode)
         {
-            string id = (string)dataNode.GetAttribute("id");
+            string id = dataNode.GetAttribute("id");
             // Convert.ToInt32 turns an absent attribute (empty string) into a FormatException, not
             // zero.
             int sortIndex = Convert.ToInt32(dataNode.GetAttribute("sortIndex"));
@@ -183,7 +183,7 @@ namespace ObleRo.JudgementMatrix
             // Throws if Matrices was set to null, although Write tolerates that case.
             foreach (JudgementMatrix mt in this.Matrices)
             {
-                parent.Matrices.Add((JudgementMatrix)mt.Clone());
+                parent.Matrices.Add(mt.Clone());
             }
             return parent;
         }

@@ -283,7 +283,7 @@ namespace ObleRo.JudgementMatrix
             // CI divides by n - 1 minus the average number of missing cells per row. This lowers
             // the degrees of freedom for each missing judgement. Example: with n = 4 and 2 missing
             // cells (one pair), the divisor is 3 - 0.5 = 2.5.
-            missingRatio = (double)missingCount / (double)lenofWeightiness;
+            missingRatio = missingCount / (double)lenofWeightiness;
             ci = (lambdaMax - lenofWeightiness) / (lenofWeightiness - 1 - missingRatio);
             tmpRI = GetRiByN(lenofWeightiness);
             // An RI of 0 (small n) gives CR 0, which avoids dividing by zero. An RI of -1 means
@@ -398,7 +398,7 @@ namespace ObleRo.JudgementMatrix
             }
             lambdaMax = lambdaMax / lenofWeightiness;
             _lambdaMax = lambdaMax;
-            missingRatio = (double)missingCount / (double)lenofWeightiness;
+            missingRatio = missingCount / (double)lenofWeightiness;
             ci = (lambdaMax - lenofWeightiness) / (lenofWeightiness - 1 - missingRatio);
             tmpRI = GetRiByN(lenofWeightiness);
             if (Math.Abs(tmpRI - 0) < 1e-8)
@@ -533,7 +533,7 @@ namespace ObleRo.JudgementMatrix
                 _weightinessScales[counter] = tmpWeightiness[counter];
             }
             _lambdaMax = newTmpLambdaMax;
-            missingRatio = (double)missingCount / (double)lenofWeightiness;
+            missingRatio = missingCount / (double)lenofWeightiness;
             ci = (newTmpLambdaMax - lenofWeightiness) / (lenofWeightiness - 1 - missingRatio);
             tmpRI = GetRiByN(lenofWeightiness);
             if (Math.Abs(tmpRI - 0) < 1e-8)
@@ -683,7 +683,7 @@ namespace ObleRo.JudgementMatrix
             }
             lambdaMax = lambdaMax / lenofWeightiness;
             _lambdaMax = lambdaMax;
-            missingRatio = (double)missingCount / (double)lenofWeightiness;
+            missingRatio = missingCount / (double)lenofWeightiness;
             ci = (lambdaMax - lenofWeightiness) / (lenofWeightiness - 1 - missingRatio);
             tmpRI = GetRiByN(lenofWeightiness);
             if (Math.Abs(tmpRI - 0) < 1e-8)
@@ -782,7 +782,7 @@ namespace ObleRo.JudgementMatrix
             }
             lambdaMax = lambdaMax / lenofWeightiness;
             _lambdaMax = lambdaMax;
-            missingRatio = (double)missingCount / (double)lenofWeightiness;
+            missingRatio = missingCount / (double)lenofWeightiness;
             ci = (lambdaMax - lenofWeightiness) / (lenofWeightiness - 1 - missingRatio);
             tmpRI = GetRiByN(lenofWeightiness);
             if (Math.Abs(tmpRI - 0) < 1e-8)
@@ -904,7 +904,7 @@ namespace ObleRo.JudgementMatrix
                 _weightinessScales[counter] = tmpWeightiness[counter];
             }
             _lambdaMax = newTmpLambdaMax;
-            missingRatio = (double)missingCount / (double)lenofWeightiness;
+            missingRatio = missingCount / (double)lenofWeightiness;
             ci = (newTmpLambdaMax - lenofWeightiness) / (lenofWeightiness - 1 - missingRatio);
             tmpRI = GetRiByN(lenofWeightiness);
             if (Math.Abs(tmpRI - 0) < 1e-8)

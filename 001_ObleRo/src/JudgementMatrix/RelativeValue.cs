@@ -51,8 +51,8 @@ namespace ObleRo.JudgementMatrix
 
         public void Read(XmlElement dataNode)
         {
-            Element1Id = (string)dataNode.GetAttribute("Elem1");
-            Element2Id = (string)dataNode.GetAttribute("Elem2");
+            Element1Id = dataNode.GetAttribute("Elem1");
+            Element2Id = dataNode.GetAttribute("Elem2");
             Value = Convert.ToDouble(dataNode.GetAttribute("Val"));
         }
 

@@ -45,12 +45,12 @@ namespace ObleRo.Utilities
         {
             if (_keyBytes == null)
             {
-                throw new Exception((string)Resources.Strings.mesAesCrypterKeyNotSet);
+                throw new Exception(Resources.Strings.mesAesCrypterKeyNotSet);
             }
 
             if (_keyIv == null)
             {
-                throw new Exception((string)Resources.Strings.mesAesCrypterKeyIvNotSet);
+                throw new Exception(Resources.Strings.mesAesCrypterKeyIvNotSet);
             }
 
             // Output is Base64 of raw ciphertext only; the IV is not included, so the receiver
@@ -65,7 +65,7 @@ namespace ObleRo.Utilities
             byte[] encryptedArray;
             if (_keyBytes == null)
             {
-                throw new Exception((string)Resources.Strings.mesAesCrypterKeyNotSet);
+                throw new Exception(Resources.Strings.mesAesCrypterKeyNotSet);
             }
             else
             {
@@ -78,7 +78,7 @@ namespace ObleRo.Utilities
                 }
                 else
                 {
-                    throw new Exception((string)Resources.Strings.mesAesCrypterKeyIvNotSet);
+                    throw new Exception(Resources.Strings.mesAesCrypterKeyIvNotSet);
                 }
             }
         }
@@ -93,7 +93,7 @@ namespace ObleRo.Utilities
             // empty this loop never ends, and a null key throws on Length.
             while (key.Length < 32)
             {
-                key += (string)Resources.Strings.sCharToConvert;
+                key += Resources.Strings.sCharToConvert;
             }
 
             // Cuts to 32 characters so the UTF-8 byte count is at least 32; padding above
@@ -122,17 +122,17 @@ namespace ObleRo.Utilities
             {
                 // An empty message is rejected as well as null, so an empty string cannot be
                 // encrypted.
-                throw new ArgumentNullException((string)Resources.Strings.ssPlainTextArgument);
+                throw new ArgumentNullException(Resources.Strings.ssPlainTextArgument);
             }
 
             if (key == null || key.Length <= 0)
             {
-                throw new ArgumentNullException((string)Resources.Strings.ssKeyArgument);
+                throw new ArgumentNullException(Resources.Strings.ssKeyArgument);
             }
 
             if (iv == null || iv.Length <= 0)
             {
-                throw new ArgumentNullException((string)Resources.Strings.ssIvArgument);
+                throw new ArgumentNullException(Resources.Strings.ssIvArgument);
             }
 
             byte[] encrypted = null;
@@ -186,16 +186,16 @@ namespace ObleRo.Utilities
             // Check arguments.
             if (cipherText == null || cipherText.Length <= 0)
             {
-                throw new ArgumentNullException((string)Resources.Strings.ssCipherTextArgument);
+                throw new ArgumentNullException(Resources.Strings.ssCipherTextArgument);
             }
 
             if (key == null || key.Length <= 0)
             {
-                throw new ArgumentNullException((string)Resources.Strings.ssKeyArgument);
+                throw new ArgumentNullException(Resources.Strings.ssKeyArgument);
             }
             if (iv == null || iv.Length <= 0)
             {
-                throw new ArgumentNullException((string)Resources.Strings.ssIvArgument);
+                throw new ArgumentNullException(Resources.Strings.ssIvArgument);
             }
             
             string plaintext = null;

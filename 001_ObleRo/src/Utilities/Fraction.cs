@@ -152,7 +152,7 @@ namespace ObleRo.Utilities
         public double ToDouble()
         {
             // Reflects A and B as last set; sign is kept separately because both are unsigned.
-            double i = (double)a / (double)b;
+            double i = a / (double)b;
             return sign ? -i : i;
         }
 

@@ -123,11 +123,9 @@ namespace ObleRo.Utilities
             }
         }
         #region 私有方法
-        private static byte[] MD5hash(object data)
+        private static byte[] MD5hash(byte[] data)
         {
-            // The object argument is cast to byte[], so any other type throws
-            // InvalidCastException.
-            return new MD5CryptoServiceProvider().ComputeHash((byte[])data);
+            return new MD5CryptoServiceProvider().ComputeHash(data);
         }
         #endregion
     }

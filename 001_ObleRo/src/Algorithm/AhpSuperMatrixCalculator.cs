@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using ObleRo.DataStructure;
 using ObleRo.JudgementMatrix.SuperMatrixRelated;
 
@@ -16,7 +15,6 @@ namespace ObleRo.Algorithm
         // 从矩阵代数的角度来看：层次结构可以由下至上分为多级，级次越高，重要性也就越强
         // 因此，这里入口必须了解输入矩阵的分级（主要是簇的分解）情况
         //  输入矩阵的簇分解信息用来确定每个簇在输入矩阵中的坐标（起始行列索引和结束行列索引）
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double[][] CalcAhpLimitMatrix(double[][] matrix, List<SubMatrixInfo> subMatrixInfo)
         {
             
@@ -60,7 +58,6 @@ namespace ObleRo.Algorithm
         }
 
         // 这里要考虑Ahp的一个基本要求，一个矩阵被分块之后，每1块必须是方阵
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static double[][] InnerIndependenceHierarchicalLimitMatrixCalc(BlockedSuperMatrix bsm, double[][] matrix, List<SubMatrixInfo> subMatrixInfo)
         {
             if (bsm == null || bsm.Dimense == 0 ||
@@ -158,7 +155,6 @@ namespace ObleRo.Algorithm
 
         // 簇独立网络的超矩阵由于簇（分块）之间的关系不是层次结构，因此不能直接应用幂次乘的方式计算
         // 这里计算 (E - W) 的逆矩阵
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static double[][] InnerDependenceHierarchicalRightItemCalc(double[][] matrix)
         {
             if(matrix == null || matrix.Length == 0 || matrix[0] == null || matrix[0].Length == 0)
@@ -195,7 +191,6 @@ namespace ObleRo.Algorithm
 
 
         // 实现依赖反馈循环网络的超矩阵的极限超矩阵计算
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static double[][] InnerDependenceCyclicLimitMatrixCalc(double[][] matrix)
         {
             // Up to 1000 squarings; the result is null if the first column has not settled by
@@ -207,7 +202,6 @@ namespace ObleRo.Algorithm
 
         // 矩阵不断自乘，直到相邻两次结果的第一列相同，得到极限矩阵
         // 超过multiTimes次仍未收敛则返回null，multiTimes返回实际的迭代次数
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static double[][] MatrixPowerToLimit(double[][] matrix, ref int multiTimes, bool processDiagonal = false)
         {
             int times = 0;

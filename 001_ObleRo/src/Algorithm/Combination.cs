@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace ObleRo.Algorithm
 {
@@ -11,7 +10,6 @@ namespace ObleRo.Algorithm
         private int n;
         private int r;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public Combination(int n, int r)
         {
             int CombinationAmount = 0;
@@ -32,7 +30,6 @@ namespace ObleRo.Algorithm
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private int GetCombAmount(int n, int r)
         {
             ulong table = 1, amount = 1;
@@ -48,13 +45,11 @@ namespace ObleRo.Algorithm
 
         public int N
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return n;
             }
             
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 n = value;
@@ -62,13 +57,11 @@ namespace ObleRo.Algorithm
         }
         public int R
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return r;
             }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 r = value;
@@ -77,14 +70,12 @@ namespace ObleRo.Algorithm
 
         public List<List<int>> CombinationResult
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return resultArray;
             } 
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private ulong Factorial(int n)
         {
             ulong f = 1;
@@ -97,7 +88,6 @@ namespace ObleRo.Algorithm
             return f;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public bool RCombination()
         {
             int[] firstArray, lastArray, currentArray;
@@ -160,7 +150,6 @@ namespace ObleRo.Algorithm
             return true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private bool EqualArray(int[] firstArray, int[] lastArray)
         {
             for (int i = 0; i < firstArray.Length; i++)
@@ -174,7 +163,6 @@ namespace ObleRo.Algorithm
             return true;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void GetNextCombination(int[] currentArray)
         {
             int j, i;

@@ -1,12 +1,10 @@
 using System.Collections.Generic;
 using System.Runtime;
-using System.Runtime.CompilerServices;
 
 namespace ObleRo.Algorithm
 {
     public class Graph
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static public bool TopologicalSort(bool[][] adjacentMatrix, out List<int> sortResult)
         {
             if (adjacentMatrix == null)

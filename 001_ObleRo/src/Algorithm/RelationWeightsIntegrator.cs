@@ -4,7 +4,6 @@ using ObleRo.DataStructure;
 using ObleRo.DataStructures;
 using ObleRo.Exceptions;
 using ObleRo.FormulaRelated;
-using System.Runtime.CompilerServices;
 
 namespace ObleRo.Algorithm
 {
@@ -12,7 +11,6 @@ namespace ObleRo.Algorithm
 	{
         // 根据Ahp的最终权重、数学公式、客户控制准则之间的权重关系，对AHP和超矩阵计算的结果进行权重综合计算
         // 这里，注意一下数学公式的变量，必须和formula中定义的变量一致
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<RelationWeight> WeightsIntegrate(List<AhpResultItem> ahpResult, 
                     List<SuperMatricesOfNetwork> superMatricesOfNetworks, List<ElementRelation> relations, CtrlCriteriaIntegerFormula formula)
         {

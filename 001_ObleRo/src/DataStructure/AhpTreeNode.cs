@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace ObleRo.DataStructure
 {
@@ -94,7 +93,6 @@ namespace ObleRo.DataStructure
         /// </summary>
         /// <param name="other">other</param>
         /// <returns></returns>
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public int CompareTo(AhpTreeNode other)
         {
             // Ordering is delegated to the element, so Element must be set on both nodes or this

@@ -1,7 +1,5 @@
 namespace ObleRo.DataStructure
 {
-    using System.Runtime.CompilerServices;
-
     /// <summary>
     /// Snapshot of one consistency check on a judgement matrix. Its type and level are worked out
     /// once in the constructor and have no setter, so changing the inputs later through the setters
@@ -9,7 +7,6 @@ namespace ObleRo.DataStructure
     /// </summary>
     public class MatrixCheckResult
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public MatrixCheckResult(string expertId, string networkId, JudgementMatrix.JudgementMatrix matrixData, string matrixUpperText, string matrixOwnerText, int dimense, JudgementMatrix.MatrixAdjustAlgorithm adjustAlgorithm, double consistenceBeforeAdjust, double consistenceAfterAdjust, double lambdaMaxBeforeAdjust, double lambdaMaxAfterAdjust, int adjustOptimateNumber, bool isAcceptableNoConsistent)
         {
             this._expertId = expertId;
@@ -154,7 +151,6 @@ namespace ObleRo.DataStructure
 
         public MatrixCheckResultType CheckResultType
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._checkResultType;
@@ -163,7 +159,6 @@ namespace ObleRo.DataStructure
 
         public MatrixCheckResultLevel CheckResultLevel
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._checkResultLevel;
@@ -172,12 +167,10 @@ namespace ObleRo.DataStructure
 
         public string ExpertId
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._expertId;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._expertId = value;
@@ -186,12 +179,10 @@ namespace ObleRo.DataStructure
 
         public string NetworkId
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._networkId;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._networkId = value;
@@ -200,12 +191,10 @@ namespace ObleRo.DataStructure
 
         public JudgementMatrix.JudgementMatrix MatrixData
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._matrixData;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._matrixData = value;
@@ -214,12 +203,10 @@ namespace ObleRo.DataStructure
 
         public string MatrixUpperText
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._matrixUpperText;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._matrixUpperText = value;
@@ -228,12 +215,10 @@ namespace ObleRo.DataStructure
 
         public string MatrixOwnerText
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._matrixOwnerText;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._matrixOwnerText = value;
@@ -242,12 +227,10 @@ namespace ObleRo.DataStructure
 
         public int Dimense
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._dimense;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._dimense = value;
@@ -256,12 +239,10 @@ namespace ObleRo.DataStructure
 
         public JudgementMatrix.MatrixAdjustAlgorithm AdjustAlgorithm
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._adjustAlgorithm;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._adjustAlgorithm = value;
@@ -270,12 +251,10 @@ namespace ObleRo.DataStructure
 
         public double ConsistenceBeforeAdjust
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._consistenceBeforeAdjust;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._consistenceBeforeAdjust = value;
@@ -284,12 +263,10 @@ namespace ObleRo.DataStructure
 
         public double ConsistenceAfterAdjust
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._consistenceAfterAdjust;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._consistenceAfterAdjust = value;
@@ -298,12 +275,10 @@ namespace ObleRo.DataStructure
 
         public double LambdaMaxBeforeAdjust
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._lambdaMaxBeforeAdjust;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._lambdaMaxBeforeAdjust = value;
@@ -312,12 +287,10 @@ namespace ObleRo.DataStructure
 
         public double LambdaMaxAfterAdjust
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._lambdaMaxAfterAdjust;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._lambdaMaxAfterAdjust = value;
@@ -326,12 +299,10 @@ namespace ObleRo.DataStructure
 
         public int AdjustOptimateNumber
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._adjustOptimateNumber;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._adjustOptimateNumber = value;
@@ -340,12 +311,10 @@ namespace ObleRo.DataStructure
 
         public bool IsAcceptableNoConsistent
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._isAcceptableNoConsistent;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._isAcceptableNoConsistent = value;

@@ -45,7 +45,6 @@ namespace ObleRo.DataStructure
         /// The attribute keeps this method from being inlined, so it stays a distinct frame in
         /// stack traces and for reflection.
         /// </summary>
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
         public ModelConnection Clone()
         {
             // Every property is a string or int, so copying them gives a clone that shares no

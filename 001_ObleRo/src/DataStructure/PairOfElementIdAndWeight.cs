@@ -1,14 +1,11 @@
 namespace ObleRo.DataStructure
 {
-    using System.Runtime.CompilerServices;
-
     /// <summary>
     /// Associates an element id with its weight. No range or sum check is made here, so
     /// normalization, if any, is the caller's responsibility.
     /// </summary>
     public class PairOfElementIdAndWeight
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public PairOfElementIdAndWeight(string elementId, double weight)
         {
             this.ElementId = elementId;
@@ -22,12 +19,10 @@ namespace ObleRo.DataStructure
         private double _weight;
         public string ElementId
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._elementId;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._elementId = value;
@@ -36,12 +31,10 @@ namespace ObleRo.DataStructure
 
         public double Weight
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._weight;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._weight = value;

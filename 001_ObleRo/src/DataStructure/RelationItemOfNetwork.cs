@@ -1,7 +1,5 @@
 namespace ObleRo.DataStructure
 {
-    using System.Runtime.CompilerServices;
-
     /// <summary>
     /// One row linking an item to its cluster and network, with both an id and a display text at
     /// each level. The constructor keeps the values as given with no validation or consistency
@@ -9,7 +7,6 @@ namespace ObleRo.DataStructure
     /// </summary>
     public class RelationItemOfNetwork
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public RelationItemOfNetwork(string networkId, string networkText, string clusterId, string clusterText, string itemId, string itemText)
         {
             // The constructor writes through the public setters, so each value can also be
@@ -36,12 +33,10 @@ namespace ObleRo.DataStructure
         private string _itemText;
         public string NetworkId
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._networkId;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._networkId = value;
@@ -50,12 +45,10 @@ namespace ObleRo.DataStructure
 
         public string NetworkText
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._networkText;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._networkText = value;
@@ -64,12 +57,10 @@ namespace ObleRo.DataStructure
 
         public string ClusterId
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._clusterId;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._clusterId = value;
@@ -78,12 +69,10 @@ namespace ObleRo.DataStructure
 
         public string ClusterText
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._clusterText;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._clusterText = value;
@@ -92,12 +81,10 @@ namespace ObleRo.DataStructure
 
         public string ItemId
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._itemId;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._itemId = value;
@@ -106,12 +93,10 @@ namespace ObleRo.DataStructure
 
         public string ItemText
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this._itemText;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 this._itemText = value;

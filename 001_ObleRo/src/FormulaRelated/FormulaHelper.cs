@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Globalization;
-using System.Runtime.CompilerServices;
 using Jace;
 using Jace.Operations;
 using Jace.Tokenizer;
@@ -21,9 +20,7 @@ namespace ObleRo.FormulaRelated
         /// </summary>
         public string Name
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _name; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _name = value; }
         }
 
@@ -32,10 +29,8 @@ namespace ObleRo.FormulaRelated
         /// </summary>
         public double Value
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return _val; }
 
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { _val = value; }
         }
 
@@ -44,7 +39,6 @@ namespace ObleRo.FormulaRelated
         /// </summary>
         /// <param name="name"></param>
         /// <param name="val"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public NameValuePair(string name, double val)
         {
             Name = name;
@@ -59,7 +53,6 @@ namespace ObleRo.FormulaRelated
         /// </summary>
         /// <param name="operation"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static IEnumerable<Variable> GetVariablesFromOperation(Operation operation)
         {   
             List<Jace.Operations.Variable> variables = new List<Jace.Operations.Variable>();
@@ -72,7 +65,6 @@ namespace ObleRo.FormulaRelated
         /// </summary>
         /// <param name="operation"></param>
         /// <param name="variables"></param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void GetVariables(Object operation, List<Jace.Operations.Variable> variables)
         {
             // Subtrees that do not depend on variables are skipped. Node types not listed here are
@@ -144,7 +136,6 @@ namespace ObleRo.FormulaRelated
         /// <param name="ws"></param>
         /// <param name="vs"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double FormulaCalc(string formula, List<NameValuePair> ws, List<NameValuePair> vs)
         {
             // Both lists must be present and the same length, though names are not checked against

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using ObleRo.JudgementMatrix;
 using ObleRo.DataStructure;
 
@@ -42,7 +41,6 @@ namespace ObleRo.GroupDecision
         /// <param name="algorithm">数据聚合算法枚举</param>
         /// <param name="emMethod">权重计算方法</param>
         /// <param name="data">参与聚合的专家数据</param>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public DataAggregate(bool isAvgExpertWeight, AggregateAlgorithm algorithm, EmMethod emMethod, List<ExpertData4Aggregate> data)
         {
             this._isAvgExpertWeight = isAvgExpertWeight;
@@ -57,7 +55,6 @@ namespace ObleRo.GroupDecision
         /// 聚合专家数据
         /// </summary>
         /// <returns>聚合结果用判断矩阵</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public List<JudgementMatrix4Calc> AggregateGroupData()
         {
             // A null list and an empty list are rejected separately; every aggregation below
@@ -83,7 +80,6 @@ namespace ObleRo.GroupDecision
         /// </summary>
         /// <param name="aggregateData"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private List<JudgementMatrix4Calc> AggregateResultWeightedAriMean(List<ExpertData4Aggregate> aggregateData)
         {
             List<JudgementMatrix4Calc> result = new List<JudgementMatrix4Calc>();
@@ -104,7 +100,6 @@ namespace ObleRo.GroupDecision
         /// </summary>
         /// <param name="aggregateData"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private List<JudgementMatrix4Calc> AggregateResultWeightedGeoMean(List<ExpertData4Aggregate> aggregateData)
         {
             List<JudgementMatrix4Calc> result = new List<JudgementMatrix4Calc>();
@@ -122,7 +117,6 @@ namespace ObleRo.GroupDecision
         /// </summary>
         /// <param name="aggregateData"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private List<JudgementMatrix4Calc> AggregateMatrixWeightedLevelMean(List<ExpertData4Aggregate> aggregateData)
         {
             List<JudgementMatrix4Calc> result = new List<JudgementMatrix4Calc>();
@@ -143,7 +137,6 @@ namespace ObleRo.GroupDecision
         /// </summary>
         /// <param name="aggregateData"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private List<JudgementMatrix4Calc> AggregateMatrixWeightedNumericalMean(List<ExpertData4Aggregate> aggregateData)
         {
             List<JudgementMatrix4Calc> result = new List<JudgementMatrix4Calc>();
@@ -163,7 +156,6 @@ namespace ObleRo.GroupDecision
         /// <param name="upperElementId"></param>
         /// <param name="ownerClusterId"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private JudgementMatrix4Calc GetMatrixFromFirstExpert(List<ExpertData4Aggregate> aggregateData, 
             string upperElementId, string ownerClusterId)
         {
@@ -201,7 +193,6 @@ namespace ObleRo.GroupDecision
         /// <param name="upperElementId"></param>
         /// <param name="ownerClusterId"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private JudgementMatrix4Calc GetMatrixFromExperts(List<ExpertData4Aggregate> aggregateData, string expertId,
             string upperElementId, string ownerClusterId)
         {
@@ -240,7 +231,6 @@ namespace ObleRo.GroupDecision
         /// <param name="upperElementId"></param>
         /// <param name="ownerClusterId"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private JudgementMatrix4Calc AggregateAMatrixResultWeightedAriMean(List<ExpertData4Aggregate> aggregateData, 
             string upperElementId, string ownerClusterId)
         {
@@ -335,7 +325,6 @@ namespace ObleRo.GroupDecision
         /// <param name="upperElementId"></param>
         /// <param name="ownerClusterId"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private JudgementMatrix4Calc AggregateAMatrixResultWeightedGeoMean(List<ExpertData4Aggregate> aggregateData,
             string upperElementId, string ownerClusterId)
         {
@@ -429,7 +418,6 @@ namespace ObleRo.GroupDecision
         /// <param name="upperElementId"></param>
         /// <param name="ownerClusterId"></param>
         /// <returns></returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private JudgementMatrix4Calc AggregateAMatrixMatrixMean(bool isLevelMean, List<ExpertData4Aggregate> aggregateData, 
             string upperElementId, string ownerClusterId)
         {

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using ObleRo.DataStructure;
 
 namespace ObleRo.Pso
@@ -24,7 +23,6 @@ namespace ObleRo.Pso
         /// <param name="break_condition">pso目标函数突变条件</param>
         /// <param name="ris">平均随机一致性指标</param>
         /// <returns>调整后判断矩阵的一致性比例,小于0.1时所做调整才能有效</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double MatrixPsoAdjust(int dimense, double[][] matrix_in, double val_max, double val_min
             , double[]weights, int precision, PsoScaleType scale_type, double pso_c1, double pso_c2
             , double break_condition, Ri ris)
@@ -165,7 +163,6 @@ namespace ObleRo.Pso
         /// <param name="break_condition">pso目标函数突变条件</param>
         /// <param name="ris">平均随机一致性指标</param>
         /// <returns>填空后判断矩阵的一致性比例</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double MatrixPsoFill(int dimense, double[][] matrix_in, double val_max, double val_min
             , double[] weights, int precision, double pso_c1, double pso_c2
             , double break_condition, Ri ris)
@@ -257,7 +254,6 @@ namespace ObleRo.Pso
         /// <param name="data">额外数据</param>
         /// <param name="ris">平均随机一致性指标</param>
         /// <returns>适应度(越小越好)</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static double FitnessAhpAdjustMinChange(int dimense, object vals, object data, object ris)
         {
             double[] values = (double[])vals;
@@ -311,7 +307,6 @@ namespace ObleRo.Pso
         /// <param name="data">额外数据</param>
         /// <param name="ris">平均随机一致性指标</param>
         /// <returns>一致性比例</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static private double FitnessAhpAdjustMinCi(int dimense, object vals, object data, object ris)
         {
             // The matrix is copied for each evaluation so that trying a particle never alters the
@@ -352,7 +347,6 @@ namespace ObleRo.Pso
         /// <param name="data">额外数据</param>
         /// <param name="ris">平均随机一致性指标</param>
         /// <returns>适应度(越小越好)</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static private double FitnessAhpFill(int dimense, object vals, object data, object ris)
         {
             PsoAhpAdjustFillData fitnessData = (PsoAhpAdjustFillData)data;
@@ -387,7 +381,6 @@ namespace ObleRo.Pso
         /// <param name="dimense">矩阵维数</param>
         /// <param name="precision">优化精度：1.低精度 2.一般精度 3.高精度</param>
         /// <returns>Pso的中粒子数</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static int AdjustGetPopNumber(int dimense, int precision)
         {
             // Precision is clamped to 1..5, so values outside the documented 1..3 still yield a
@@ -411,7 +404,6 @@ namespace ObleRo.Pso
         /// <param name="dimense">矩阵维数</param>
         /// <param name="precision">优化精度：1.低精度 2.一般精度 3.高精度</param>
         /// <returns>Pso最大执行次数</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static int AdjustGetMaxGen(int dimense, int precision)
         {
             int iType = precision;
@@ -433,7 +425,6 @@ namespace ObleRo.Pso
         /// <param name="dimense">矩阵维数</param>
         /// <param name="precision">优化精度：1.低精度 2.一般精度 3.高精度</param>
         /// <returns>Pso的中粒子数</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static int FillGetPopNumber(int dimense, int precision)
         {
             int iType = precision;
@@ -452,7 +443,6 @@ namespace ObleRo.Pso
         /// <param name="dimense">矩阵维数</param>
         /// <param name="precision">优化精度：1.低精度 2.一般精度 3.高精度</param>
         /// <returns>Pso最大执行次数</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static int FillGetMaxGen(int dimense, int precision)
         {
             int iType = precision;
@@ -472,7 +462,6 @@ namespace ObleRo.Pso
         /// <param name="weights">求取的权重向量(一维double数组,要求长度同判断矩阵维度)（传null表示不需要计算权重）</param>
         /// <param name="ris">平均随机一致性指标</param>
         /// <returns>一致性比例(随机一致性指标为0时返回0,为-1时返回-1)</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static private double AhpCalcEm(int dimense, object matrix, object weights, object ris)
         {
             double[][] mat = (double[][])matrix;

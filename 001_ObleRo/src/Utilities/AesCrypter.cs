@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -20,16 +19,15 @@ namespace ObleRo.Utilities
         #endregion: Feldek
 
         #region: Tulajdonságok
-        public byte[] KeyIv { [MethodImplAttribute(MethodImplOptions.NoInlining)] get => _keyIv; [MethodImplAttribute(MethodImplOptions.NoInlining)] set => _keyIv = value; }
+        public byte[] KeyIv { get => _keyIv; set => _keyIv = value; }
         /// <summary>
         /// Setting Key recomputes the byte key at once, so the string and byte forms always stay in
         /// step.
         /// </summary>
-        public string Key { [MethodImplAttribute(MethodImplOptions.NoInlining)] get => _key; [MethodImplAttribute(MethodImplOptions.NoInlining)] set { _key = value; _keyBytes = GetKey(_key); } }
+        public string Key { get => _key; set { _key = value; _keyBytes = GetKey(_key); } }
         #endregion: Tulajdonságok
 
         #region: Konstruktorok
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public AesCrypter(string key, byte[] keyIv)
         {
             // IV is assigned before Key so a failure in GetKey leaves the IV already stored.
@@ -40,7 +38,6 @@ namespace ObleRo.Utilities
 
         #region: Publikus metódusok
         // A titkosítást végző metódus
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public string Encrypt(string message)
         {
             if (_keyBytes == null)
@@ -59,7 +56,6 @@ namespace ObleRo.Utilities
         }
 
         // A visszafejtést végző metódus
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public string Decrypt(string encryptedString)
         {
             byte[] encryptedArray;
@@ -86,7 +82,6 @@ namespace ObleRo.Utilities
 
         #region: Nem publikus metódusok
         // A kulcs megkapja a titkosításhoz használható formátumot
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private byte[] GetKey(string key)
         {
             // Pads with the resource filler text until at least 32 characters; if that text is
@@ -114,7 +109,6 @@ namespace ObleRo.Utilities
         #region: Az AES titkosítás
         // A titkosítást végző metódus
         // From http://msdn.microsoft.com/en-us/library/system.security.cryptography.aes.aspx
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private byte[] EncryptStringToBytes_Aes(string plainText, byte[] key, byte[] iv)
         {
             // Check arguments.
@@ -180,7 +174,6 @@ namespace ObleRo.Utilities
 
         // A visszafejtést végző metódus
         // From http://msdn.microsoft.com/en-us/library/system.security.cryptography.aes.aspx
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         private string DecryptStringFromBytes_Aes(byte[] cipherText, byte[] key, byte[] iv)
         {
             // Check arguments.

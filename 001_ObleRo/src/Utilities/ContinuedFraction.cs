@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace ObleRo.Utilities
 {
@@ -17,7 +16,6 @@ namespace ObleRo.Utilities
         #endregion: Non-Persistent Properties
 
         #region: Konstruktorok
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public ContinuedFraction(double a)
         {
             double epsilon;
@@ -68,7 +66,6 @@ namespace ObleRo.Utilities
         #endregion: Konstruktorok
 
         #region: Public methods
-        [MethodImplAttribute(MethodImplOptions.NoInlining)]
         public double ToDouble()
         {
             double res;

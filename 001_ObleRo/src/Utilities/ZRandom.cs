@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace ObleRo.Utilities
 {
@@ -9,14 +8,12 @@ namespace ObleRo.Utilities
     /// </summary>
     public class ZRandom
     {
-        [MethodImpl(MethodImplOptions.NoInlining)]
         static ZRandom()
         {
             // Starts at 1, since the counter multiplies the clock into every seed.
             _roCount = 1;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public ZRandom()
         {
 
@@ -27,7 +24,6 @@ namespace ObleRo.Utilities
         /// <summary>
         /// Pojedynczy int.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static int Int32Rand(int min, int max)
         {
             // The counter changes the seed on every call, so two calls in the same clock tick
@@ -41,7 +37,6 @@ namespace ObleRo.Utilities
         /// <summary>
         /// Wiele int..
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<int> Int32RandMulti(int min, int max, int count)
         {
             int tmpRand = 0;
@@ -62,7 +57,6 @@ namespace ObleRo.Utilities
         /// <summary>
         /// Wiele double (uniformowo 0..1).
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double[] DoubleRandMulti(int num)
         {
             double[] res;
@@ -85,7 +79,6 @@ namespace ObleRo.Utilities
         /// <summary>
         /// Uniformowo.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double DoubleRandUniform(double min, double max, short precision)
         {
             // Bounds become whole steps of 10^-precision; e.g. min 0.5, max 2, precision 2 gives
@@ -101,7 +94,6 @@ namespace ObleRo.Utilities
         /// <summary>
         /// Gaussowo.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static double DoubleRandGauss(double mu, double delta, short precision, GaussType gaussType)
         {
             int i = 0;

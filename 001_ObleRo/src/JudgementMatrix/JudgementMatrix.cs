@@ -1,16 +1,15 @@
 using System;
-using System. Collections;
-using System. Collections. Generic;
-using System. Linq;
-using System. Text;
-using ObleRo. Algorithm;
-using ObleRo. Utilities;
-using ObleRo. DataStructure;
-using ObleRo. Exceptions;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text;
+using ObleRo.Algorithm;
+using ObleRo.Utilities;
+using ObleRo.DataStructure;
+using ObleRo.Exceptions;
 using System.Xml;
-using ObleRo. Common;
-using ObleRo. JudgementMatrix;
-namespace ObleRo. JudgementMatrix
+using ObleRo.Common;
+namespace ObleRo.JudgementMatrix
 {
     public class JudgementMatrix
     {

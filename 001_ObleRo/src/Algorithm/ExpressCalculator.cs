@@ -11,7 +11,6 @@ namespace ObleRo.Algorithm
     {
         public static Object Calc(string expression, params double[] args)
         {
-            Object objObjectO = null;
             string express = expression.Clone().ToString();
             for(int i = 0; i < args.Length; i++)
             {
@@ -21,7 +20,7 @@ namespace ObleRo.Algorithm
             }
             CSharpCodeProvider objCodeCompiler = new CSharpCodeProvider();
             CompilerParameters objCompilerParameters = new CompilerParameters(new string[] {"System.dll"});
-            System.CodeDom.Compiler.CompilerResults compilerResult = null;
+            CompilerResults compilerResult = null;
 
             StringBuilder sCode = new StringBuilder(@"
                     public class ExpressCalculator
@@ -42,9 +41,7 @@ namespace ObleRo.Algorithm
             }
 
             Assembly objAssembly = compilerResult.CompiledAssembly;
-            objObjectO = objAssembly.GetType("ExpressCalculator").InvokeMember("Calc", BindingFlags.Static | BindingFlags.Public | BindingFlags.InvokeMethod, Type.DefaultBinder, null, null);
-
-            return objObjectO;
+            return objAssembly.GetType("ExpressCalculator").InvokeMember("Calc", BindingFlags.Static | BindingFlags.Public | BindingFlags.InvokeMethod, Type.DefaultBinder, null, null);
         }
 
         public ExpressCalculator() 

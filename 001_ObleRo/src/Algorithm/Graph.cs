@@ -25,37 +25,37 @@ namespace ObleRo.Algorithm
                 return true;
             }
 
-            bool bHariArc = false;
+            bool bHasIncomingArc = false;
             List<int> result = new List<int>();
-            List<int> noHariArcIndexes = new List<int>();
+            List<int> noIncomingArcIndexes = new List<int>();
             for (int i = 0; i < adjacentMatrix.Length; i++)
             {
-                bHariArc = false;
+                bHasIncomingArc = false;
                 for (int j = 0; j < adjacentMatrix.Length; j++)
                 {
                     // Column i is scanned, so an item is a starting point only when nothing points
                     // into it.
                     if (adjacentMatrix[j][i])
                     {
-                        bHariArc = true;
+                        bHasIncomingArc = true;
                         break;
                     }
                 }
-                if (bHariArc)
+                if (bHasIncomingArc)
                 {
                     continue;
                 }
-                noHariArcIndexes.Add(i);
+                noIncomingArcIndexes.Add(i);
             }
 
             int targetIndex;
             List<int> arcIndexes;
-            while (noHariArcIndexes.Count > 0)
+            while (noIncomingArcIndexes.Count > 0)
             {
                 // Items are taken first in, first out, so independent items keep ascending index
                 // order.
-                targetIndex = noHariArcIndexes[0];
-                noHariArcIndexes.RemoveAt(0);
+                targetIndex = noIncomingArcIndexes[0];
+                noIncomingArcIndexes.RemoveAt(0);
                 result.Add(targetIndex);
 
                 arcIndexes = new List<int>();
@@ -86,7 +86,7 @@ namespace ObleRo.Algorithm
                     }
                     if (bNoPrecedence)
                     {
-                        noHariArcIndexes.Add(arcIndex);
+                        noIncomingArcIndexes.Add(arcIndex);
                     }
                 }
             }

@@ -443,15 +443,15 @@ namespace ObleRo.Algorithm
             double[][] a1 = matrix1[0];//C
             double[][] a2 = matrix1[2];//R
 
-            double[][] xxx = LimitMatrixCalculator.CalcLimitMatrixStandard(a1, false, out bool isHierarchy, out int cycleTimes);
+            double[][] limitC = LimitMatrixCalculator.CalcLimitMatrixStandard(a1, false, out bool isHierarchy, out int cycleTimes);
             if (normalizeLimitB)
             {
-                xxx = MatrixCalculator.Normalize(xxx);
+                limitC = MatrixCalculator.Normalize(limitC);
             }
 
             // A sink's limit row is R times the limit of C, which spreads the limiting weight of
             // the non-sink nodes onto the sinks.
-            double[][] bBlock = MatrixCalculator.Multi(a2, xxx);
+            double[][] bBlock = MatrixCalculator.Multi(a2, limitC);
 
             double[][] b = MatrixCalculator.InitMatrix(n, n, true);
             for (int i = 0; i < newIndexs.Count; i++)
@@ -460,7 +460,7 @@ namespace ObleRo.Algorithm
                 {
                     // The limit of C and the block R·limit(C) are written back to the original
                     // node positions. All sink columns stay zero.
-                    b[newIndexs[i]][newIndexs[j]] = xxx[i][j];
+                    b[newIndexs[i]][newIndexs[j]] = limitC[i][j];
                 }
             }
 
@@ -598,13 +598,13 @@ namespace ObleRo.Algorithm
                 b1 = b1Normal;
             }
 
-            double[][] brock = MatrixCalculator.InitMatrix(n, n, true);
+            double[][] blockMatrix = MatrixCalculator.InitMatrix(n, n, true);
 
             for (int i = 0; i < LeftDownZeroColumns.Count; i++)
             {
                 for (int j = 0; j < LeftDownZeroColumns.Count; j++)
                 {
-                    brock[LeftDownZeroColumns[i]][LeftDownZeroColumns[j]] = limitC[i][j];
+                    blockMatrix[LeftDownZeroColumns[i]][LeftDownZeroColumns[j]] = limitC[i][j];
                 }
             }
 
@@ -612,18 +612,18 @@ namespace ObleRo.Algorithm
             {
                 for (int j = 0; j < LeftDownZeroColumns.Count; j++)
                 {
-                    brock[zeroColumns[i]][LeftDownZeroColumns[j]] = b1[i][j];
+                    blockMatrix[zeroColumns[i]][LeftDownZeroColumns[j]] = b1[i][j];
                 }
 
                 for (int j = 0; j < zeroColumns.Count; j++)
                 {
                     // The hierarchical block keeps the raw S entries rather than a limit. The
                     // whole matrix is then normalized together.
-                    brock[zeroColumns[i]][zeroColumns[j]] = s[i][j];
+                    blockMatrix[zeroColumns[i]][zeroColumns[j]] = s[i][j];
                 }
             }
 
-            b1 = MatrixCalculator.Normalize(brock);
+            b1 = MatrixCalculator.Normalize(blockMatrix);
             return b1;
         }
     }

@@ -310,19 +310,19 @@ namespace ObleRo.Algorithm
             // exactly three steps from i to j is non-zero, and 0 otherwise. No sum is kept beyond
             // 0 or 1.
             var matSize = tarMatrix.Length;
-            int[][] martix1 = null;
+            int[][] matrix1 = null;
 
-            martix1 = new int[matSize][];
+            matrix1 = new int[matSize][];
             for (var i = 0; i < matSize; i++)
             {
-                martix1[i] = new int[matSize];
+                matrix1[i] = new int[matSize];
             }
-            int[][] martix2 = null;
+            int[][] matrix2 = null;
 
-            martix2 = new int[matSize][];
+            matrix2 = new int[matSize][];
             for (var i = 0; i < matSize; i++)
             {
-                martix2[i] = new int[matSize];
+                matrix2[i] = new int[matSize];
             }
             var buffer = 0;
             //第一次矩陣相乘
@@ -342,11 +342,11 @@ namespace ObleRo.Algorithm
                     // the two multiplications.
                     if (buffer == 0)
                     {
-                        martix1[i][j] = 0;
+                        matrix1[i][j] = 0;
                     }
                     else
                     {
-                        martix1[i][j] = 1;
+                        matrix1[i][j] = 1;
                     }
                 }
             }
@@ -362,23 +362,23 @@ namespace ObleRo.Algorithm
                         // The second product uses the clamped square on the left and the original
                         // matrix on the right. So the result is bool(bool(A²)·A), not bool(A³) of
                         // raw counts.
-                        buffer += martix1[i][k] *
+                        buffer += matrix1[i][k] *
                                   tarMatrix[k][j];
                     }
 
                     if (buffer == 0)
                     {
-                        martix2[i][j] = 0;
+                        matrix2[i][j] = 0;
                     }
                     else
                     {
-                        martix2[i][j] = 1;
+                        matrix2[i][j] = 1;
                     }
                 }
             }
             // Only the reference is replaced. Arrays the caller still holds under other names keep
             // the old values.
-            tarMatrix = martix2;
+            tarMatrix = matrix2;
         }
         #endregion
         #region 矩陣的複製

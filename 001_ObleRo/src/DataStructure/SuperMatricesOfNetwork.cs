@@ -172,7 +172,7 @@ namespace ObleRo.DataStructure
             {
                 bool found = false;
                 // Holds 0 only until a match is found; it is returned only when found is true.
-                double weightRetrun = 0;
+                double weightReturn = 0;
                 // The loop does not stop at the first match; with duplicate IDs the last matching
                 // entry's weight is returned.
                 foreach (ResultWeight item in this.FinalWeights)
@@ -183,13 +183,13 @@ namespace ObleRo.DataStructure
                     if (item.ElementId.Equals(id))
                     {
                         found = true;
-                        weightRetrun = item.Weight;
+                        weightReturn = item.Weight;
                     }
                 }
 
                 if (found)
                 {
-                    return weightRetrun;
+                    return weightReturn;
                 }
                 else
                 {

@@ -160,7 +160,7 @@ namespace ObleRo.FormulaRelated
                 // it already in the dictionary.
                 if (!variables.TryGetValue(item.Name, out value)) {
                     double valueItem = 0;
-                    bool fined = false;
+                    bool found = false;
                     // A formula name starting with lowercase w is matched against ws after every
                     // 'w' in it becomes 'W', for example w1 matches W1. Names in vs are matched as
                     // written.
@@ -169,11 +169,11 @@ namespace ObleRo.FormulaRelated
                         foreach (NameValuePair nvp in ws) {
                             if (nvp.Name.Equals(itemName)) {
                                 valueItem = nvp.Value;
-                                fined = true;
+                                found = true;
                                 break;
                             }
                         }
-                        if (fined) {
+                        if (found) {
                             variables.Add(item.Name, valueItem);
                         } else {
                             throw new WeigthsIntegrateException("集成权重公式参数错误，缺少" + item.Name + "。");
@@ -182,11 +182,11 @@ namespace ObleRo.FormulaRelated
                         foreach (NameValuePair nvp in vs) {
                             if (nvp.Name.Equals(item.Name)) {
                                 valueItem = nvp.Value;
-                                fined = true;
+                                found = true;
                                 break;
                             }
                         }
-                        if (fined) {
+                        if (found) {
                             variables.Add(item.Name, valueItem);
                         } else {
                             throw new WeigthsIntegrateException("集成权重公式参数错误，缺少" + item.Name + "。");

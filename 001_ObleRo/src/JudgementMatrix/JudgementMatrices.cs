@@ -429,12 +429,12 @@ namespace ObleRo.JudgementMatrix
                 validMatrices.Clear();
                 // This text is built from the queue on every pass but is not used further in the
                 // method.
-                StringBuilder queneString = new StringBuilder();
+                StringBuilder queueString = new StringBuilder();
                 for (int i = 0; i < itemsToProcess.Count; i++)
                 {
                     AhpTreeNode element1 = ahpTree.GetNodeById(itemsToProcess[i]);
 
-                    queneString.Append(element1.Element.MainText + ".Which;");
+                    queueString.Append(element1.Element.MainText + ".Which;");
                 }
 
                 // Items not in the last control layer are taken first, so that intermediate
@@ -673,12 +673,12 @@ namespace ObleRo.JudgementMatrix
             while (itemsToProcess.Count > 0)
             {
                 validMatrices.Clear();
-                StringBuilder queneString = new StringBuilder();
+                StringBuilder queueString = new StringBuilder();
                 for (int i = 0; i < itemsToProcess.Count; i++)
                 {
                     AhpTreeNode element1 = ahpTree.GetNodeById(itemsToProcess[i]);
 
-                    queneString.Append(element1.Element.MainText + ".Which;");
+                    queueString.Append(element1.Element.MainText + ".Which;");
                 }
 
                 indexInProceQueue = GetNextIndexInItemProcessQueue(itemsToProcess, lastLayer);

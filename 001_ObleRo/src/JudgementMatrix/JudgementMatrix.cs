@@ -102,8 +102,9 @@ namespace ObleRo.JudgementMatrix
                 _isInversely = value;
 
                 // Changing the direction re-derives every relative value from the absolute values,
-                // because an inverse matrix stores temp / temp_jihe instead of temp_jihe / temp.
-                // Pairs where either absolute value is still -1 keep their old value.
+                // because an inverse matrix stores absolute2 / absolute1 instead of
+                // absolute1 / absolute2. Pairs where either absolute value is still -1 keep their
+                // old value.
                 if (IsGenRelativesByAbsolutes == true)
                 {
                     GenRelativesByAbsolutes();
@@ -447,30 +448,30 @@ namespace ObleRo.JudgementMatrix
 
         public void GenRelativesByAbsolutes()
         {
-            double temp = 0.0;
-            double temp_jihe = 0.0;
+            double absolute2 = 0.0;
+            double absolute1 = 0.0;
             foreach (var r in RelativeValues)
             {
-                temp_jihe = GetAbsolute(r.Element1Id);
-                temp = GetAbsolute(r.Element2Id);
+                absolute1 = GetAbsolute(r.Element1Id);
+                absolute2 = GetAbsolute(r.Element2Id);
 
                 // An element whose absolute value is still -1 has no known weight, so its pairs
                 // are left untouched rather than filled with a ratio built from -1.
-                if (Math.Abs(temp_jihe - (-1)) < 1e-8)
+                if (Math.Abs(absolute1 - (-1)) < 1e-8)
                     continue;
 
-                if (Math.Abs(temp - (-1)) < 1e-8)
+                if (Math.Abs(absolute2 - (-1)) < 1e-8)
                     continue;
 
                 if (IsInversely)
                 {
                     // Inverse matrices store the ratio the other way round. For absolutes 0.2 and
                     // 0.4, a normal matrix stores 0.2 / 0.4 = 0.5 and an inverse one stores 2.
-                    r.Value = temp / temp_jihe;
+                    r.Value = absolute2 / absolute1;
                 }
                 else
                 {
-                    r.Value = temp_jihe / temp;
+                    r.Value = absolute1 / absolute2;
                 }
             }
         }
@@ -499,18 +500,18 @@ namespace ObleRo.JudgementMatrix
                 a = 1.0;
             }
 
-            JudgementMatrix4Calc matrixCalcut = new JudgementMatrix4Calc(this, RiUtil.RiList);
-            double zs = matrixCalcut.CalWeightiness(_matrixEmMethod, _emPrecise);
+            JudgementMatrix4Calc matrixCalculator = new JudgementMatrix4Calc(this, RiUtil.RiList);
+            double zs = matrixCalculator.CalWeightiness(_matrixEmMethod, _emPrecise);
 
             // The calculator is kept even when the weight calculation fails, so CalcResultMatrix
             // always reflects the latest attempt.
-            this.CalcResultMatrix = matrixCalcut;
+            this.CalcResultMatrix = matrixCalculator;
 
             // A negative return from CalWeightiness means no weights were produced. The absolute
             // values are then left as they were.
             if (zs < 0) return;
 
-            if (this.AbsolutValues.Count != matrixCalcut.Weights.Length)
+            if (this.AbsolutValues.Count != matrixCalculator.Weights.Length)
             {
                 throw new MatrixCalcException("计算权重的矩阵构建有问题");
             }
@@ -521,16 +522,16 @@ namespace ObleRo.JudgementMatrix
                 // renormalized. For weights 0.5 and 0.25, the reciprocals are 2 and 4, with sum r
                 // = 6, giving 1/3 and 2/3. A zero weight here would give an infinite reciprocal.
                 double r = 0.0;
-                for (int i = 0; i < matrixCalcut.Weights.Length; ++i)
+                for (int i = 0; i < matrixCalculator.Weights.Length; ++i)
                 {
-                    r += 1.0 / matrixCalcut.Weights[i];
+                    r += 1.0 / matrixCalculator.Weights[i];
                 }
 
-                double[] wt = new double[matrixCalcut.Weights.Length];
+                double[] wt = new double[matrixCalculator.Weights.Length];
 
-                for (int i = 0; i < matrixCalcut.Weights.Length; ++i)
+                for (int i = 0; i < matrixCalculator.Weights.Length; ++i)
                 {
-                    wt[i] = 1.0 / matrixCalcut.Weights[i] / r;
+                    wt[i] = 1.0 / matrixCalculator.Weights[i] / r;
                 }
                 // Weights are matched to AbsolutValues by position, so the calculator must order
                 // its rows exactly like AbsolutValues. The length check above guards only the
@@ -544,7 +545,7 @@ namespace ObleRo.JudgementMatrix
             {
                 for (int i = 0; i < this.AbsolutValues.Count; ++i)
                 {
-                    this.AbsolutValues[i].Value = a * matrixCalcut.Weights[i];
+                    this.AbsolutValues[i].Value = a * matrixCalculator.Weights[i];
                 }
             }
         }
@@ -1167,7 +1168,7 @@ namespace ObleRo.JudgementMatrix
         /// <summary>
         /// Returns null when no pair has a Uid equal to ahpId. Callers treat null as a parse error.
         /// </summary>
-        private string GetIdBuAhpId(string ahpId, List<IdUidPair>idUidPairs)
+        private string GetIdByAhpId(string ahpId, List<IdUidPair>idUidPairs)
         {
             foreach (var p in idUidPairs)
             {
@@ -1186,7 +1187,7 @@ namespace ObleRo.JudgementMatrix
             //再检测一次，因为之前检查过了这个id的问题，所以
             //肯定会返回一个正确值
             string upperElementId = dataNode.GetAttribute("LLF_MK");
-            string tempUpperElementId = GetIdBuAhpId(upperElementId, idUidPairs);
+            string tempUpperElementId = GetIdByAhpId(upperElementId, idUidPairs);
             if (tempUpperElementId == null)
             {
                 throw new Exception("AHP文件解析错误");
@@ -1237,7 +1238,7 @@ namespace ObleRo.JudgementMatrix
                 if (i.Name.Trim().Equals("cqzb"))
                 {
                     string lowerElement = i.InnerText;
-                    string tmpLowerElem = GetIdBuAhpId(lowerElement, idUidPairs);
+                    string tmpLowerElem = GetIdByAhpId(lowerElement, idUidPairs);
                     if (tmpLowerElem == null)
                     {
                         throw new Exception("AHP文件解析错误");

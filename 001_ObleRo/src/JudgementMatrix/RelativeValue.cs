@@ -65,8 +65,8 @@ namespace ObleRo.JudgementMatrix
             var e1 = dataNode.GetAttribute("Element1");
             var e2 = dataNode.GetAttribute("Element2");
 
-            var id1 = GetIdBuAhpId(e1, idUidPairs);
-            var id2 = GetIdBuAhpId(e2, idUidPairs);
+            var id1 = GetIdByAhpId(e1, idUidPairs);
+            var id2 = GetIdByAhpId(e2, idUidPairs);
 
             if (id1 == null || id2 == null)
             {
@@ -91,8 +91,8 @@ namespace ObleRo.JudgementMatrix
             var e1 = dataNode.GetAttribute("Element1");
             var e2 = dataNode.GetAttribute("Element2");
 
-            var id1 = GetIdBuAhpId(e1, idUidPairs);
-            var id2 = GetIdBuAhpId(e2, idUidPairs);
+            var id1 = GetIdByAhpId(e1, idUidPairs);
+            var id2 = GetIdByAhpId(e2, idUidPairs);
 
             if (id1 == null || id2 == null)
             {
@@ -109,7 +109,7 @@ namespace ObleRo.JudgementMatrix
         /// <summary>
         /// Linear search returning the first pair whose Uid matches; null when there is none.
         /// </summary>
-        private string GetIdBuAhpId(string ahpId, List<IdUidPair> idUidPairs)
+        private string GetIdByAhpId(string ahpId, List<IdUidPair> idUidPairs)
         {
             foreach (var item in idUidPairs)
             {

@@ -245,19 +245,19 @@ namespace ObleRo.Algorithm
                 // for comparison.
                 s = MatrixCalculator.SquareMulti(s, n);
 
-                bool flag = true;
+                bool converged = true;
                 for (int i = 0; i < r.Length; i++)
                 {
                     // Convergence looks only at the first column, and the tolerance 1E-100 is
                     // effectively exact equality.
                     if (Math.Abs(r[i][0] - s[i][0]) > 1E-100)
                     {
-                        flag = false;
+                        converged = false;
                         break;
                     }
                 }
 
-                if (flag == true)
+                if (converged == true)
                 {
                     // On success multiTimes becomes the number of multiplications that did not
                     // converge before this one.

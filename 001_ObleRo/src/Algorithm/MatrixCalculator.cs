@@ -1189,7 +1189,7 @@ namespace ObleRo.Algorithm
                 return matrix[0][0];
             }
             double sum = 0.0;
-            double num2 = 1.0;
+            double sign = 1.0;
 
             for (var i = 0; i < matrix.Length; i++)
             {
@@ -1211,8 +1211,8 @@ namespace ObleRo.Algorithm
 
                 // Signs alternate +, −, +, … across the first row. For [[1, 2, 3], [0, 1, 4], [5,
                 // 6, 0]] this gives 1·(−24) − 2·(−20) + 3·(−5) = 1.
-                sum += matrix[0][i] * num2 * Determinant(predet);
-                num2 *= -1.0;
+                sum += matrix[0][i] * sign * Determinant(predet);
+                sign *= -1.0;
             }
 
             return sum;

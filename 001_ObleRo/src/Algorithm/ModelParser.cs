@@ -741,7 +741,7 @@ namespace ObleRo.Algorithm
         /// <returns>Whether the node is connected to the layer.</returns>
         private bool IsConnectedToLayerItem(CtrlNodeInfo node, List<CtrlNodeInfo> layer)
         {
-            bool flag = false;
+            bool connected = false;
 
             foreach (var connection in _velsabexModelData.CtrlLayerConnections)
             {
@@ -757,7 +757,7 @@ namespace ObleRo.Algorithm
                         {
                             if (layItem.Id.Equals(target.Id))
                             {
-                                flag = true;
+                                connected = true;
                                 break;
                             }
                         }
@@ -768,19 +768,19 @@ namespace ObleRo.Algorithm
                         {
                             if (layItem.Id.Equals(source.Id))
                             {
-                                flag = true;
+                                connected = true;
                                 break;
                             }
                         }
                     }
 
-                    if (flag)
+                    if (connected)
                     {
                         break;
                     }
                 }
             }
-            return flag;
+            return connected;
         }
 
         #region Judgement Matrix

@@ -203,17 +203,17 @@ namespace ObleRo.DataStructure
         {
             // Builds the full leaf list on every call, so each check costs a pass over all nodes.
             var list = GetAllLeafNode();
-            var flag = false;
+            var isLeaf = false;
             foreach (var node in list)
             {
                 // Throws on a null id once at least one leaf exists.
                 if (id.Equals(node.Element.Id))
                 {
-                    flag = true;
+                    isLeaf = true;
                     break;
                 }
             }
-            return flag;
+            return isLeaf;
         }
     }
 }

@@ -73,12 +73,12 @@ namespace ObleRo.DataStructure
                         // Number of independent pairwise judgements in an n by n matrix. For
                         // example, n = 5 gives 5 * 4 / 2 = 10. Dimense 0 or 1 gives 0, and the
                         // double division then yields infinity or NaN.
-                        int num = this._dimense * (this._dimense - 1) / 2;
+                        int pairCount = this._dimense * (this._dimense - 1) / 2;
                         // The share of adjusted judgements is tested before the absolute count.
                         // With n = 5, 4 changes give 4/10 = 0.4 > 0.333334, so High. 2 changes
                         // give 0.2 and a count of 2 <= 2, so Low. 3 changes give 0.3 and a count
                         // above 2, so Medium.
-                        if ((double)this._adjustOptimateNumber / num > this.ThresholdOfMatrixAdjustOptimalDirectionHighLevel)
+                        if ((double)this._adjustOptimateNumber / pairCount > this.ThresholdOfMatrixAdjustOptimalDirectionHighLevel)
                         {
                             this._checkResultLevel = MatrixCheckResultLevel.High;
                         }

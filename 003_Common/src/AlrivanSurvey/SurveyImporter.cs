@@ -697,8 +697,8 @@ namespace Common.AlrivanSurvey
             // Fewer than 8 used columns is rejected as too few questions for a survey.
             if (usedCellRange.ColumnCount < 8)
             {
-                string stru = Application.Current.Resources["problemSurveySheetProblemCount"].ToString();
-                errors2.Add(stru);
+                string problemCountText = Application.Current.Resources["problemSurveySheetProblemCount"].ToString();
+                errors2.Add(problemCountText);
             }
 
             errors = errors2;

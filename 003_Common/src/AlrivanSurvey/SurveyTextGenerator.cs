@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Windows;
-using System.Runtime.CompilerServices;
 
 namespace Common.AlrivanSurvey
 {
@@ -23,7 +22,6 @@ namespace Common.AlrivanSurvey
         /// <param name="andString">和翻译串</param>
         /// <param name="suffixString">问句后缀翻译串</param>
         /// <returns>生成的多准则两两比较问卷文本</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string Generate(List<PairwiseInformation> pwInfos, int levelNumberOfMatrixType, string nameTitle, string aboutString, string compareString, string andString, string suffixString)
         {
             string oneText = null;
@@ -76,9 +74,7 @@ namespace Common.AlrivanSurvey
         /// <param name="andString">和翻译串</param>
         /// <param name="suffixString">问句后缀翻译串</param>
         /// <returns>生成的比例式</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string GenProportion(object pw, int index, object
-aboutString, object compareString, object andString, object suffixString)
+        private static string GenProportion(PairwiseInformation pw, int index, string aboutString, string compareString, string andString, string suffixString)
         {
             StringBuilder sb = new StringBuilder();
             // Every question starts with its number and a fixed separator, then the about / matrix
@@ -130,9 +126,7 @@ aboutString, object compareString, object andString, object suffixString)
         /// <param name="andString">和翻译串</param>
         /// <param name="suffixString">问句后缀翻译串</param>
         /// <returns>生成的绝对量表矩阵型</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string GenAbsoluteMatrix(object pw, int index, int levelNumber, object
-aboutString, object compareString, object andString, object suffixString)
+        private static string GenAbsoluteMatrix(PairwiseInformation pw, int index, int levelNumber, string aboutString, string compareString, string andString, string suffixString)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(index.ToString() + GetString(732));
@@ -185,9 +179,7 @@ aboutString, object compareString, object andString, object suffixString)
         /// <param name="andString">和翻译串</param>
         /// <param name="suffixString">问句后缀翻译串</param>
         /// <returns>生成的单选型描述</returns>
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string GenSingleChoice(object pw, int index, int
-levelNumberOfMatrixType, object aboutString, object compareString, object andString, object suffixString)
+        private static string GenSingleChoice(PairwiseInformation pw, int index, int levelNumberOfMatrixType, string aboutString, string compareString, string andString, string suffixString)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append(index.ToString() + GetString(732));
@@ -211,8 +203,7 @@ levelNumberOfMatrixType, object aboutString, object compareString, object andStr
 
         #region 生成绝对量表矩阵型方法
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        private static string GenAbsoluteMatrix19(object pw, int levelNumberOfMatrixType)
+        private static string GenAbsoluteMatrix19(PairwiseInformation pw, int levelNumberOfMatrixType)
         {
             StringBuilder sb = new StringBuilder();
 
@@ -362,38 +353,27 @@ levelNumberOfMatrixType, object aboutString, object compareString, object andStr
         /// <summary>
         /// 构造函数
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public SurveyTextGenerator()
         {
         }
 
         #region 辅助方法
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        static SurveyTextGenerator()
-        {
-        }
-        [MethodImpl(MethodImplOptions.NoInlining)]
         internal static string GetString(int id)
         {
             return btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(id);
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetJudgmentMatrixName(object o)
+        internal static string GetJudgmentMatrixName(PairwiseInformation o)
         {
-            // The argument must be a PairwiseInformation. Anything else throws
-            // InvalidCastException, and a null argument throws NullReferenceException.
-            return ((PairwiseInformation)o).JudgmentMatrixName;
+            return o.JudgmentMatrixName;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetElement1Name(object o)
+        internal static string GetElement1Name(PairwiseInformation o)
         {
-            return ((PairwiseInformation)o).Element1Name;
+            return o.Element1Name;
         }
-        [MethodImpl(MethodImplOptions.NoInlining)]
-        internal static object GetElement2Name(object o)
+        internal static string GetElement2Name(PairwiseInformation o)
         {
-            return ((PairwiseInformation)o).Element2Name;
+            return o.Element2Name;
         }
         #endregion
 

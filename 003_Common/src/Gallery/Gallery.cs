@@ -27,7 +27,7 @@ Shapes = new List<ShapeInfo>();
 
 internal static string DecodeString(int id)
 {
-return (string)btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(id);
+return btFy13pd5uf4WC4h18.kgbOBx7BanbFa22Hp9.ol99ukmDA(id);
 }
 
 public void AddShape(ShapeInfo s)

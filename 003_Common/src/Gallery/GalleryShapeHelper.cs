@@ -2,7 +2,6 @@ using ObleRo;
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Windows.Media;
 using System.Xml;
 
@@ -17,7 +16,6 @@ namespace Common.Gallery
         /// <summary>
         /// NoInlining keeps each helper as its own frame in stack traces and reflection.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetMetroStudioXamlShapeInfo(string filename)
         {
             System.Xml.XmlDocument xmlXaml = new XmlDocument();
@@ -26,7 +24,7 @@ namespace Common.Gallery
                 xmlXaml.Load(filename);
                 // A missing Canvas, inner Canvas, Path or Data node surfaces as an exception and
                 // becomes a null result. Surrounding whitespace is trimmed from the path text.
-                return ((string)xmlXaml["Canvas"]["Canvas"]["Path"].Attributes["Data"].InnerText).Trim();
+                return xmlXaml["Canvas"]["Canvas"]["Path"].Attributes["Data"].InnerText.Trim();
             }
             catch (Exception)
             {
@@ -37,7 +35,6 @@ namespace Common.Gallery
         /// <summary>
         /// This method can help generate the icons information for bmp and jpg icons.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetImageShapeInfo(string filename)
         {
             string retvalue = null;
@@ -64,28 +61,27 @@ namespace Common.Gallery
             return retvalue;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetSvgXamlShapeInfo(System.Xml.XmlDocument xmlXaml)
         {
             string svgInfo = null;
-            PathGeometry combnedGeometry = null;
+            PathGeometry combinedGeometry = null;
             foreach (Geometry childGeometry in GetXamlDrawingGroupsGeometries(xmlXaml))
             {
-                if (combnedGeometry != null)
+                if (combinedGeometry != null)
                 {
                     // Geometry.Combine returns a PathGeometry, so the cast holds. Each union
                     // flattens the running outline again with the same absolute tolerance, so the
                     // result holds only flattened figures.
-                    combnedGeometry = (PathGeometry)Geometry.Combine(combnedGeometry, childGeometry, GeometryCombineMode.Union, null, Consts.ToleranceOfSvg2Xaml, ToleranceType.Absolute);
+                    combinedGeometry = Geometry.Combine(combinedGeometry, childGeometry, GeometryCombineMode.Union, null, Consts.ToleranceOfSvg2Xaml, ToleranceType.Absolute);
                 }
                 else
                 {
                     // The first geometry is flattened rather than combined, so a single-child
                     // drawing ends up in the same flattened form as a combined one.
-                    combnedGeometry = (PathGeometry)childGeometry.GetFlattenedPathGeometry(Consts.ToleranceOfSvg2Xaml, ToleranceType.Absolute);
+                    combinedGeometry = childGeometry.GetFlattenedPathGeometry(Consts.ToleranceOfSvg2Xaml, ToleranceType.Absolute);
                 }
             }
-            if (combnedGeometry == null)
+            if (combinedGeometry == null)
             {
                 // An empty string rather than null means the group held no usable geometry.
                 svgInfo = "";
@@ -94,7 +90,7 @@ namespace Common.Gallery
             {
                 // The figure collection's string form is path markup text, which is what goes into
                 // the gallery templates.
-                svgInfo = combnedGeometry.Figures.ToString();
+                svgInfo = combinedGeometry.Figures.ToString();
             }
             return svgInfo;
         }
@@ -102,7 +98,6 @@ namespace Common.Gallery
         /// <summary>
         /// Returns the geometries after parsing a Drawing Group.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<Geometry> GetXamlDrawingGroupsGeometries(System.Xml.XmlDocument xmlXaml)
         {
             List<Geometry> retList = new List<Geometry>();
@@ -150,7 +145,6 @@ namespace Common.Gallery
             return retList;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Geometry GetGroupGeometry(XmlNode groupNode)
         {
             // A null node gives a null geometry, and callers skip null results.
@@ -160,7 +154,7 @@ namespace Common.Gallery
             {
                 // A missing Transform attribute makes the indexer yield null, and the dereference
                 // throws. That exception is caught and treated as "no transform".
-                transform = (string)groupNode.Attributes["Transform"].InnerText;
+                transform = groupNode.Attributes["Transform"].InnerText;
             }
             catch (Exception)
             {
@@ -223,7 +217,6 @@ namespace Common.Gallery
             return retvalue;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static Geometry GetGeometryOfGeometryDrawing(XmlNode geometryDrawingNode)
         {
             if (geometryDrawingNode == null) return null;
@@ -231,7 +224,7 @@ namespace Common.Gallery
             try
             {
                 // The Geometry attribute holds the drawing's path markup.
-                transform = (string)geometryDrawingNode.Attributes["Geometry"].InnerText;
+                transform = geometryDrawingNode.Attributes["Geometry"].InnerText;
             }
             catch (Exception)
             {
@@ -242,7 +235,7 @@ namespace Common.Gallery
             {
                 if (transform != null)
                 {
-                    retvalue = (Geometry)Geometry.Parse(transform);
+                    retvalue = Geometry.Parse(transform);
                 }
                 else
                 {
@@ -263,7 +256,7 @@ namespace Common.Gallery
                                         // Both Transform and Data must be present on the
                                         // PathGeometry. If either is missing, the exception is
                                         // caught below and the whole drawing returns null.
-                                        string childTransform = (string)grandChildNode.Attributes["Transform"].InnerText.Trim();
+                                        string childTransform = grandChildNode.Attributes["Transform"].InnerText.Trim();
                                         Geometry childGeometry = Geometry.Parse(grandChildNode.Attributes["Data"].InnerText.Trim());
                                         PathGeometry pathGeometry = new PathGeometry();
                                         pathGeometry.AddGeometry(childGeometry);

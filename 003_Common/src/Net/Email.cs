@@ -51,10 +51,7 @@ namespace Common.Net
             }
         }
 
-        /// <summary>
-        /// The parameters are cast to string, so a non-string argument throws InvalidCastException.
-        /// </summary>
-        static void SendSupportMail(object mailto, object subject, object body, object attachmentFilePathName)
+        static void SendSupportMail(string mailto, string subject, string body, string attachmentFilePathName)
         {
             MailMessage msg = null;
             Attachment a = null;
@@ -63,18 +60,18 @@ namespace Common.Net
 
             msg.From = new MailAddress(_supportAgentEmailAddress.ToString().Trim());
             // An empty or malformed address throws here, before anything is sent.
-            msg.To.Add(((string)mailto).Trim());
+            msg.To.Add(mailto.Trim());
 
-            msg.Subject = (string)subject;
+            msg.Subject = subject;
             msg.SubjectEncoding = Encoding.UTF8;
-            msg.Body = (string)body;
+            msg.Body = body;
             msg.IsBodyHtml = true;
             msg.BodyEncoding = Encoding.UTF8;
 
             if (null != attachmentFilePathName)
             {
-                a = new Attachment((string)attachmentFilePathName);
-                a.Name = System.IO.Path.GetFileName((string)attachmentFilePathName);
+                a = new Attachment(attachmentFilePathName);
+                a.Name = System.IO.Path.GetFileName(attachmentFilePathName);
                 a.NameEncoding = Encoding.UTF8;
                 a.TransferEncoding = System.Net.Mime.TransferEncoding.Base64;
                 a.ContentDisposition.Inline = true;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using System.Xml;
-using System.Runtime.CompilerServices;
 
 namespace Common.Settings
 {
@@ -21,7 +20,6 @@ namespace Common.Settings
         private List<string> arrayFiles = new List<string>(36);        // dimensione iniziale 36
 
         // Carica il file di impostazioni in formato xml.
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public RecentFiles(string filePathname)
         {
             this.settingFilePathname = filePathname;
@@ -56,12 +54,10 @@ namespace Common.Settings
         // fornisce la lista dei file recenti
         public List<string> RecentFilesList
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return arrayFiles; }                
         }
         
         // Inserisce un file nella lista     
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void InsertRecentFile(string pathname)
         {
             // errore
@@ -121,7 +117,6 @@ namespace Common.Settings
         }
 
         // Pulisce la lista dei file recenti
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CleanRecentFileList()
         {
             // The list is read first so the loop knows how many item nodes to blank.
@@ -152,7 +147,6 @@ namespace Common.Settings
         }
 
         // Cancella un file dalla lista
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteRecentFile(string pathname)
         {
             // errore
@@ -198,7 +192,6 @@ namespace Common.Settings
         }
 
         // Legge la lista dei file recenti
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReadRecentFilesList()
         {
             // errore

@@ -199,13 +199,13 @@ namespace Common.Gallery
                 {
                     // Every child node is read as a shape, so a comment or text node inside
                     // shapelist has no attributes and makes the whole parse fail.
-                    foreach (var item in shapeList.ChildNodes)
+                    foreach (XmlNode item in shapeList.ChildNodes)
                     {
                         // The trimmed name is cut to 12 by GetSimplifiedString, while shapeName
                         // below keeps the full trimmed text.
-                        var itemName = ((XmlNode)item).Attributes["name"].InnerText.Trim()
+                        var itemName = item.Attributes["name"].InnerText.Trim()
                             .GetSimplifiedString(12);
-                        var itemNameEnglish = ((XmlNode)item).Attributes["nameenglish"].InnerText.Trim()
+                        var itemNameEnglish = item.Attributes["nameenglish"].InnerText.Trim()
                             .GetSimplifiedString(12);
 
                         string shapeName;
@@ -214,24 +214,24 @@ namespace Common.Gallery
                         // other Chinese ones, gets the English name.
                         if (Thread.CurrentThread.CurrentCulture.Name.ToUpper()
                             .Equals("ZH-CN"))
-                            shapeName = ((XmlNode)item).Attributes["name"].InnerText.Trim();
+                            shapeName = item.Attributes["name"].InnerText.Trim();
                         else
-                            shapeName = ((XmlNode)item).Attributes["nameenglish"].InnerText.Trim();
+                            shapeName = item.Attributes["nameenglish"].InnerText.Trim();
                         // Convert.ToBoolean accepts only "True" or "False" in any letter case,
                         // with spaces allowed; any other text throws and the gallery comes back
                         // null.
-                        bool isPoints = Convert.ToBoolean(((XmlNode)item).Attributes["isPoints"].InnerText.Trim());
+                        bool isPoints = Convert.ToBoolean(item.Attributes["isPoints"].InnerText.Trim());
 
                         if (isPoints)
                         {
-                            var p = ((XmlNode)item).Attributes["points"].InnerText.Trim();
+                            var p = item.Attributes["points"].InnerText.Trim();
                             var shape = new ShapeInfo(itemName, itemNameEnglish,
                                 shapeName, p, isPoints, null, null);
                             gallery.AddShape(shape);
                         }
                         else
                         {
-                            var strBase64 = ((XmlNode)item).Attributes["imgBase64"].InnerText.Trim();
+                            var strBase64 = item.Attributes["imgBase64"].InnerText.Trim();
                             MemoryStream stream = null;
                             BitmapImage img = null;
                             try

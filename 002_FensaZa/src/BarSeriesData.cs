@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 
 namespace FensaZa
 {
@@ -37,7 +36,6 @@ namespace FensaZa
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public BarSeriesData(List<BaseData> barSeries)
 		{
 			if (barSeries == null)

@@ -160,15 +160,15 @@ namespace FensaZa
             _pieSeries = ChartMain.Series[0];            
             _palette = palette;
 
-            // A palette with no global entries makes jumlah zero, and the modulo below then throws
-            // DivideByZeroException for any non-empty data list.
-            int jumlah = _palette.GlobalEntries.Count;
+            // A palette with no global entries makes entryCount zero, and the modulo below then
+            // throws DivideByZeroException for any non-empty data list.
+            int entryCount = _palette.GlobalEntries.Count;
 
             // Colours wrap around the palette by index. With 12 entries and 14 items, items 12 and
             // 13 reuse entries 0 and 1.
             for (int i = 0; i < data.Count; i++)
             {
-                Brush myBrush = _palette.GlobalEntries[i % jumlah].Fill;
+                Brush myBrush = _palette.GlobalEntries[i % entryCount].Fill;
                 // The colour is written into the caller's BaseData objects, so the list passed in
                 // is changed as well as displayed.
                 data[i].Color = myBrush;                 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -50,12 +49,10 @@ namespace FensaZa
 
 		public List<List<BaseData>> Data
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get
 			{
 				return _data;
 			}
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_data = value;
@@ -68,8 +65,8 @@ namespace FensaZa
 					// The modulo wraps the palette. With 4 entries, the fifth series reuses the
 					// first colour. This must match the index used in the Palette setter so that
 					// the legend and the lines agree.
-					var pe = _palette.GlobalEntries[cnIndex % _palette.GlobalEntries.Count];
-					var brush = pe.Fill;
+					var paletteEntry = _palette.GlobalEntries[cnIndex % _palette.GlobalEntries.Count];
+					var brush = paletteEntry.Fill;
 
 					var li = new List<BaseData>();
 					foreach (var c in cn)
@@ -100,13 +97,10 @@ namespace FensaZa
 					// series' first item.
 					foreach (var n in _dataCurrent)
 					{
-						if (n == null || n == null) continue;
-
-						var ls = n;
-						if (ls == null || ls.Count <= 0) continue;
+						if (n == null || n.Count <= 0) continue;
 						
 						var item =
-							new LegendItemData(ls[0].Color, "", ls[0].NetworkName);
+							new LegendItemData(n[0].Color, "", n[0].NetworkName);
 						itemList.Add(item);
 
 					}
@@ -172,8 +166,8 @@ namespace FensaZa
 						min = t;
 					}
 				}
-				((NumericalAxis)((LinearAxis)ChartMain.VerticalAxis)).Maximum = max;
-				((NumericalAxis)((LinearAxis)ChartMain.VerticalAxis)).Minimum = min;
+				((LinearAxis)ChartMain.VerticalAxis).Maximum = max;
+				((LinearAxis)ChartMain.VerticalAxis).Minimum = min;
 				
 				foreach (var series in ChartMain.Series)
 				{
@@ -260,9 +254,7 @@ namespace FensaZa
 
 		public bool ShowLabel
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return _showLabel; }
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_showLabel = value;
@@ -274,9 +266,7 @@ namespace FensaZa
 
 		public string AxisTitleVerical
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return _viewModel.AxisTitleVerical; }
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				// Each setter stores the value in _chartProp as well as the view model, so
@@ -288,9 +278,7 @@ namespace FensaZa
 
 		public string AxisTitleHorizontal
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return _viewModel.AxisTitleHorizontal; }
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_chartProp.AxisTitleH = value;
@@ -300,9 +288,7 @@ namespace FensaZa
 
 		public AxisLabelFitMode LabelFitMode
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return _viewModel.LabelFitMode; }
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_chartProp.LabelFitMode = value;
@@ -312,15 +298,12 @@ namespace FensaZa
 
 		public bool ReverseXYAxis
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return _reverseXyAxis; }
 		}
 
 		public ChartPalette Palette
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return _palette; }
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				_palette = value;
@@ -335,8 +318,8 @@ namespace FensaZa
 				var index = 0;
 				foreach (var list in _data)
 				{
-					var pe = _palette.GlobalEntries[index % _palette.GlobalEntries.Count];
-					var clr = pe.Fill;
+					var paletteEntry = _palette.GlobalEntries[index % _palette.GlobalEntries.Count];
+					var clr = paletteEntry.Fill;
 					foreach (var item in list)
 					{
 						item.Color = clr;
@@ -348,8 +331,8 @@ namespace FensaZa
 				// loop with the same index rule.
 				foreach (var items in _dataCurrent)
 				{
-					var pe = _palette.GlobalEntries[index % _palette.GlobalEntries.Count];
-					var clr = pe.Fill;
+					var paletteEntry = _palette.GlobalEntries[index % _palette.GlobalEntries.Count];
+					var clr = paletteEntry.Fill;
 					foreach (var item in items)
 					{
 						item.Color = clr;
@@ -362,12 +345,9 @@ namespace FensaZa
 					var itemList = new List<LegendItemData>();
 					foreach (var n in _dataCurrent)
 					{
-						if (n == null) continue;
+						if (n == null || n.Count <= 0) continue;
 
-						var ls = n;
-						if (ls == null || ls.Count <= 0) continue;
-
-						var item = new LegendItemData(ls[0].Color, "", ls[0].NetworkName);
+						var item = new LegendItemData(n[0].Color, "", n[0].NetworkName);
 						itemList.Add(item);
 
 					}
@@ -378,9 +358,7 @@ namespace FensaZa
 
 		public ChartProp ChartProperties
 		{
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			get { return _chartProp; }
-			[MethodImpl(MethodImplOptions.NoInlining)]
 			set
 			{
 				// A null value is ignored, so the options in use stay set.
@@ -405,7 +383,6 @@ namespace FensaZa
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public MdLinerChartControl()
 		{
 			InitializeComponent();
@@ -426,15 +403,13 @@ namespace FensaZa
 			_viewModel = (MdLinerChartViewModel) DataContext;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static BitmapImage RenderTargetBitmapToBitmapImage(RenderTargetBitmap rtb)
 		{
-			var target = rtb;
 			var bmp = new BitmapImage();
 			var encoder = new PngBitmapEncoder();
 			using (var stream = new MemoryStream())
 			{
-				encoder.Frames.Add(BitmapFrame.Create(target));
+				encoder.Frames.Add(BitmapFrame.Create(rtb));
 				encoder.Save(stream);
 				stream.Seek(0, SeekOrigin.Begin);
 				bmp.BeginInit();
@@ -448,7 +423,6 @@ namespace FensaZa
 			return bmp;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public Bitmap GenLegendImage(string filename=null)
 		{
 			var culture = "";
@@ -475,10 +449,8 @@ namespace FensaZa
 			var w = 0.0;
 			// Only non-empty series count as rows. This keeps valNum equal to the number of rows
 			// drawn in the second loop.
-			foreach (var bsdt in _dataCurrent)
+			foreach (var bsdtGroup in _dataCurrent)
 			{
-				if (bsdt == null) continue;
-				var bsdtGroup = bsdt;
 				if (bsdtGroup == null) continue;
 
 				if (bsdtGroup.Count > 0)
@@ -509,11 +481,8 @@ namespace FensaZa
 			// Fills a white background, so the exported PNG has no transparent areas.
 			dc.DrawRectangle(new SolidColorBrush(Colors.White), new Pen(new SolidColorBrush(Colors.White), 1), new Rect(0, 0, w, h));
 			var valueCount = 0;
-			foreach (var sa in _dataCurrent)
+			foreach (var saList in _dataCurrent)
 			{
-				if (sa == null) continue;
-				var saList = sa;
-
 				if (saList == null) continue;
 
 				if (saList.Count > 0)
@@ -547,7 +516,7 @@ namespace FensaZa
 			var image = new Image {Source = bmp};
 			var source = (BitmapSource)image.Source;
 
-			var bmpResult = (Bitmap)ImageHelper.GetBitmap(source);
+			var bmpResult = ImageHelper.GetBitmap(source);
 
 			// The file is optional. The bitmap is returned whether or not a file is written.
 			if (filename != null)
@@ -563,7 +532,6 @@ namespace FensaZa
 			return bmpResult;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public void ExportToPng(string filename)
 		{
 			System.Drawing.Bitmap bmpChart;
@@ -596,7 +564,7 @@ namespace FensaZa
 			Bitmap bmp;
 			try
 			{
-				bmp = (Bitmap)ImageHelper.AddBitmap(bmpChart, bmpLegend);
+				bmp = ImageHelper.AddBitmap(bmpChart, bmpLegend);
 			}
 			catch (Exception)
 			{
@@ -606,7 +574,7 @@ namespace FensaZa
 			BitmapSource imageSrc1;
 			try
 			{
-				imageSrc1 = (BitmapSource)ImageHelper.ConvertBitmapToBitmapSource(bmp);
+				imageSrc1 = ImageHelper.ConvertBitmapToBitmapSource(bmp);
 				// The source holds its own copy, so the joined bitmap is released.
 				bmp.Dispose();
 			}
@@ -631,7 +599,6 @@ namespace FensaZa
 			}
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ChartSeries_OnDataBindingComplete(object sender, EventArgs e)
 		{
 			if (!(sender is LineSeries))
@@ -645,7 +612,6 @@ namespace FensaZa
 			((LineSeries) sender).VerticalAxis = axis;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ChartTrackBallBehavior_TrackInfoUpdated(object sender, TrackBallInfoEventArgs e)
 		{
 			var dataPointInfos = e.Context.DataPointInfos;

@@ -21,7 +21,7 @@ namespace FensaZa
 
         private bool _showLabel = true;
         private bool _horizonalBar;
-        private string _fontFamily = "Tahoma";
+        private string _fontFamily = MessageConstant.DefaultFontFamily;
         private double _fontSize = 10;
         private List<ChartSeries> _barSeries = null;
         private ChartPalette _palette = ChartPalettes.Material;
@@ -149,8 +149,8 @@ namespace FensaZa
                 if (!_horizonalBar)
                 {
                     // The axes go back to their slots: categories horizontal, values vertical.
-                    var horizontal = ChartMain.HorizontalAxis as CartesianAxis;
-                    var vertical = ChartMain.VerticalAxis as CartesianAxis;
+                    var horizontal = ChartMain.HorizontalAxis;
+                    var vertical = ChartMain.VerticalAxis;
                     ChartMain.HorizontalAxis = null;
                     ChartMain.VerticalAxis = null;
                     ChartMain.HorizontalAxis = vertical;
@@ -159,8 +159,8 @@ namespace FensaZa
                 }
                 else
                 {
-                    var horizontal = ChartMain.HorizontalAxis as CartesianAxis;
-                    var vertical = ChartMain.VerticalAxis as CartesianAxis;
+                    var horizontal = ChartMain.HorizontalAxis;
+                    var vertical = ChartMain.VerticalAxis;
                     // The two axes are swapped: the value axis moves to the horizontal slot and
                     // the categorical axis to the vertical one. Both slots are cleared first so
                     // neither axis is held by two slots at the same moment.
@@ -221,8 +221,8 @@ namespace FensaZa
                     var t = new List<BaseMultiData>();
                     foreach (var baseData in baseDatas)
                     {
-                        var bara = new BaseMultiData(baseData.RepresentativeName, baseData.Criterion, baseData.Val);
-                        t.Add(bara);
+                        var multiData = new BaseMultiData(baseData.RepresentativeName, baseData.Criterion, baseData.Val);
+                        t.Add(multiData);
                     }
                     _dataCurrent.Add(t);
                 }

@@ -155,8 +155,8 @@ namespace FensaZa
 
 				if ( _horizonalBar )
 				{
-					CartesianAxis h = ChartMain.HorizontalAxis as CartesianAxis ;
-					CartesianAxis v = ChartMain.VerticalAxis as CartesianAxis ;
+					CartesianAxis h = ChartMain.HorizontalAxis;
+					CartesianAxis v = ChartMain.VerticalAxis;
 
 					// Both axes are detached before being reassigned, so neither axis instance is
 					// held by two axis slots at once while the horizontal and vertical axes swap.
@@ -170,8 +170,8 @@ namespace FensaZa
 				else
 				{
 					// The axes go back to their slots: categories horizontal, values vertical.
-					CartesianAxis h = ChartMain.HorizontalAxis as CartesianAxis ;
-					CartesianAxis v = ChartMain.VerticalAxis as CartesianAxis ;
+					CartesianAxis h = ChartMain.HorizontalAxis;
+					CartesianAxis v = ChartMain.VerticalAxis;
 					ChartMain.HorizontalAxis = null ;
 					ChartMain.VerticalAxis = null ;
 					ChartMain.HorizontalAxis = v ;

@@ -123,7 +123,7 @@ namespace FensaZa
         public MdPieChartControl()
         {
             // These font settings are stored but not read anywhere in this class.
-            _fontFamily = "Tahoma";
+            _fontFamily = MessageConstant.DefaultFontFamily;
             _fontSize = 10;
 
             this.InitializeComponent();
@@ -154,7 +154,7 @@ namespace FensaZa
         /// <param name="chartProp"></param>
         public MdPieChartControl(List<BaseData> data, ChartPalette palette, ChartProp chartProp)
         {
-            _fontFamily = "Tahoma";
+            _fontFamily = MessageConstant.DefaultFontFamily;
             _fontSize = 10;
 
             InitializeComponent();

@@ -2,7 +2,6 @@
 
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
@@ -47,12 +46,10 @@ namespace FensaZa
 
         public List<BaseData> Data
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _data;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _data = value;
@@ -127,7 +124,6 @@ namespace FensaZa
         /// ElementName and Val properties. The point template is parsed from XAML text on each
         /// call, so each series gets its own template instance.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private CartesianSeries ResetBarSeries(System.Collections.IEnumerable dataSource)
         {
             var barseri = new BarSeries
@@ -148,7 +144,6 @@ namespace FensaZa
         /// The new axis binds its fit mode and title to the view model, so later changes to those
         /// view model properties reach the axis without rebuilding it.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private CategoricalAxis ResetAxis()
         {
             var axi = new CategoricalAxis();
@@ -165,12 +160,10 @@ namespace FensaZa
 
         public bool ShowLabel
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _showLabel;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _showLabel = value;
@@ -182,12 +175,10 @@ namespace FensaZa
         
         public string AxisTitleVerical
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _viewModel.AxisTitleVerical;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Each value is written both to _chartProp and to the view model, so
@@ -199,12 +190,10 @@ namespace FensaZa
         
         public string AxisTitleHorizontal
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _viewModel.AxisTitleHorizontal;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _chartProp.AxisTitleH = value;
@@ -214,12 +203,10 @@ namespace FensaZa
 
         public AxisLabelFitMode LabelFitMode
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _viewModel.LabelFitMode;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _chartProp.LabelFitMode = value;
@@ -231,12 +218,10 @@ namespace FensaZa
 
         public ChartPalette Palette
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _palette;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 _palette = value;
@@ -274,12 +259,10 @@ namespace FensaZa
         
         public ChartProp ChartProperties
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return _chartProp;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // A null value is ignored, so the options in use stay set.
@@ -309,7 +292,6 @@ namespace FensaZa
 
         #region Constructors
         
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public MdSingleBarChartControl()
         {
             // InitializeComponent must run first, because ChartMain and the DataContext view model
@@ -340,7 +322,6 @@ namespace FensaZa
         /// Redraws the bars from fresh copies of _data. true sorts downward; false and null both
         /// sort upward.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Sort(bool? descend = true)
         {
             if (_data == null) return;
@@ -410,7 +391,6 @@ namespace FensaZa
         /// <summary>
         /// Restores the original order by copying _data again, which drops any earlier sort.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void NoSort()
         {
             if (_data == null) return;
@@ -470,7 +450,6 @@ namespace FensaZa
         /// FileMode.Create overwrites an existing file. The chart must already be laid out, because
         /// the image is taken from its rendered visual.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ExportToPng(string filename)
         {
             using (var fs = File.Open(filename, FileMode.Create))

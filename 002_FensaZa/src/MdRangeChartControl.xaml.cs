@@ -52,25 +52,25 @@ namespace FensaZa
                 }
                 else ChartMain.HorizontalAxis = this.ResetAxis();
                 ////create a series Label:
-                ChartSeriesLabelDefinition series_lableRule = new ChartSeriesLabelDefinition();
+                ChartSeriesLabelDefinition labelRule = new ChartSeriesLabelDefinition();
                 Style lbl = new Style(typeof(TextBlock));
                 lbl.Setters.Add(new Setter(TextBlock.FontSizeProperty, 11.5));
                 lbl.Setters.Add(new Setter(TextBlock.TextAlignmentProperty, TextAlignment.Center));
                 lbl.Setters.Add(new Setter(TextBlock.FontWeightProperty, FontWeights.Light));
-                series_lableRule.DefaultVisualStyle = lbl;
-                series_lableRule.Format = @"{0}:{1}-{2}";
+                labelRule.DefaultVisualStyle = lbl;
+                labelRule.Format = @"{0}:{1}-{2}";
                 if (_horizonalBar)
                 {
-                    series_lableRule.VerticalAlignment = VerticalAlignment.Center;
-                    series_lableRule.HorizontalAlignment = HorizontalAlignment.Right;
+                    labelRule.VerticalAlignment = VerticalAlignment.Center;
+                    labelRule.HorizontalAlignment = HorizontalAlignment.Right;
                 }
                 else
                 {
-                    series_lableRule.VerticalAlignment = VerticalAlignment.Top;
-                    series_lableRule.HorizontalAlignment = HorizontalAlignment.Center;
+                    labelRule.VerticalAlignment = VerticalAlignment.Top;
+                    labelRule.HorizontalAlignment = HorizontalAlignment.Center;
                 }
 
-                this._barSeries.LabelDefinitions.Add(series_lableRule);
+                this._barSeries.LabelDefinitions.Add(labelRule);
                 this._barSeries.ShowLabels = ShowLabel;
                 _barSeries.InvalidateVisual();
 
@@ -275,25 +275,25 @@ namespace FensaZa
             this._barSeries = (this.ResetBarSeries(this._dataCurrent));
             ChartMain.Series.Add(this._barSeries);
             ////create a series Label:
-            ChartSeriesLabelDefinition series_lableRule = new ChartSeriesLabelDefinition();
+            ChartSeriesLabelDefinition labelRule = new ChartSeriesLabelDefinition();
             Style lbl = new Style(typeof(TextBlock));
             lbl.Setters.Add(new Setter(TextBlock.FontSizeProperty, 11.5));
             lbl.Setters.Add(new Setter(TextBlock.TextAlignmentProperty, TextAlignment.Center));
             lbl.Setters.Add(new Setter(TextBlock.FontWeightProperty, FontWeights.Light));
-            series_lableRule.DefaultVisualStyle = lbl;
-            series_lableRule.Format = @"{0}:{1}-{2}";
+            labelRule.DefaultVisualStyle = lbl;
+            labelRule.Format = @"{0}:{1}-{2}";
             if (_horizonalBar)
             {
-                series_lableRule.VerticalAlignment = VerticalAlignment.Center;
-                series_lableRule.HorizontalAlignment = HorizontalAlignment.Right;
+                labelRule.VerticalAlignment = VerticalAlignment.Center;
+                labelRule.HorizontalAlignment = HorizontalAlignment.Right;
             }
             else
             {
-                series_lableRule.VerticalAlignment = VerticalAlignment.Top;
-                series_lableRule.HorizontalAlignment = HorizontalAlignment.Center;
+                labelRule.VerticalAlignment = VerticalAlignment.Top;
+                labelRule.HorizontalAlignment = HorizontalAlignment.Center;
             }
 
-            this._barSeries.LabelDefinitions.Add(series_lableRule);
+            this._barSeries.LabelDefinitions.Add(labelRule);
             this._barSeries.ShowLabels = ShowLabel;
             _barSeries.InvalidateVisual();
         }
@@ -317,25 +317,25 @@ namespace FensaZa
                 this._barSeries = (this.ResetBarSeries(this._dataCurrent));
                 ChartMain.Series.Add(this._barSeries);
                 //create a series Label:
-                ChartSeriesLabelDefinition series_lableRule = new ChartSeriesLabelDefinition();
+                ChartSeriesLabelDefinition labelRule = new ChartSeriesLabelDefinition();
                 Style lbl = new Style(typeof(TextBlock));
                 lbl.Setters.Add(new Setter(TextBlock.FontSizeProperty, 11.5));
                 lbl.Setters.Add(new Setter(TextBlock.TextAlignmentProperty, TextAlignment.Center));
                 lbl.Setters.Add(new Setter(TextBlock.FontWeightProperty, FontWeights.Light));
-                series_lableRule.DefaultVisualStyle = lbl;
-                series_lableRule.Format = @"{0}:{1}-{2}";
+                labelRule.DefaultVisualStyle = lbl;
+                labelRule.Format = @"{0}:{1}-{2}";
                 if (_horizonalBar)
                 {
-                    series_lableRule.VerticalAlignment = VerticalAlignment.Center;
-                    series_lableRule.HorizontalAlignment = HorizontalAlignment.Right;
+                    labelRule.VerticalAlignment = VerticalAlignment.Center;
+                    labelRule.HorizontalAlignment = HorizontalAlignment.Right;
                 }
                 else
                 {
-                    series_lableRule.VerticalAlignment = VerticalAlignment.Top;
-                    series_lableRule.HorizontalAlignment = HorizontalAlignment.Center;
+                    labelRule.VerticalAlignment = VerticalAlignment.Top;
+                    labelRule.HorizontalAlignment = HorizontalAlignment.Center;
                 }
 
-                this._barSeries.LabelDefinitions.Add(series_lableRule);
+                this._barSeries.LabelDefinitions.Add(labelRule);
                 this._barSeries.ShowLabels = ShowLabel;
                 _barSeries.InvalidateVisual();
             }

@@ -205,7 +205,6 @@ namespace ObleRo.Algorithm
         private static double[][] MatrixPowerToLimit(double[][] matrix, ref int multiTimes, bool processDiagonal = false)
         {
             int times = 0;
-            double[][] t = null;
             double[][] n = MatrixCalculator.MatrixClone(matrix);
             bool allZero = true;
 
@@ -262,8 +261,7 @@ namespace ObleRo.Algorithm
                     // On success multiTimes becomes the number of multiplications that did not
                     // converge before this one.
                     multiTimes = times;
-                    t = MatrixCalculator.MatrixClone(s);
-                    return t;
+                    return MatrixCalculator.MatrixClone(s);
                 }
 
                 times++;
@@ -271,9 +269,8 @@ namespace ObleRo.Algorithm
                 // return.
                 if (times > multiTimes)
                 {
-                    t = null;
                     multiTimes = times;
-                    return t;
+                    return null;
                 }
             }
         }

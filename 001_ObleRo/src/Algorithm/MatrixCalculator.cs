@@ -68,7 +68,6 @@ namespace ObleRo.Algorithm
         {
             //存放次方計算結果
             double[][] resultMatrix = null;
-            int n = matrix.Length;
             //第一次相等
             resultMatrix = MatrixClone(matrix);
             //當次方數大於一時，依次方數執行相乘

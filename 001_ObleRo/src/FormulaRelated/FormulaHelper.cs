@@ -200,9 +200,7 @@ namespace ObleRo.FormulaRelated
             IExecutor interpreter = new Interpreter();
             // Only the resolved dictionary supplies values; no function registry or constant
             // registry is passed.
-            double result = interpreter.Execute(operation, null, null, variables);
-
-            return result;
+            return interpreter.Execute(operation, null, null, variables);
         }
     }
 }

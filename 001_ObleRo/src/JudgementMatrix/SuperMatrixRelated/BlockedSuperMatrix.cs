@@ -64,9 +64,7 @@ namespace ObleRo.JudgementMatrix.SuperMatrixRelated
                     var rowDimense = subMatrixInfo[i].SubMatrixDimense;
                     var colDimense = subMatrixInfo[j].SubMatrixDimense;
                     var beginIndex1 = subMatrixInfo[i].BeginIndex;
-                    var endIndex1 = subMatrixInfo[i].EndIndex;
                     var beginIndex2 = subMatrixInfo[j].BeginIndex;
-                    var endIndex2 = subMatrixInfo[j].EndIndex;
                     _subMatrices[i][j] = new SubMatrix(i, j, rowDimense, colDimense);
                     for (var m = 0; m < rowDimense; ++m)
                     {

@@ -39,8 +39,7 @@ namespace Common.AlrivanSurvey
         public static double Complementation(double x, double y)
         {
             // Share of x in the pair, between 0 and 1 for positive inputs; x=3, y=1 gives 0.75.
-            double res = x / (x + y);
-            return res;
+            return x / (x + y);
         }
     }
 }

@@ -81,7 +81,6 @@ namespace Common.AlrivanSurvey
             List<IndexQuesTypePairwise> quesTypes = GetQuestionsType(sheet, out errors);
             if (quesTypes == null || errors.Count > 0)
             {
-                errors = errors;
                 return null;
             }
 
@@ -97,7 +96,6 @@ namespace Common.AlrivanSurvey
                 PairwiseOfExpert poe = GetExpertPairwises(i, sheet, pairwiseScale, canLargeThanScaleLimit, quesTypes, out errors);
                 if (poe == null || errors.Count > 0)
                 {
-                    errors = errors;
                     return null;
                 }
                 else

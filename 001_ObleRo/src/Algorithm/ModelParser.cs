@@ -1858,7 +1858,7 @@ namespace ObleRo.Algorithm
                         {
                             if (item.Id.Equals(network.CtrlCriterionId))
                             {
-                                name = item.MainText?.ToString();
+                                name = item.MainText;
                                 break;
                             }
                         }
@@ -1880,7 +1880,7 @@ namespace ObleRo.Algorithm
                         {
                             if (item.Id.Equals(network.CtrlCriterionId))
                             {
-                                name = item.MainText?.ToString();
+                                name = item.MainText;
                                 break;
                             }
                         }
@@ -1897,7 +1897,7 @@ namespace ObleRo.Algorithm
                         if (cluster.ElementsOfCluster == null || cluster.ElementsOfCluster.Count < 1)
                         {
                             string searchInfo = Const.ClusterLacksElement;
-                            CheckErrorOfModel error = new CheckErrorOfModel(cluster.Id, cluster.MainText?.ToString(), searchInfo, ErrorType.Error);
+                            CheckErrorOfModel error = new CheckErrorOfModel(cluster.Id, cluster.MainText, searchInfo, ErrorType.Error);
                             retList.Add(error);
                         }
                         else
@@ -1921,7 +1921,7 @@ namespace ObleRo.Algorithm
                                 if (!isFound)
                                 {
                                     string searchInfo = Const.ElementUnlinked;
-                                    CheckErrorOfModel error = new CheckErrorOfModel(node.Id, node.MainText?.ToString(), searchInfo, ErrorType.Error);
+                                    CheckErrorOfModel error = new CheckErrorOfModel(node.Id, node.MainText, searchInfo, ErrorType.Error);
                                     retList.Add(error);
                                 }
                             }
@@ -1941,7 +1941,7 @@ namespace ObleRo.Algorithm
                     if (cluster.MainText.Trim().Length <= 0)
                     {
                         string searchInfo = Const.ClusterNameIsEmpty;
-                        CheckErrorOfModel error = new CheckErrorOfModel(cluster.Id, cluster.MainText?.ToString(), searchInfo, ErrorType.Error);
+                        CheckErrorOfModel error = new CheckErrorOfModel(cluster.Id, cluster.MainText, searchInfo, ErrorType.Error);
                         retList.Add(error);
                     }
                     else
@@ -1951,7 +1951,7 @@ namespace ObleRo.Algorithm
                         if (names.IndexOf(cluster.MainText) >= 0)
                         {
                             string searchInfo = Const.ClusterNameExists;
-                            CheckErrorOfModel error = new CheckErrorOfModel(cluster.Id, cluster.MainText?.ToString(), searchInfo, ErrorType.Error);
+                            CheckErrorOfModel error = new CheckErrorOfModel(cluster.Id, cluster.MainText, searchInfo, ErrorType.Error);
                             retList.Add(error);
                         }
                         else
@@ -1987,7 +1987,7 @@ namespace ObleRo.Algorithm
                         if (names2.IndexOf(node.MainText) >= 0)
                         {
                             string searchInfo = Const.NodeNameExists;
-                            CheckErrorOfModel error = new CheckErrorOfModel(node.Id, node.MainText?.ToString(), searchInfo, ErrorType.Error);
+                            CheckErrorOfModel error = new CheckErrorOfModel(node.Id, node.MainText, searchInfo, ErrorType.Error);
                             retList.Add(error);
                         }
                         else

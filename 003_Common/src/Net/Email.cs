@@ -58,7 +58,7 @@ namespace Common.Net
 
             msg = new MailMessage();
 
-            msg.From = new MailAddress(_supportAgentEmailAddress.ToString().Trim());
+            msg.From = new MailAddress(_supportAgentEmailAddress.Trim());
             // An empty or malformed address throws here, before anything is sent.
             msg.To.Add(mailto.Trim());
 

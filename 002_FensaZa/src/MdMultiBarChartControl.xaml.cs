@@ -95,7 +95,7 @@ namespace FensaZa
                 ChartMain.Series.Clear();
                 for (int i = 0; i < _dataCurrent.Count; i++)
                 {
-                    var barSerie = new BarSeries
+                    var barSeries = new BarSeries
                     {
                         CategoryBinding = new PropertyNameDataPointBinding("RepresentativeName"),
                         ValueBinding = new PropertyNameDataPointBinding("Val"),
@@ -120,19 +120,19 @@ namespace FensaZa
                         labelRight.VerticalAlignment = System.Windows.VerticalAlignment.Center;
                         labelRight.HorizontalAlignment = System.Windows.HorizontalAlignment.Right;
                     }
-                    barSerie.LabelDefinitions.Add(labelRight);
+                    barSeries.LabelDefinitions.Add(labelRight);
                     // This binding has no explicit source, so it resolves against the series'
                     // inherited DataContext, the view model. Setting BarCombineMode on the view
                     // model therefore restacks every series at once.
                     var b = new Binding("BarCombineMode");
-                    barSerie.SetBinding(BarSeries.CombineModeProperty, b);
-                    barSerie.LegendSettings = new SeriesLegendSettings();
+                    barSeries.SetBinding(BarSeries.CombineModeProperty, b);
+                    barSeries.LegendSettings = new SeriesLegendSettings();
                     // The legend title comes from the first item's Criterion, so every inner list
                     // must hold at least one item, or indexing it throws. The whole group is
                     // assumed to share that Criterion.
-                    barSerie.LegendSettings.SetValue(SeriesLegendSettings.TitleProperty, _dataCurrent[i][0].Criterion);
-                    barSerie.ItemsSource = _dataCurrent[i];
-                    ChartMain.Series.Add(barSerie);
+                    barSeries.LegendSettings.SetValue(SeriesLegendSettings.TitleProperty, _dataCurrent[i][0].Criterion);
+                    barSeries.ItemsSource = _dataCurrent[i];
+                    ChartMain.Series.Add(barSeries);
                 }
             }
         }
@@ -230,7 +230,7 @@ namespace FensaZa
                 ChartMain.Series.Clear();
                 for (int i = 0; i < _dataCurrent.Count; i++)
                 {
-                    var barSerie = new BarSeries
+                    var barSeries = new BarSeries
                     {
                         CategoryBinding = new PropertyNameDataPointBinding("RepresentativeName"),
                         ValueBinding = new PropertyNameDataPointBinding("Val"),
@@ -239,13 +239,13 @@ namespace FensaZa
                     var labelRight = new ChartSeriesLabelDefinition();
                     labelRight.Format = "{PointValue}";
                     labelRight.VerticalAlignment = VerticalAlignment.Center;
-                    barSerie.LabelDefinitions.Add(labelRight);
+                    barSeries.LabelDefinitions.Add(labelRight);
                     var b = new Binding("BarCombineMode");
-                    barSerie.SetBinding(BarSeries.CombineModeProperty, b);
-                    barSerie.LegendSettings = new SeriesLegendSettings();
-                    barSerie.LegendSettings.SetValue(SeriesLegendSettings.TitleProperty, _dataCurrent[i][0].Criterion);
-                    barSerie.ItemsSource = _dataCurrent[i];
-                    ChartMain.Series.Add(barSerie);
+                    barSeries.SetBinding(BarSeries.CombineModeProperty, b);
+                    barSeries.LegendSettings = new SeriesLegendSettings();
+                    barSeries.LegendSettings.SetValue(SeriesLegendSettings.TitleProperty, _dataCurrent[i][0].Criterion);
+                    barSeries.ItemsSource = _dataCurrent[i];
+                    ChartMain.Series.Add(barSeries);
                 }
                 ChartMain.InvalidateVisual();
             }

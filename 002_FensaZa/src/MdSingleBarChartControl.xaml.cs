@@ -126,7 +126,7 @@ namespace FensaZa
         /// </summary>
         private CartesianSeries ResetBarSeries(System.Collections.IEnumerable dataSource)
         {
-            var barseri = new BarSeries
+            var barSeries = new BarSeries
             {
                 CategoryBinding = new PropertyNameDataPointBinding("ElementName"),
                 ValueBinding = new PropertyNameDataPointBinding("Val"),
@@ -135,9 +135,9 @@ namespace FensaZa
             
             var ms = new MemoryStream(Encoding.UTF8.GetBytes(XAMLCollection.LABEL_MAIN));
             var template = (DataTemplate) XamlReader.Load(ms);
-            barseri.PointTemplate = template;
+            barSeries.PointTemplate = template;
 
-            return barseri;
+            return barSeries;
         }
 
         /// <summary>
@@ -146,16 +146,16 @@ namespace FensaZa
         /// </summary>
         private CategoricalAxis ResetAxis()
         {
-            var axi = new CategoricalAxis();
+            var axis = new CategoricalAxis();
             var bindingLabelFitMode = new Binding("LabelFitMode") { Source = _viewModel };
 
-            BindingOperations.SetBinding(axi, CategoricalAxis.LabelFitModeProperty, bindingLabelFitMode);
+            BindingOperations.SetBinding(axis, CategoricalAxis.LabelFitModeProperty, bindingLabelFitMode);
 
             // The title follows the side the axis is placed on.
             var bindingAxisTitle = new Binding(_horizonalBar ? "AxisTitleVerical" : "AxisTitleHorizontal") { Source = _viewModel };
-            BindingOperations.SetBinding(axi, CategoricalAxis.TitleProperty, bindingAxisTitle);
+            BindingOperations.SetBinding(axis, CategoricalAxis.TitleProperty, bindingAxisTitle);
 
-            return axi;
+            return axis;
         }
 
         public bool ShowLabel

@@ -241,16 +241,14 @@ namespace FensaZa
                         // (index 4) takes entry 4 % 3 = 1. GlobalEntries must hold at least one
                         // entry, or the modulo divides by zero.
                         var entry = _palette.GlobalEntries[i % _palette.GlobalEntries.Count];
-                        var tmpBrush = entry.Fill;
-                        baseData.Color = tmpBrush;
+                        baseData.Color = entry.Fill;
                         i++;
                     }
                     i = 0;
                     foreach (var baseData in _dataCurrent)
                     {
                         var entry = _palette.GlobalEntries[i % _palette.GlobalEntries.Count];
-                        var tmpBrush = entry.Fill;
-                        baseData.Color = tmpBrush;
+                        baseData.Color = entry.Fill;
                         i++;
                     }
                 }

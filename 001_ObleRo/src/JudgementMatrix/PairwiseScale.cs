@@ -318,7 +318,7 @@ namespace ObleRo.JudgementMatrix
             int ind;
 
             // -1 is the NaValue marker for "no value", so it is rejected before any lookup.
-            if (Math.Abs(val + 1) < 0.00000001)
+            if (Math.Abs(val - NaValue) < 0.00000001)
             {
                 return NaValue;
             }

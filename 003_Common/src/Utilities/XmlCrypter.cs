@@ -89,8 +89,7 @@ namespace Common.Utilities
             AesCrypter aesCrypter = new AesCrypter(key, iv);
 
             // Encrypt
-            string plainString = xmlString;
-            string encXmlString = aesCrypter.Encrypt(plainString.Trim());
+            string encXmlString = aesCrypter.Encrypt(xmlString.Trim());
 
             // Generate verify hash code
             string md5VerifyCode = Md5Crypter.MD5OfStringUTF8(encXmlString);
@@ -333,10 +332,10 @@ namespace Common.Utilities
             }
             else
             {
-                var newMd5 = xDoc[rootElementName][XmlElementText.FILE_VERIFY_CODE].InnerText.Trim();
+                var storedMd5 = xDoc[rootElementName][XmlElementText.FILE_VERIFY_CODE].InnerText.Trim();
                 string encryptedString = xDoc[rootElementName][XmlElementText.XML_ENCRYPTED_STRING].InnerText.Trim();
                 string md5Code = Md5Crypter.MD5OfStringUTF8(encryptedString);
-                if (!newMd5.Equals(md5Code))
+                if (!storedMd5.Equals(md5Code))
                     throw new Md5VerifyFailedException(ErrorPhraseText.FILE_VERIFIED_FAILED_EXCEPTION);
 
                 AesCrypter aesCrypter = new AesCrypter(key, iv);
@@ -397,20 +396,20 @@ namespace Common.Utilities
 
                 try
                 {
-                    var newUid = xDoc[rootElementName][XmlElementText.FILE_MODEL_TYPE].InnerText.Trim();
-                    if (newUid.Equals(XmlElementText.FILE_MODEL_TYPE_VALUE_NO_TYPE))
+                    var modelTypeText = xDoc[rootElementName][XmlElementText.FILE_MODEL_TYPE].InnerText.Trim();
+                    if (modelTypeText.Equals(XmlElementText.FILE_MODEL_TYPE_VALUE_NO_TYPE))
                     {
                         modelType = ProjectType.NO_TYPE;
                     }
-                    else if (newUid.Equals(XmlElementText.FILE_MODEL_TYPE_VALUE_VELSABEX_ONLY))
+                    else if (modelTypeText.Equals(XmlElementText.FILE_MODEL_TYPE_VALUE_VELSABEX_ONLY))
                     {
                         modelType = ProjectType.VELSABEX_ONLY;
                     }
-                    else if (newUid.Equals(XmlElementText.FILE_MODEL_TYPE_VALUE_VELSABEX_KPI_MIXED))
+                    else if (modelTypeText.Equals(XmlElementText.FILE_MODEL_TYPE_VALUE_VELSABEX_KPI_MIXED))
                     {
                         modelType = ProjectType.VELSABEX_KPI;
                     }
-                    else if (newUid.Equals(XmlElementText.FILE_MODEL_TYPE_VALUE_KPI_ONLY))
+                    else if (modelTypeText.Equals(XmlElementText.FILE_MODEL_TYPE_VALUE_KPI_ONLY))
                     {
                         modelType = ProjectType.KPI_ONLY;
                     }
@@ -424,10 +423,10 @@ namespace Common.Utilities
                     throw new Md5VerifyFailedException(ErrorPhraseText.PROJECT_TYPE_EXCEPTION);
                 }
 
-                var newMd5 = xDoc[rootElementName][XmlElementText.MODEL_VERIFY_CODE].InnerText.Trim();
+                var storedMd5 = xDoc[rootElementName][XmlElementText.MODEL_VERIFY_CODE].InnerText.Trim();
                 string encryptedString = xDoc[rootElementName][XmlElementText.MODEL_ENCRYPTED_STRING].InnerText.Trim();
                 string md5Code = Md5Crypter.MD5OfStringUTF8(encryptedString);
-                if (!newMd5.Equals(md5Code))
+                if (!storedMd5.Equals(md5Code))
                     throw new Md5VerifyFailedException(ErrorPhraseText.PROJECT_VERIFIED_FAILED_EXCEPTION);
 
                 AesCrypter aesCrypter = new AesCrypter(key, iv);
@@ -461,14 +460,13 @@ namespace Common.Utilities
             XmlElement docNode = rootNode[XmlElementText.JUDGEMENT_SCALES];
             string scaleName = docNode.GetAttribute(XmlElementText.JUDGEMENT_SCALES_SCALE_NAME);
             string eqScale = docNode.GetAttribute(XmlElementText.JUDGEMENT_SCALES_EQUAL_SCALE);
-            string eqValue = docNode.GetAttribute(XmlElementText.JUDGEMENT_SCALES_SCALE_VALUES);
+            string scaleValues = docNode.GetAttribute(XmlElementText.JUDGEMENT_SCALES_SCALE_VALUES);
             bool isReciprocal = Convert.ToBoolean(docNode.GetAttribute(XmlElementText.JUDGEMENT_SCALES_SCALE_IS_RECOPROCAL));
 
             string typeStr;
             try
             {
-                string sType = docNode.GetAttribute(XmlElementText.JUDGEMENT_SCALES_SCALE_TYPE);
-                typeStr = sType;
+                typeStr = docNode.GetAttribute(XmlElementText.JUDGEMENT_SCALES_SCALE_TYPE);
             }
             catch
             {
@@ -491,7 +489,7 @@ namespace Common.Utilities
             pairwiseScale.ScaleName = scaleName;
             pairwiseScale.IsReciprocal = isReciprocal;
             pairwiseScale.EqualScaleString = eqScale;
-            pairwiseScale.ScalesValueString = eqValue;
+            pairwiseScale.ScalesValueString = scaleValues;
             pairwiseScale.TypeOfScale = scaleType;
 
             List<VariableOfFormula> varList = new List<VariableOfFormula>();
@@ -573,9 +571,9 @@ namespace Common.Utilities
             
             foreach (XmlElement localNode in expertsNode)
             {
-                var expertB = new Expert();
-                expertB.Read(localNode);
-                experts.Add(expertB);
+                var expert = new Expert();
+                expert.Read(localNode);
+                experts.Add(expert);
             }
 
             return resultString;

@@ -1189,7 +1189,7 @@ namespace ObleRo.JudgementMatrix
         public XmlElement Write(XmlDocument xmlDoc)
         {
             XmlElement rst = null;
-            XmlAttribute _Uuid = null;
+            XmlAttribute atUuid = null;
             XmlElement controlMatricesRst = null;
             XmlElement networkClusterMatricesRst = null;
             XmlElement networkNodeMatricesRst = null;
@@ -1197,8 +1197,8 @@ namespace ObleRo.JudgementMatrix
             rst = xmlDoc.CreateElement("JudgementMatrices");
 
             //保存其他参数
-            _Uuid = xmlDoc.CreateAttribute("Uuid");
-            _Uuid.Value = Uuid;
+            atUuid = xmlDoc.CreateAttribute("Uuid");
+            atUuid.Value = Uuid;
 
             //保存控制层的判断矩阵
             controlMatricesRst = xmlDoc.CreateElement("ControlMatrices");
@@ -1242,7 +1242,7 @@ namespace ObleRo.JudgementMatrix
                 }
             }
 
-            rst.Attributes.Append(_Uuid);
+            rst.Attributes.Append(atUuid);
             rst.AppendChild(controlMatricesRst);
             rst.AppendChild(networkClusterMatricesRst);
             rst.AppendChild(networkNodeMatricesRst);
@@ -1256,12 +1256,12 @@ namespace ObleRo.JudgementMatrix
         /// </summary>
         public void Read(XmlElement dataNode)
         {
-            string _Uuid;
+            string uuid;
             List<JudgementMatrix> controlMatrices;
             List<JudgementMatricesOfANetwork> networkClusterMatrices, networkNodeMatrices;
 
-            _Uuid = dataNode.GetAttribute("Uuid");
-            Uuid = _Uuid;
+            uuid = dataNode.GetAttribute("Uuid");
+            Uuid = uuid;
 
             controlMatrices = new List<JudgementMatrix>();
             networkClusterMatrices = new List<JudgementMatricesOfANetwork>();
